@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal class KakaoFriendPair
+{
+    public KakaoFriendInfo kakaoInfo = null;
+    public FriendGameInfo gameInfo = null;
+}

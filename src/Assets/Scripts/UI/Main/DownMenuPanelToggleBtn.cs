@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DownMenuPanelToggleBtn : MonoBehaviour {
+
+	public GameObject m_EventReceiver;
+
+	private void OnClickMenuButton () 
+	{
+	}
+}

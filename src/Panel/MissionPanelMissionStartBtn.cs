@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MissionPanelMissionStartBtn : MonoBehaviour
+{
+    public GameObject m_eventListener;
+
+    void OnClick()
+    {
+        m_eventListener.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);		
+    }
+}
