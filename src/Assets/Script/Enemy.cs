@@ -1270,7 +1270,7 @@ public class Enemy : MonoBehaviour
 	}
 
 	// Side Jump Func
-	public void SetSideJump(float fApex, float fATime, int nMove, int nSound)
+	public void SetSideJump(float fApex, float fATime, int nMove, int nSound = -1)
 	{
 		Vector3 vSPos = transform.position;
 		Vector3 vTPos = vSPos + (transform.right * 2.4f * -nMove);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class Effect : MonoBehaviour {
+	public const int FRIENDCARD = 9;	// GameManager.m_oEffectList index of the friend card effect
 	public float m_fEndTime;
 	
 	IEnumerator Start () {

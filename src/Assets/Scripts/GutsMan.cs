@@ -9,6 +9,7 @@ public class GutsMan : Character
 	public const int DIVE_STATE = 20;
 	public const int LEAP_STATE = 21;
     public const int BOSSSUMMON_STATE = 22;
+	public const int AIRATTACK_STATE = SKYATTACK_STATE;
 
 	public AnimationClip m_SkillAnimationClip = null;
 	public AnimationClip m_DiveAnimationClip = null;

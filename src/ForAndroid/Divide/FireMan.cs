@@ -17,6 +17,14 @@ public class FireMan : Character
     public const int BOSSSKILL_STATE = 19;
     // When Boss Summon Enemy
     public const int BOSSSUMMON_STATE = 20;
+    // Character's States under FireMan's Names.
+    public const int STAND_STATE = IDLE_STATE;
+    public const int SIDE_STATE = MOVE_STATE;
+    public const int JUMP_STATE = JUMPAPEX_STATE;
+    public const int STAND_ATTACK_STATE = ATTACK_STATE;
+    public const int HURT_STATE = STOP_STATE;
+    public const int JUMP_ATTACK_STATE = SKYATTACK_STATE;
+    public const int GAMLET_STATE = DEAD_STATE;
 
     // Animation of Active Skill.
     public AnimationClip m_SkillAnimationClip;

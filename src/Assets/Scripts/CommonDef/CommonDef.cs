@@ -462,4 +462,49 @@ namespace CommonDef
 		ST_WOOD,
 		ST_TOTAL
 	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	인게임 (RockMan 씬) : ScriptManager 이벤트 스크립트
+
+	//	오브젝트 타입 (ObjectInfo 타입) : SHOW / SHOWRANDOM 으로 나오는 적 (보스)
+	public enum EObjectType
+	{
+		eOT_Enemy = 5,
+	};
+
+	//	게임 결과 (GameManager.GetPlayData 의 오브젝트 타입) : KILL
+	public enum EPlayData
+	{
+		eEnemyHit = 3,
+	};
+
+	//	미션 조건 : PLAYER
+	public enum EMissionTerm
+	{
+		eMT_UsePlayerBoth = 0,
+	};
+
+	//	SHOWRANDOM 보스 레벨 (GameManager.m_fBossNum)
+	public enum EBossNum
+	{
+		eBOSS_DEFAULT = 1,
+		eBOSS_MAXNUM = 3,
+	};
+
+	//	SHOWRANDOM 보스 번호 범위 (ObjectInfo 번호, END 는 포함하지 않음)
+	public enum EEnemyRange
+	{
+		EENEMYRANGE_START = 53,
+		EENEMYRANGE_END = 61,
+	};
+
+	//	SHOWRANDOM 보스 (ObjectInfo 번호)
+	public enum EEnemyType
+	{
+		EET_Magikarpu = 53,
+		EET_Monpii,
+		EET_Draw90,
+		EET_Godesu,
+		EET_Dam88,
+	};
 }

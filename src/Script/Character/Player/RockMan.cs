@@ -5,6 +5,14 @@ using UnityEngine;
 public class RockMan : Character
 {
     public const int ACTION_STATE = 17;
+    public const int STAND = IDLE_STATE;
+    public const int RUN = RUN_STATE;
+    public const int LEFT = MOVE_STATE;
+    public const int ATTACK = ATTACK_STATE;
+    public const int JUMP_LANDATTACK = SKYATTACK_STATE;
+    public const int DAMAGE = BACKWARD_STATE;
+    public const int DOWN = STANDUP_STATE;
+    public const int DEAD = DEAD_STATE;
     public AnimationClip m_ActionAnimationClip;
     public Material[] m_materials;
     public int m_curMatIndex;

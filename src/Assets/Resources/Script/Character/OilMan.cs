@@ -9,6 +9,12 @@ public class OilMan : Character
     public const   int   BOSSSKILL_STATE   = 21;
     public const   int   BOSSJUMP_STATE    = 22;
     public const   int   BOSSSUMMON_STATE  = 23;
+    public const   int   SIDE_STATE        = MOVE_STATE;
+    public const   int   JUMP_STATE        = JUMPAPEX_STATE;
+    public const   int   BULJUMP_STATE     = JUMPLAND_STATE;
+    public const   int   IS_ATTACK         = ATTACK_STATE;
+    public const   int   DIE_STATE         = STOP_STATE;
+    public const   int   IS_ATTACKIDLE     = SKYATTACK_STATE;
 
     public AnimationClip m_JumpShotAnimationClip;
     public AnimationClip m_SlideRunAnimationClip;

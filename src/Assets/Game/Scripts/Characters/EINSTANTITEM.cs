@@ -1,0 +1,7 @@
+// 즉시 아이템 번호 (InstantItem 테이블의 m_nID, 1부터)
+public enum EINSTANTITEM
+{
+	INSTANTITEM_SHIELD = 1,
+	INSTANTITEM_INCREASEHP,
+	INSTANTITEM_INCREASEATK,
+};
