@@ -1,0 +1,48 @@
+// Stand-in for NGUI 3 (UIImageButton): a button that swaps its sprite's name for normal, pressed and disabled.
+using UnityEngine;
+
+public class UIImageButton : MonoBehaviour
+{
+	public UISprite target;
+	public string normalSprite;
+	public string hoverSprite;
+	public string pressedSprite;
+	public string disabledSprite;
+	public bool pixelSnap = true;
+
+	public bool isEnabled
+	{
+		get { Collider col = GetComponent<Collider>(); return col == null || col.enabled; }
+		set
+		{
+			Collider col = GetComponent<Collider>();
+			if (col == null) return;
+			if (col.enabled != value) { col.enabled = value; UpdateImage(); }
+		}
+	}
+
+	void OnEnable()
+	{
+		if (target == null) target = GetComponentInChildren<UISprite>();
+		UpdateImage();
+	}
+
+	void UpdateImage()
+	{
+		if (target == null) return;
+		SetSprite(isEnabled ? normalSprite : disabledSprite);
+	}
+
+	void OnPress(bool pressed)
+	{
+		if (pressed) SetSprite(pressedSprite);
+		else UpdateImage();
+	}
+
+	void SetSprite(string sprite)
+	{
+		if (target == null || string.IsNullOrEmpty(sprite)) return;
+		target.spriteName = sprite;
+		if (pixelSnap) target.MakePixelPerfect();
+	}
+}
