@@ -136,7 +136,7 @@ public class MemoryCardPanelList : MonoBehaviour
 
     public void OnUpdateNewMemoryCard( object obj )
     {
-        if( (int)obj != (int)UIPanelManager.EUIPanelIndex.MemoryCardPanel )
+        if( (int)obj != (int)CommonDef.EPanelID.ePID_MemoryShop )
         {
             return;
         }

@@ -256,7 +256,7 @@ public class LoginManager
             //보석구입 If There are added bill item
             if (string.Empty != ResourceManager.instance.LoadString("BILL_PURCHASEINFO_KEY"))
             {
-                GlobalObj.panelMng.ShowSeq(CommonDef.EPanelID.ePID_ItemShop, (int)ItemShopPanel.EType.eT_Jewel, 0);
+                GlobalObj.panelMng.ShowSeq(CommonDef.EPanelID.ePID_ItemShop, (int)ShopPanelTab.ETabType.eTT_LCell, 0);
             }
 
             //게임 저장했다가 복귀
