@@ -71,7 +71,7 @@ public class infoDlgMng
 	}
 	
 	//! ダイアログメッセージ表示
-	public void ShowDialog(string msg, InfoDlgPanel.EBtnStyle eBtnStyle, InfoDlgMsg_OnClick onOK, InfoDlgMsg_OnClick onYes, InfoDlgMsg_OnClick onNo)
+	public void ShowDialog(string msg, InfoDlgPanel.EBtnStyle eBtnStyle, InfoDlgMsg_OnClick onOK, InfoDlgMsg_OnClick onYes = null, InfoDlgMsg_OnClick onNo = null)
 	{
 		InfoDlgMsg dlgMsg	= new InfoDlgMsg();
 		if ( msg.Contains( "#" ) )

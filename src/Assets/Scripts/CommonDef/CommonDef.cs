@@ -104,7 +104,9 @@ namespace CommonDef
 		ePID_Rank,
 		ePID_Tutorial,
 
-		ePID_Cnt
+		ePID_Cnt,
+		ePID_ePanelIDCount = ePID_Cnt,
+		ePID_MainMap = ePID_Mission,		//!< 미션맵
 	};
 
 	///////////////////////////////////////////////////////////////////////////
@@ -117,6 +119,7 @@ namespace CommonDef
 		ePT_Kakao,
 		ePT_Naver,
 		ePT_Device,
+		ePT_Android = ePT_Google,		//!< 안드로이드 OS
 	};
 
 	///////////////////////////////////////////////////////////////////////////
@@ -336,6 +339,7 @@ namespace CommonDef
 	public enum EUIState
 	{
 		eUIS_None = 0,
+		eNotSet = eUIS_None,
 		eUIS_Logo,
 		eUIS_Prologue,
 		eUIS_Title,
@@ -461,5 +465,153 @@ namespace CommonDef
 		ST_BOSS,
 		ST_WOOD,
 		ST_TOTAL
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	로그인 상태 (진행 순서대로 : NetworkBridge.Disconnect 에서 > eLS_GetUserInfo 비교)
+	public enum ELoginState
+	{
+		eLS_None = 0,
+		eLS_GetGateInfo,
+		eLS_InitPlatform,
+		eLS_GetGoogleUserInfo,
+		eLS_LoginGoogle,
+		eLS_GetUserInfoForPlatform,
+		eLS_GetFriendInfoForPlatform,
+		eLS_LoginForPlatform,
+		eLS_WaitTouch,
+		eLS_ConnectGameServer,
+		eLS_GetGateInfoFromServer,
+		eLS_PatchAssetBundle,
+		eLS_ApplyAssetBundle,
+		eLS_Login,
+		eLS_CreateUserName,
+		eLS_GetUserInfo,
+		eLS_RegisterPushID,
+		eLS_Completed,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	구매(보상) 타입 : EPriceType 과 같은 값
+	public enum EBuyType
+	{
+		eBT_LCell = 1,
+		eBT_RCoin,
+		eBT_Heart,
+		eBT_ECan = 5,
+		eBT_MemoryCardRandom,
+		eBT_MemoryCardFixed,
+		eBT_MemoryCardTicket,
+		eBT_Exp,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	정보 다이얼로그 타입
+	public enum EInfoDlgType
+	{
+		eIDT_Text = 0,
+		eIDT_IconText,
+		eIDT_SpinIconText,
+		eIDT_Reward,
+		eIDT_UpgradeSuccess,
+		eIDT_UpgradeFailure,
+		eIDT_DynamicText,
+		eIDT_UpgradeExp,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	친구 목록 타입
+	public enum EFriendType
+	{
+		eFT_Kakao = 1,
+		eFT_InviteKakao,
+		eFT_Game,
+		eFT_Find,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	로봇, 카드 선택 카테고리 (1 : 내로봇,  2 : 파트너 로봇)
+	public enum CATEGORY_TYPE
+	{
+		GT_MAIN = 1,
+		GT_PART,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	이벤트 퀘스트 조건 타입 (EventQuestInfo.m_nType)
+	public enum EQuestConditionType
+	{
+		ePlayMissionParam = 4,		//!< 이벤트 미션 플레이 : m_nConditionParam 이 미션 ID
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	EVENT_UISTATE 로 전달되는 UI 상태 (EUIState 값)
+	public enum EScriptUIState
+	{
+		eSUS_Town = EUIState.eUIS_Home,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	HUD 키 (비트 플래그)
+	public enum EHudKey
+	{
+		eHK_LeftArrow		= 0x0001,
+		eHK_RightArrow		= 0x0002,
+		eHK_Jump			= 0x0004,
+		eHK_DownArrow		= 0x0008,
+		eHK_Click			= 0x0010,
+		eHK_AttrAction		= 0x0020,
+		eHK_FireMyCard		= 0x0040,
+		eHK_FireMyCard02	= 0x0080,
+		eHK_FireFriendCard	= 0x0100,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	메모리카드 스킬 타입 (MemoryCardInfo 테이블의 스킬 ID)
+	//	1 ~ 50 : 캐릭터 카드 스킬 (Character.CardSkill), 51 : Character.ADDHP_SKILL
+	//	100 ~ : 플레이어 액션 (Player), 151 ~ : 드랍/액션 (GameManager)
+	public enum EMemoryCardSkillType
+	{
+		eMST_EnergeRecovery = 1,
+		eMST_Shield,
+		eMST_MoveSpeedUp,
+		eMST_AttackUp,
+		eMST_JumpBooster,
+		eMST_Invincible,
+		eMST_EnemyKill,
+		eMST_EnemyCoin,
+		eMST_CoinMagnet,
+		eMST_StopTime,
+		eMST_InvincibleDash,
+		eMST_Friend,
+		eMST_AttackUp40,
+		eMST_AttackUp60,
+
+		eMST_EnergeRecoveryRate = 51,
+
+		eMST_OneKill = 100,
+		eMST_DashBooster,
+
+		eMST_ItemDropRate = 151,
+		eMST_ActionItemDropRate,
+		eMST_HPItemDropRate,
+		eMST_ActionEnergeUpRate,
+	};
+
+	///////////////////////////////////////////////////////////////////////////
+	//	대화창 캐릭터 이미지
+	public enum ECharacterImage
+	{
+		eCI_None = 0,
+		eCI_DrRight,
+		eCI_RollChan,
+	};
+
+	//	대화창 캐릭터 이미지 위치
+	public enum ECharacterImagePosition
+	{
+		ePP_None = 0,
+		ePP_Left,
+		ePP_Right,
 	};
 }

@@ -110,7 +110,7 @@ public class Panel : MonoBehaviour {
         }        
     }
 
-    public void AddCmd(CommonDef.EPanelCmdType eType, int param)
+    public void AddCmd(CommonDef.EPanelCmdType eType, int param = 0)
     {
         PanelCmd cmd = new PanelCmd();
         cmd.eType = eType;

@@ -35,7 +35,7 @@ public class NoticeMemoryCardCnt : MonoBehaviour
 
 	void OnUpdateLastMemoryCardID(object obj)
 	{		
-		if ((int)obj != (int)Panel.EState.eS_EnableEnd)
+		if ((int)obj != (int)CommonDef.EPanelID.ePID_MemoryShop)
 		{
 			return;
 		}

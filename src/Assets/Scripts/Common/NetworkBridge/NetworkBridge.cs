@@ -247,7 +247,7 @@ public class NetworkBridge : INetworkEventListener
 	}
 	public override void OnRecvPacket( byte[] data )
 	{
-		int headerSize = (int)CommonDef.PACKET_HEADER_SIZE;
+		int headerSize = (int)NetworkDef.NET_DEFINE.MAX_HEADER_SIZE;
 		if( data == null || data.Length < headerSize )
 			return;
 
@@ -261,7 +261,7 @@ public class NetworkBridge : INetworkEventListener
 				return;
 
 			packetData = new byte[len + 1];
-			Buffer.BlockCopy( data, (int)CommonDef.PACKET_HEADER_SIZE, packetData, 0, len );
+			Buffer.BlockCopy( data, (int)NetworkDef.NET_DEFINE.MAX_HEADER_SIZE, packetData, 0, len );
 		}
 		
 		if( m_recvFunc.ContainsKey( type ) == true )
@@ -350,7 +350,7 @@ public class NetworkBridge : INetworkEventListener
 		if( m_networkManager == null )
 			return false;
 
-		if( m_networkManager.GetConnectionState() == NetworkManager.EState.eST_Close )
+		if( m_networkManager.GetConnectionState() == NetworkManager.EConnectionState.eCS_None )
 			return false;
 
 		m_packetHeaderWriter.Reset();
@@ -358,7 +358,7 @@ public class NetworkBridge : INetworkEventListener
 		m_packetHeaderWriter.SetInt16( nPacketType );
 		m_packetHeaderWriter.SetInt32( 0 );
 		m_packetHeaderWriter.SetInt32( 0 );
-		if( m_networkManager.sendPacket( m_packetHeaderWriter.GetData(), (int)CommonDef.PACKET_HEADER_SIZE, data, nDataSize ) )
+		if( m_networkManager.sendPacket( m_packetHeaderWriter.GetData(), (int)NetworkDef.NET_DEFINE.MAX_HEADER_SIZE, data, nDataSize ) )
 		{
 			m_fLastPacketTime = Time.time;
 			

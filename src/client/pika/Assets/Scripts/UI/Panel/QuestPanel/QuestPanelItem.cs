@@ -12,7 +12,7 @@ public class QuestPanelQuestItem : MonoBehaviour
     private CommonDef.EQuestCategory m_eQuestType = CommonDef.EQuestCategory.eQC_None;
     public ScriptQuestInfo m_questInfo;
     private EventQuestInfo m_eventInfo;
-    private int m_nValue = 0;
+    public int m_nValue = 0;
     private System.DateTime m_dtCompletedTime;
 
     private bool m_bCompleted = false;
