@@ -522,7 +522,7 @@ public class UIScriptManager {
 		// 해당 탭에 있는 아이템 리스트를 추려냄
 		for(int i = 0; i < m_listShopItemInfo.Count; i++) {
 			scriptShopItemInfo = m_listShopItemInfo[i];
-			if((int)GlobalDefine.SHOP_TYPE.MEMORYCARD == scriptShopItemInfo.m_nShopTab) {
+			if((int)ShopPanelTab.ETabType.eTT_MemoryCard == scriptShopItemInfo.m_nShopTab) {
 				findComplete = false;
 				for(int j = 0; j < m_listMemoryCardPriceInfo.Count; j++) {
 					if(scriptShopItemInfo.m_nShopPos < m_listMemoryCardPriceInfo[j].m_nShopPos) {
@@ -545,7 +545,7 @@ public class UIScriptManager {
 		// 해당 탭에 있는 아이템 리스트를 추려냄
 		for(int i = 0; i < m_listShopItemInfo.Count; i++) {
 			scriptShopItemInfo = m_listShopItemInfo[i];
-			if((int)GlobalDefine.SHOP_TYPE.LCELL == scriptShopItemInfo.m_nShopTab) {
+			if((int)ShopPanelTab.ETabType.eTT_LCell == scriptShopItemInfo.m_nShopTab) {
 				findComplete = false;
 				for(int j = 0; j < m_listLCellPriceInfo.Count; j++) {
 					if(scriptShopItemInfo.m_nShopPos < m_listLCellPriceInfo[j].m_nShopPos) {
@@ -568,7 +568,7 @@ public class UIScriptManager {
 		// 해당 탭에 있는 아이템 리스트를 추려냄
 		for(int i = 0; i < m_listShopItemInfo.Count; i++) {
 			scriptShopItemInfo = m_listShopItemInfo[i];
-			if((int)GlobalDefine.SHOP_TYPE.RCOIN == scriptShopItemInfo.m_nShopTab) {
+			if((int)ShopPanelTab.ETabType.eTT_R == scriptShopItemInfo.m_nShopTab) {
 				findComplete = false;
 				for(int j = 0; j < m_listRCoinPriceInfo.Count; j++) {
 					if(scriptShopItemInfo.m_nShopPos < m_listRCoinPriceInfo[j].m_nShopPos) {
@@ -591,7 +591,7 @@ public class UIScriptManager {
 		// 해당 탭에 있는 아이템 리스트를 추려냄
 		for(int i = 0; i < m_listShopItemInfo.Count; i++) {
 			scriptShopItemInfo = m_listShopItemInfo[i];
-			if((int)GlobalDefine.SHOP_TYPE.ECAN == scriptShopItemInfo.m_nShopTab) {
+			if((int)ShopPanelTab.ETabType.eTT_ECan == scriptShopItemInfo.m_nShopTab) {
 				findComplete = false;
 				for(int j = 0; j < m_listECanPriceInfo.Count; j++) {
 					if(scriptShopItemInfo.m_nShopPos < m_listECanPriceInfo[j].m_nShopPos) {

@@ -1,0 +1,5 @@
+// MemoryCardPanelMemoryCard 콜백
+public delegate void MemoryCardPanelMemoryCard_OnClick(MemoryCardPanelMemoryCard card);
+public delegate void MemoryCardPanelMemoryCard_OnSpinStop(MemoryCardPanelMemoryCard card);
+public delegate void MemoryCardPanelMemoryCard_OnSpinChangeCard(MemoryCardPanelMemoryCard card);
+public delegate void MemoryCardPanelMemoryCard_OnSpinDecideCard(MemoryCardPanelMemoryCard card);

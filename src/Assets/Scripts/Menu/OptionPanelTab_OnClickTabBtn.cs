@@ -1,0 +1,2 @@
+// OptionPanelTab 클릭 콜백
+public delegate void OptionPanelTab_OnClickTabBtn();

@@ -1,0 +1,3 @@
+// 상점 패널 콜백
+public delegate void ShopPanelItem_OnClick();
+public delegate void ShopPanelTab_OnClickTabBtn(ShopPanelTab tab);
