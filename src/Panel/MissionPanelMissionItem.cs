@@ -372,7 +372,7 @@ public class MissionPanelMissionItem : MonoBehaviour
         if(10000 < m_scriptInfo.m_nID 
             && 10101 == m_scriptInfo.m_nID)
         {
-            GlobalObj.networkBridge.send_CG_RANKING_LIST((int)CommonDef.STAGE_TYPE.ST_BOSS);
+            GlobalObj.networkBridge.send_CG_RANKING_LIST((int)NetworkDefine._RANK_TYPE.RANK_TYPE_SPEED_ALL);
         }
     }
 

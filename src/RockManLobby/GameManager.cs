@@ -18,6 +18,9 @@ public class GameManager : MonoBehaviour
 	public const int BOSS_OBJ = 5;
 	public const int PLAYER_OBJ = 6;
 
+	// 关卡类型 (GameEndInfo.nStageType : 0 普通, 2 = 按时间排行的关卡, NetworkDefine._RANK_TYPE.RANK_TYPE_SPEED_ALL)
+	public enum STAGE_ACTION { NORMAL = 0, BOSS = 2 };
+
 	public static PlayData m_sPlayData;
 	public static PlayerMode m_ePlayerMode;
 

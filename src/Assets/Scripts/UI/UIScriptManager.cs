@@ -342,9 +342,9 @@ public class UIScriptManager {
 	
 	public int GetStageType(int missionID) {
 		if(10101 == missionID) {
-			return (int) CommonDef.STAGE_TYPE.ST_BOSS;
+			return (int) GameManager.STAGE_ACTION.BOSS;
 		}
-		return (int) CommonDef.STAGE_TYPE.ST_NONE;
+		return (int) GameManager.STAGE_ACTION.NORMAL;
 	}
 	
 	private void ReadScriptMemoryCardInfo() {
