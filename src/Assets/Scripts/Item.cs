@@ -88,7 +88,7 @@ public class Item : MonoBehaviour
 				break;
 
 			case 2:
-				cCollider.gameObject.SendMessage("RecvActValue", m_fHP, SendMessageOptions.DontRequireReceiver);
+				cCollider.gameObject.SendMessage("RecvActValue", Mathf.RoundToInt(m_fHP), SendMessageOptions.DontRequireReceiver);
 				GameManager.m_sCameraManager.PlayEffSound(3);
 				break;
 			}

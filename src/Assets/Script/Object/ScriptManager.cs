@@ -426,7 +426,7 @@ public class ScriptManager : MonoBehaviour
 		}
 		else if (m_bExe && sToken.Equals("HP"))					//HP設定
 		{
-			GameManager.m_oPlayer.SendMessage("RecvHP", int.Parse(GetToken(m_nExe, 1)), SendMessageOptions.DontRequireReceiver);
+			GameManager.m_oPlayer.SendMessage("RecvHP", float.Parse(GetToken(m_nExe, 1)), SendMessageOptions.DontRequireReceiver);
 			m_nExe++;
 		}
 		else if (m_bExe && sToken.Equals("KEY"))				//入力キー取得
