@@ -179,7 +179,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool found = Messages.Send(this, methodName, value, true);
+			bool found = Messages.Send(this, methodName, value);
 			Messages.CheckReceiver(found, methodName, options);
 		}
 
@@ -190,7 +190,7 @@ namespace UnityEngine
 		{
 			bool found = false;
 			for (Transform t = m_transform; t != null; t = t.m_parent)
-				found |= Messages.Send(t.m_gameObject, methodName, value, true);
+				found |= Messages.Send(t.m_gameObject, methodName, value);
 			Messages.CheckReceiver(found, methodName, options);
 		}
 
@@ -205,7 +205,7 @@ namespace UnityEngine
 		bool Broadcast(string methodName, object parameter)
 		{
 			if (!activeInHierarchy) return false;
-			bool found = Messages.Send(this, methodName, parameter, true);
+			bool found = Messages.Send(this, methodName, parameter);
 			foreach (Transform child in m_transform.m_children.ToArray())
 				found |= child.m_gameObject.Broadcast(methodName, parameter);
 			return found;

@@ -96,7 +96,7 @@ namespace UnityEngine
 		}
 
 		// SendMessage on one GameObject: every MonoBehaviour of an active object, enabled or not (as Unity).
-		internal static bool Send(GameObject go, string name, object value, bool unused)
+		internal static bool Send(GameObject go, string name, object value)
 		{
 			if ((object)go == null || go.m_destroyed || go.m_isAsset || !go.activeInHierarchy) return false;
 			bool found = false;

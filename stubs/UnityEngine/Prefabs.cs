@@ -106,9 +106,9 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
-			if (t.IsValueType) return t.Namespace == "UnityEngine" || t.IsSerializable;
+			if (t.IsValueType) return t.Namespace == "UnityEngine" || (t.IsSerializable && !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal));
 			if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericType) return false;
-			return t.IsSerializable;
+			return t.IsSerializable && !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal);   // the script's own [Serializable] classes
 		}
 
 		static object CopyValue(object value, Type declared, Func<Object, Object> remap)
@@ -141,7 +141,21 @@ namespace UnityEngine
 
 		#region Prefab files
 		// Path -> the prefab asset. Cached by Resources.Load.
+		static readonly Dictionary<string, GameObject> s_assets = new Dictionary<string, GameObject>();
+		internal static void ClearCache() { lock (s_assets) s_assets.Clear(); }
+
 		internal static GameObject LoadAsset(string path)
+		{
+			lock (s_assets)
+			{
+				if (s_assets.TryGetValue(path, out GameObject cached)) return cached;
+				GameObject asset = ReadAsset(path);
+				if (asset != null) s_assets[path] = asset;
+				return asset;
+			}
+		}
+
+		static GameObject ReadAsset(string path)
 		{
 			string file = Path.Combine(Engine.ResourcesRoot, path + ".prefab.json");
 			if (!File.Exists(file)) return null;
@@ -196,22 +210,55 @@ namespace UnityEngine
 		}
 
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+		static bool s_referencesLoaded;
+
+		// A component type by full or simple name in any loaded assembly (a full-name match first; the assemblies the
+		// loaded ones reference are loaded on the first miss).
 		internal static Type FindType(string name)
 		{
 			lock (s_types)
 			{
 				if (s_types.TryGetValue(name, out Type found)) return found;
-				foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+				found = Search(name);
+				if (found == null && !s_referencesLoaded)
 				{
-					Type[] types;
-					try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }
-					foreach (Type t in types)
-						if ((t.FullName == name || t.Name == name) && typeof(Object).IsAssignableFrom(t)) { found = t; break; }
-					if (found != null) break;
+					s_referencesLoaded = true;
+					LoadReferences();
+					found = Search(name);
 				}
 				if (found != null) s_types[name] = found;
 				return found;
 			}
+		}
+
+		static Type Search(string name)
+		{
+			Type bySimpleName = null;
+			foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }
+				foreach (Type t in types)
+				{
+					if (!typeof(Object).IsAssignableFrom(t)) continue;
+					if (t.FullName == name) return t;
+					if (t.Name == name && bySimpleName == null) bySimpleName = t;
+				}
+			}
+			return bySimpleName;
+		}
+
+		static void LoadReferences()
+		{
+			Queue<Assembly> todo = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+			HashSet<string> seen = new HashSet<string>();
+			foreach (Assembly a in todo) seen.Add(a.GetName().Name);
+			while (todo.Count > 0)
+				foreach (AssemblyName r in todo.Dequeue().GetReferencedAssemblies())
+				{
+					if (!seen.Add(r.Name) || r.Name.StartsWith("System", StringComparison.Ordinal) || r.Name.StartsWith("Microsoft", StringComparison.Ordinal)) continue;
+					try { todo.Enqueue(Assembly.Load(r)); } catch (Exception) { }
+				}
 		}
 
 		static void SetFields(Component c, JsonElement ce, GameObject root, string where)

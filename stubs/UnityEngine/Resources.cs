@@ -14,7 +14,7 @@ namespace UnityEngine
 		static readonly Dictionary<(string, Type), Object> s_cache = new Dictionary<(string, Type), Object>();
 		static readonly string[] s_textExtensions = { ".txt", ".bytes", ".xml", ".json", ".csv" };
 
-		internal static void ClearCache() { lock (s_cache) s_cache.Clear(); }
+		internal static void ClearCache() { lock (s_cache) s_cache.Clear(); Prefabs.ClearCache(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }

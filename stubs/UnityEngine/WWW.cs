@@ -15,7 +15,6 @@ namespace UnityEngine
 		volatile bool m_isDone;
 		byte[] m_bytes = new byte[0];
 		string m_error;
-		bool m_bundle;
 		AssetBundle m_assetBundle;
 		Texture2D m_texture;
 
@@ -38,7 +37,7 @@ namespace UnityEngine
 		}
 
 		// The cache is not kept: it downloads each time.
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url) { m_bundle = true }; }
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
 		public string url { get { return m_url; } }
 		public bool isDone { get { return m_isDone; } }

@@ -95,6 +95,8 @@ public class NetworkManager
         if (!m_tcpClient.Connected)
             return;
 
+        try // as under Unity's Mono: a read on a closed socket ends this thread, not the program
+        {
         while (true)
         {
             if (m_bHeaderMode)
@@ -150,6 +152,8 @@ public class NetworkManager
                 remainder = headerlen;
             }
         }
+        }
+        catch (System.Exception) { }
     }
 
     //패킷을 다 읽었으면 큐에 넣어놔서 MainThread에서 소비해야 된다.
