@@ -5,9 +5,40 @@ using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
-// NetworkManager's framing: a 12-byte header whose first two bytes (little-endian) give the body length.
-public class NetworkManagerTests
+// The packet layer: PacketWriter/PacketReader byte layout, and NetworkManager's framing (a 12-byte header whose first
+// two bytes, little-endian, give the body length).
+public class NetworkTests
 {
+	[Fact]
+	public void WriterAndReaderRoundTripEveryPrimitive()
+	{
+		DateTime when = new DateTime(2026, 12, 10, 9, 30, 0, DateTimeKind.Utc);
+		PacketWriter w = new PacketWriter();
+		w.SetBool(true);
+		w.SetByte(200);
+		w.SetInt16(65000);
+		w.SetInt32(-123456);
+		w.SetInt64(1234567890123L);
+		w.SetBytes(new byte[] { 7, 8, 9 });
+		w.SetStringToUTF8("록맨 Rock");
+		w.SetInt32(GlobalObj.DateTimeToUnixTimeStamp(when));
+		Assert.Equal(1 + 1 + 2 + 4 + 8 + (2 + 3) + (2 + 11) + 4, w.GetSize());
+
+		PacketReader r = new PacketReader();
+		r.SetData(w.GetData());
+		Assert.True(r.GetBool());
+		Assert.Equal(200, r.GetByte());
+		Assert.Equal(65000, r.GetUInt16());
+		Assert.Equal(-123456, r.GetInt32());
+		Assert.Equal(1234567890123L, r.GetInt64());
+		Assert.Equal(3, r.GetInt16());
+		byte[] bytes = new byte[3];
+		r.GetBytes(bytes, 3);
+		Assert.Equal(new byte[] { 7, 8, 9 }, bytes);
+		Assert.Equal("록맨 Rock", r.GetStringToUTF8());
+		Assert.Equal(when, r.GetDateTime().ToUniversalTime());
+	}
+
 	class Listener : INetworkEventListener
 	{
 		public bool bConnected;
