@@ -1,0 +1,144 @@
+// The start (host): does the Unity player's part for RockMan and no more. It takes the settings from its command line,
+// installs the phone's native plug-in stand-in, registers the two scenes, loads RockManLobby and runs frames in real
+// time (60 a second). Standard input stands in for the touch screen and the keys, one command a line, applied on the
+// main thread between frames:
+//   click <object name or path>   a touch through UICamera      type <object> <text>   an NGUI input field (or label)
+//   key <KeyCode>                 down this frame, up the next  wait <seconds>         game time before the next command
+//   look                          the panels shown, their labels and buttons            quit   Application.Quit
+// With no input it runs until `quit` or Application.Quit. Exceptions thrown by game code inside a frame are printed by
+// the engine ([Error] ...) and the frames go on, as in Unity.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	const string kUsage = "usage: host [--server <ip>:<port>] [--http <port>] [--data <folder>] [--device <id>]";
+
+	static int s_waitUntilFrame;
+	static readonly List<KeyCode> s_keysDown = new List<KeyCode>();
+
+	static int Main(string[] args)
+	{
+		string server = null, data = "rockman-data";
+		int httpPort = 8888;
+		Engine.DeviceUniqueIdentifier = "host-device";
+		for (int i = 0; i < args.Length; i += 2)
+		{
+			string value = i + 1 < args.Length ? args[i + 1] : null;
+			if (value == null) { Console.Error.WriteLine(kUsage); return 2; }
+			switch (args[i])
+			{
+				case "--server": server = value; break;
+				case "--http": httpPort = int.Parse(value); break;
+				case "--data": data = value; break;
+				case "--device": Engine.DeviceUniqueIdentifier = value; break;
+				default: Console.Error.WriteLine(kUsage); return 2;
+			}
+		}
+		Engine.PersistentDataPath = Path.GetFullPath(data);
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+		if (server != null)
+		{
+			// The game server, and the web addresses (load balancer, notice list) on the same machine's HTTP port.
+			int colon = server.LastIndexOf(':');
+			MobileDef.sGameServerIP = server.Substring(0, colon);
+			MobileDef.nGameServerPort = int.Parse(server.Substring(colon + 1));
+			MobileDef.sLoadBalanceUrl = "http://" + MobileDef.sGameServerIP + ":" + httpPort;
+			MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
+		}
+
+		AndroidNativePlugin.Install();
+		Engine.RegisterScene("RockManLobby", Scenes.BuildLobby);
+		Engine.RegisterScene("RockMan", Scenes.BuildGame);
+		Engine.LoadScene("RockManLobby");
+
+		ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
+		Thread reader = new Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) commands.Enqueue(line); });
+		reader.IsBackground = true;
+		reader.Start();
+
+		Stopwatch clock = Stopwatch.StartNew();
+		bool quit = false;
+		for (long frames = 1; !quit && !Engine.QuitRequested; frames++)
+		{
+			while (!quit && Engine.FrameCount >= s_waitUntilFrame && commands.TryDequeue(out string line))
+			{
+				try { quit = Apply(line.Trim()); }
+				catch (Exception e) { Console.WriteLine("[Error] " + line + ": " + e); }
+			}
+			if (quit) Application.Quit();
+
+			KeyCode[] released = s_keysDown.ToArray();
+			s_keysDown.Clear();
+			Engine.RunFrame();
+			foreach (KeyCode k in released) Engine.KeyUp(k);
+
+			long sleep = frames * 1000 / 60 - clock.ElapsedMilliseconds;
+			if (sleep > 0) Thread.Sleep((int)sleep);
+		}
+		return 0;
+	}
+
+	// One command line; true for quit.
+	static bool Apply(string line)
+	{
+		if (line.Length == 0 || line.StartsWith("#")) return false;
+		string[] parts = line.Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		string arg = parts.Length > 1 ? parts[1].Trim() : "";
+		switch (parts[0])
+		{
+			case "quit":
+				return true;
+			case "wait":
+				s_waitUntilFrame = Engine.FrameCount + (int)Math.Ceiling(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) * 60f - 1e-3);
+				break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), arg, true);
+				Engine.KeyDown(key);
+				s_keysDown.Add(key);
+				Console.WriteLine("key " + key + ": down");
+				break;
+			case "click":
+				Click(arg);
+				break;
+			case "type":
+				TypeText(arg);
+				break;
+			case "look":
+				Look.Print();
+				break;
+			default:
+				Console.WriteLine("unknown command: " + line + "  (click, type, key, wait, look, quit)");
+				break;
+		}
+		return false;
+	}
+
+	static void Click(string name)
+	{
+		GameObject go = Look.FindActive(name);
+		if (go == null) { Console.WriteLine("click " + name + ": no active object of that name or path"); return; }
+		if (UICamera.SimulateClick(go)) Console.WriteLine("click " + name + ": touched " + Look.PathOf(go.transform));
+		else Console.WriteLine("click " + name + ": the touch does not reach " + Look.PathOf(go.transform)
+			+ (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"));
+	}
+
+	static void TypeText(string arg)
+	{
+		int space = arg.IndexOfAny(new[] { ' ', '\t' });
+		string name = space < 0 ? arg : arg.Substring(0, space);
+		string text = space < 0 ? "" : arg.Substring(space + 1);
+		GameObject go = Look.FindActive(name);
+		UIInput input = go != null ? go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>() : null;
+		UILabel label = go != null ? go.GetComponent<UILabel>() : null;
+		if (input != null) input.value = text;
+		else if (label != null) label.text = text;
+		else { Console.WriteLine("type " + name + ": no active input field (UIInput) or label of that name or path"); return; }
+		Console.WriteLine("type " + name + ": \"" + text + "\" into " + Look.PathOf(go.transform));
+	}
+}

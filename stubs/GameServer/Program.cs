@@ -1,0 +1,39 @@
+// Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
+// dotnet run --project stubs/GameServer -- [--port 10001] [--http 8888] [--data <Info folder>]
+// Runs until Enter is pressed or the process is stopped (Ctrl+C).
+using System;
+using System.Threading;
+
+namespace GameServer
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int port = 10001, http = 8888;
+			string data = null;
+			for (int i = 0; i < args.Length; i++)
+			{
+				string next = i + 1 < args.Length ? args[i + 1] : null;
+				switch (args[i])
+				{
+					case "--port": port = int.Parse(next); i++; break;
+					case "--http": http = int.Parse(next); i++; break;
+					case "--data": data = next; i++; break;
+					default:
+						Console.Error.WriteLine("usage: GameServer [--port 10001] [--http 8888] [--data <Info folder>]");
+						return 2;
+				}
+			}
+
+			Server server = new Server();
+			server.Start(port, http, data);
+			ManualResetEvent quit = new ManualResetEvent(false);
+			Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
+			new Thread(() => { if (Console.In.ReadLine() != null) quit.Set(); }) { IsBackground = true }.Start();
+			quit.WaitOne();
+			server.Stop();
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,170 @@
+// Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
+// The server: a TCP listener on 127.0.0.1 (game and billing packets on the same port; an HTTP GET there is answered as
+// on the HTTP port), one thread per connection, the record store and tables shared under one lock, and the HTTP
+// responder. Usable in-process:
+//   var server = new GameServer.Server(); var ports = server.Start(0, 0, null); ... server.Stop();
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace GameServer
+{
+	public class Session
+	{
+		public TcpClient Client;
+		public NetworkStream Stream;
+		public UserRecord User;
+		public string Peer;
+		public readonly object SendLock = new object();
+	}
+
+	public partial class Server
+	{
+		public RecordStore Store { get; private set; }
+		public Tables Tables { get; private set; }
+		public int TcpPort { get; private set; }
+		public int HttpPort { get; private set; }
+		public TextWriter Output = Console.Out;		// one line per request and per answer; null = quiet
+
+		TcpListener m_listener;
+		HttpResponder m_http;
+		readonly List<Session> m_sessions = new List<Session>();
+		volatile bool m_running;
+
+		// Binds 127.0.0.1:<tcpPort> and 127.0.0.1:<httpPort> (0 = a free port) and loads the tables from <dataDir>
+		// (null = src/Assets/Resources/Info found upward). Returns the bound ports.
+		public (int TcpPort, int HttpPort) Start(int tcpPort, int httpPort, string dataDir)
+		{
+			Tables = Tables.Load(dataDir);
+			Store = new RecordStore();
+			Log("tables from " + (Tables.Folder ?? "(none found)") + ": " + Tables.Robots.Count + " robots, " + Tables.Cards.Count
+				+ " cards, " + Tables.Shop.Count + " shop items, " + Tables.Missions.Count + " missions, "
+				+ (Tables.Quests.Count + Tables.DailyQuests.Count + Tables.WeekQuests.Count) + " quests, " + Tables.AttendRewards.Count + " attendance days");
+
+			m_listener = new TcpListener(IPAddress.Loopback, tcpPort);
+			m_listener.Start();
+			TcpPort = ((IPEndPoint)m_listener.LocalEndpoint).Port;
+			m_http = new HttpResponder(this);
+			HttpPort = m_http.Start(httpPort);
+			m_running = true;
+			new Thread(AcceptLoop) { IsBackground = true, Name = "GameServer accept" }.Start();
+			Log("listening: tcp 127.0.0.1:" + TcpPort + ", http 127.0.0.1:" + HttpPort);
+			return (TcpPort, HttpPort);
+		}
+
+		public void Stop()
+		{
+			m_running = false;
+			try { m_listener?.Stop(); } catch (SocketException) { }
+			m_http?.Stop();
+			lock (m_sessions)
+			{
+				foreach (Session s in m_sessions) s.Client.Close();
+				m_sessions.Clear();
+			}
+			Log("stopped");
+		}
+
+		void AcceptLoop()
+		{
+			while (m_running)
+			{
+				TcpClient client;
+				try { client = m_listener.AcceptTcpClient(); }
+				catch (SocketException) { return; }
+				catch (ObjectDisposedException) { return; }
+				client.NoDelay = true;
+				Session s = new Session { Client = client, Stream = client.GetStream(), Peer = client.Client.RemoteEndPoint.ToString() };
+				lock (m_sessions) m_sessions.Add(s);
+				Log("connect " + s.Peer);
+				new Thread(() => Serve(s)) { IsBackground = true, Name = "GameServer " + s.Peer }.Start();
+			}
+		}
+
+		// The server never closes a connection first: the client does.
+		void Serve(Session s)
+		{
+			ushort type;
+			byte[] body;
+			if (StartsWithGet(s.Client))
+			{
+				// the web addresses answer on this port too, so one address can serve all three
+				lock (m_sessions) m_sessions.Remove(s);
+				m_http.Serve(s.Client);
+				return;
+			}
+			while (m_running && Framing.Read(s.Stream, out type, out body))
+			{
+				Log("recv " + PacketType.Name(type) + " (" + body.Length + " bytes) from " + Who(s));
+				try
+				{
+					lock (Store.Lock) Handle(s, type, body);
+				}
+				catch (Exception e)
+				{
+					// a short or malformed body: no answer, the connection stays
+					Log("bad " + PacketType.Name(type) + " (" + e.GetType().Name + ": " + e.Message + ")");
+				}
+			}
+			lock (m_sessions) m_sessions.Remove(s);
+			s.Client.Close();
+			Log("disconnect " + Who(s));
+		}
+
+		// Peeks at the first four bytes: "GET " is an HTTP request (as a packet header it would be nonsense).
+		static bool StartsWithGet(TcpClient client)
+		{
+			byte[] peek = new byte[4];
+			try
+			{
+				int got;
+				while ((got = client.Client.Receive(peek, 0, 4, SocketFlags.Peek)) > 0 && got < 4) Thread.Sleep(5);
+				return got == 4 && peek[0] == 'G' && peek[1] == 'E' && peek[2] == 'T' && peek[3] == ' ';
+			}
+			catch (SocketException) { return false; }
+			catch (ObjectDisposedException) { return false; }
+		}
+
+		void Send(Session s, ushort type, PacketWriter w)
+		{
+			byte[] body = w.ToArray();
+			byte[] frame = Framing.Frame(type, body);
+			string result = type == PacketType.CG_BROADCASTING || body.Length < 4 ? "" : " result " + BitConverter.ToInt32(body, 0);
+			try
+			{
+				lock (s.SendLock) s.Stream.Write(frame, 0, frame.Length);
+				Log("send " + PacketType.Name(type) + result + " (" + body.Length + " bytes) to " + Who(s));
+			}
+			catch (IOException) { Log("send " + PacketType.Name(type) + " failed: " + Who(s) + " is gone"); }
+			catch (ObjectDisposedException) { }
+		}
+
+		Session FindSession(UserRecord u)
+		{
+			lock (m_sessions) return m_sessions.FindLast(x => x.User == u);
+		}
+
+		// A server push to a connected user (e.g. CG_ADMIN_NOTICE, CG_BROADCASTING); false when not connected.
+		public bool PushTo(long userId, ushort type, byte[] body)
+		{
+			UserRecord u;
+			lock (Store.Lock) u = Store.Find(userId);
+			Session s = u != null ? FindSession(u) : null;
+			if (s == null) return false;
+			Send(s, type, new PacketWriter().Raw(body));
+			return true;
+		}
+
+		static string Who(Session s) { return s.User != null ? "user " + s.User.UserId : s.Peer; }
+
+		internal void Log(string line)
+		{
+			TextWriter o = Output;
+			if (o == null) return;
+			lock (this) o.WriteLine("[GameServer] " + line);
+		}
+	}
+}
