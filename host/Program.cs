@@ -4,9 +4,12 @@
 // main thread between frames:
 //   click <object name or path>   a touch through UICamera      type <object> <text>   an NGUI input field (or label)
 //   key <KeyCode>                 down this frame, up the next  wait <seconds>         game time before the next command
-//   look                          the panels shown, their labels and buttons            quit   Application.Quit
+//   look                          the panels shown: labels, input fields, buttons       quit   Application.Quit
 // With no input it runs until `quit` or Application.Quit. Exceptions thrown by game code inside a frame are printed by
 // the engine ([Error] ...) and the frames go on, as in Unity.
+// Settings: --server <ip>:<port> points MobileDef's game server and its two web addresses (load balancer, notice list)
+// at it; --data <folder> is persistentDataPath (default ./rockman-data); --device <id> is deviceUniqueIdentifier
+// (default host-device).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -17,7 +20,7 @@ using UnityEngine;
 
 static class Program
 {
-	const string kUsage = "usage: host [--server <ip>:<port>] [--http <port>] [--data <folder>] [--device <id>]";
+	const string kUsage = "usage: host [--server <ip>:<port>] [--data <folder>] [--device <id>]";
 
 	static int s_waitUntilFrame;
 	static readonly List<KeyCode> s_keysDown = new List<KeyCode>();
@@ -25,7 +28,6 @@ static class Program
 	static int Main(string[] args)
 	{
 		string server = null, data = "rockman-data";
-		int httpPort = 8888;
 		Engine.DeviceUniqueIdentifier = "host-device";
 		for (int i = 0; i < args.Length; i += 2)
 		{
@@ -34,7 +36,6 @@ static class Program
 			switch (args[i])
 			{
 				case "--server": server = value; break;
-				case "--http": httpPort = int.Parse(value); break;
 				case "--data": data = value; break;
 				case "--device": Engine.DeviceUniqueIdentifier = value; break;
 				default: Console.Error.WriteLine(kUsage); return 2;
@@ -44,17 +45,17 @@ static class Program
 		Directory.CreateDirectory(Engine.PersistentDataPath);
 		if (server != null)
 		{
-			// The game server, and the web addresses (load balancer, notice list) on the same machine's HTTP port.
+			// The game server, and its web addresses (load balancer, notice list): the server answers HTTP on the same port.
 			int colon = server.LastIndexOf(':');
 			MobileDef.sGameServerIP = server.Substring(0, colon);
 			MobileDef.nGameServerPort = int.Parse(server.Substring(colon + 1));
-			MobileDef.sLoadBalanceUrl = "http://" + MobileDef.sGameServerIP + ":" + httpPort;
+			MobileDef.sLoadBalanceUrl = "http://" + server;
 			MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
 		}
 
 		AndroidNativePlugin.Install();
 		Engine.RegisterScene("RockManLobby", Scenes.BuildLobby);
-		Engine.RegisterScene("RockMan", Scenes.BuildGame);
+		Engine.RegisterScene("RockMan", RockManScene.Build);
 		Engine.LoadScene("RockManLobby");
 
 		ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
@@ -63,19 +64,19 @@ static class Program
 		reader.Start();
 
 		Stopwatch clock = Stopwatch.StartNew();
-		bool quit = false;
-		for (long frames = 1; !quit && !Engine.QuitRequested; frames++)
+		for (long frames = 1; !Engine.QuitRequested; frames++)
 		{
-			while (!quit && Engine.FrameCount >= s_waitUntilFrame && commands.TryDequeue(out string line))
+			while (!Engine.QuitRequested && Engine.FrameCount >= s_waitUntilFrame && commands.TryDequeue(out string line))
 			{
-				try { quit = Apply(line.Trim()); }
-				catch (Exception e) { Console.WriteLine("[Error] " + line + ": " + e); }
+				try { if (Apply(line.Trim())) Application.Quit(); }
+				catch (Exception e) { Console.WriteLine("[Error] " + line + ": " + e.Message); }
 			}
-			if (quit) Application.Quit();
+			if (Engine.QuitRequested) break;
 
 			KeyCode[] released = s_keysDown.ToArray();
 			s_keysDown.Clear();
-			Engine.RunFrame();
+			try { Engine.RunFrame(); }
+			catch (Exception e) { Console.WriteLine("[Error] " + e); }   // the engine reports the game's own exceptions itself
 			foreach (KeyCode k in released) Engine.KeyUp(k);
 
 			long sleep = frames * 1000 / 60 - clock.ElapsedMilliseconds;

@@ -1,4 +1,5 @@
-// The host's scene builders: the root objects each Unity scene file held, with their serialized values.
+// The host's RockManLobby scene builder: the root objects the Unity scene file held, with their serialized values
+// (the RockMan scene: RockManScene.cs).
 using UnityEngine;
 
 static class Scenes
@@ -11,11 +12,5 @@ static class Scenes
 	{
 		LoadUI loadUI = new GameObject("LoadUI").AddComponent<LoadUI>();
 		loadUI.UIRootPfbObj = Resources.Load("UI/Prefabs/UIRoot", typeof(GameObject)) as GameObject;
-	}
-
-	// RockMan (the game): a placeholder until its builder is written.
-	public static void BuildGame()
-	{
-		Debug.Log("scene RockMan: no builder yet (placeholder)");
 	}
 }
