@@ -8,7 +8,7 @@ using System.Text;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-static class Look
+public static class Look
 {
 	public static void Print()
 	{

@@ -124,9 +124,13 @@ static class Program
 	{
 		GameObject go = Look.FindActive(name);
 		if (go == null) { Console.WriteLine("click " + name + ": no active object of that name or path"); return; }
-		if (UICamera.SimulateClick(go)) Console.WriteLine("click " + name + ": touched " + Look.PathOf(go.transform));
-		else Console.WriteLine("click " + name + ": the touch does not reach " + Look.PathOf(go.transform)
-			+ (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"));
+		// inside the next frame, as NGUI delivers touches (a LoadLevel it leads to waits for the frame's end)
+		Engine.Post(() =>
+		{
+			if (UICamera.SimulateClick(go)) Console.WriteLine("click " + name + ": touched " + Look.PathOf(go.transform));
+			else Console.WriteLine("click " + name + ": the touch does not reach " + Look.PathOf(go.transform)
+				+ (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"));
+		});
 	}
 
 	static void TypeText(string arg)

@@ -2,7 +2,7 @@
 // (the RockMan scene: RockManScene.cs).
 using UnityEngine;
 
-static class Scenes
+public static class Scenes
 {
 	// RockManLobby (loaded first): LoadUI. It keeps itself across scene loads and instantiates the UIRoot prefab
 	// (Resources/UI/Prefabs/UIRoot.prefab.json) unless a "UIRoot" exists. The prefab holds the rest of the UI as one

@@ -345,6 +345,7 @@ namespace UnityEngine
 			s_pendingLoadOps.Clear();
 			foreach (MonoBehaviour mb in LiveBehaviours())
 				if (!mb.m_destroyed && mb.m_gameObject.activeInHierarchy) Messages.Call(mb, "OnLevelWasLoaded", index);
+			DestroyPending();   // what the new scene's Awake destroyed is gone before its first frame (no Start, as in Unity)
 		}
 
 		internal static void SendToAll(string method)

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The start (issue 6): RockManLobby as the host loads it runs LoadUI -> UIRoot -> every panel registers and hides,
+// then the logo, then the title: the native side answers the gate info, the notice list and the load balancer are
+// read from the web addresses, and the code waits for a touch.
+public class LobbyStartTests
+{
+	[Fact]
+	public void LobbyStartsAtTheTitleWithOnlyTheTitleShown()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.ToTitle();
+			Assert.Equal(new List<CommonDef.EPanelID> { CommonDef.EPanelID.ePID_Title, CommonDef.EPanelID.ePID_Broadcast },
+				GameRun.Shown());                                  // the logo is over, every other panel hidden
+			Assert.Equal(GlobalObj.GetLocalizeString("#UI_TITLEPANEL_MSG_WAITTOUCH"),
+				Look.FindActive("TitlePanel/MsgLbl").GetComponent<UILabel>().text);
+			Assert.Equal(GameServer.HttpResponder.Notices.Length, GlobalObj.noticeList.Count);
+			Assert.True(UICamera.AcceptsTouch);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}

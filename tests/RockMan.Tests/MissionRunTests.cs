@@ -1,0 +1,102 @@
+using System;
+using UnityEngine;
+using Xunit;
+using EPanelID = CommonDef.EPanelID;
+
+// A mission (issue 8): Home -> mission card -> Ready -> CG_GAME_START -> loading -> the RockMan scene -> the run ->
+// GameManager.SetPlayData -> back to the lobby -> the result panel -> CG_GAME_RESULT -> Home with the server's totals.
+public class MissionRunTests
+{
+	// What shows by itself (the notices 2 s after the login, the attendance event, first-time tutorials, reward
+	// dialogs), closed the way a person closes them, until none has come for 2 s.
+	static void DismissPopups(GameRun run)
+	{
+		var closers = new (EPanelID panel, string button)[] { (EPanelID.ePID_InfoDlg, "OkBtn"), (EPanelID.ePID_Notice, "NoticeCloseBtn"),
+			(EPanelID.ePID_Attendance, "AttendanceCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
+		for (float quiet = 0f; quiet < 2f; )
+		{
+			var shown = Array.Find(closers, c => GameRun.IsShown(c.panel));
+			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
+			Engine.RunSeconds(0.5f);
+			run.Click(shown.button);
+			Engine.RunSeconds(0.5f);
+			quiet = 0f;
+		}
+	}
+
+	// From the title to the running game: mission 1-1's card and start button, Ready, the State panel's start button,
+	// then the in-game tutorial, which holds the run (GameManager.SetStop) until its last page.
+	static GameRun StartMission(out int rcoin)
+	{
+		GameRun run = new GameRun((store, device) => store.GetOrCreate(device).Name = "RunFan");
+		run.ToTitle();
+		run.Click("TitleSpr");
+		run.RunUntil(GameRun.AtHome, 15f, "Home");
+		DismissPopups(run);
+		int ecan = run.Record.ECan, plays = run.Record.PlayCnt;
+		rcoin = run.Record.RCoin;
+		MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == "1-1");
+		run.Click(mission.gameObject);
+		run.Click(mission.m_startBtnObj);
+		run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Ready), 5f, "Ready");
+		run.Click("StatePanel/StartBtn");
+		run.RunUntil(() => Application.loadedLevelName == "RockMan", 20f, "the RockMan scene");
+		DismissPopups(run);
+		Assert.Equal(new[] { ecan - 1, plays + 1 }, new[] { run.Record.ECan, run.Record.PlayCnt });   // CG_GAME_START
+		Assert.Equal(new[] { ecan - 1, plays + 1 }, new[] { GlobalObj.myInfo.nECan, GlobalObj.myInfo.nPlayCnt });
+		return run;
+	}
+
+	// The result panel until its close button (shown when its animation ends), then Home and its reward dialogs.
+	static void CloseResult(GameRun run)
+	{
+		run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Result), 5f, "the result panel");
+		GameObject close = null;
+		run.RunUntil(() => (close = Look.FindActive("ResultCloseBtn")) != null, 20f, "the result's close button");
+		run.Click(close);
+		run.RunUntil(GameRun.AtHome, 10f, "Home again");
+		DismissPopups(run);                                        // the reward dialogs add their rewards on OK
+	}
+
+	[Fact]
+	public void ClearedMissionReachesTheServerAndHome()
+	{
+		using (GameRun run = StartMission(out int rcoin))
+		{
+			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 120f, "the mission ends");
+			Assert.True(GlobalObj.gameEndInfo.bMissionResult);
+			CloseResult(run);
+
+			Assert.Equal(new[] { 101, 102 }, new[] { run.Record.ClearMission, run.Record.CurMission });
+			Assert.Equal(new[] { 101, 102 }, new[] { GlobalObj.myInfo.nClearMission, GlobalObj.myInfo.nCurMission });
+			Assert.True(run.Record.RCoin > rcoin + GlobalObj.gameEndInfo.nRCoin);   // the coins and the clear reward
+			Assert.Equal(run.Record.RCoin, GlobalObj.myInfo.nRCoin);
+			Assert.Equal(run.Record.Mission(101).BestScore, GlobalObj.missionResultList.Find(101).m_nScore);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	// PausePanel's exit: SetPlayData(false), the failure tab, CG_GAME_RESULT not cleared: only the coins count.
+	[Fact]
+	public void PauseAndExitEndTheMissionAsAFailure()
+	{
+		using (GameRun run = StartMission(out int rcoin))
+		{
+			run.RunUntil(() => GameManager.IsMode(PlayerMode.RUNNING), 10f, "running");
+			Engine.RunSeconds(3f);
+			run.Click("PauseBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Pause), 5f, "the pause panel");
+			Assert.True(GameManager.IsPause());
+			run.Click("ExitBtn");
+			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 10f, "back to the lobby");
+			Assert.False(GlobalObj.gameEndInfo.bMissionResult);
+			CloseResult(run);
+
+			Assert.Equal(0, run.Record.ClearMission);
+			Assert.Equal(101, GlobalObj.myInfo.nCurMission);
+			Assert.Equal(rcoin + GlobalObj.gameEndInfo.nRCoin, run.Record.RCoin);
+			Assert.Equal(run.Record.RCoin, GlobalObj.myInfo.nRCoin);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
