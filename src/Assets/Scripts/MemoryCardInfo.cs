@@ -20,8 +20,13 @@ public class MemoryCardList
 		get { return m_list.Count; }
 	}
 
+	// 같은 카드(ID)는 한 번만 (합성 결과는 recv_CG_COMBINE_CARD 와 보상창 확인에서 두 번 들어온다)
 	public void Add(MemoryCardInfo info)
 	{
+		if (null != Find(info.lID))
+		{
+			return;
+		}
 		m_list.Add(info);
 	}
 

@@ -40,15 +40,17 @@ public class UserInfo : Observer<observer_UpdateUserInfo>
 	public string sName;
 	public Texture profileTex;
 
-	public int nLCell;
-	public int nRCoin;
-	public int nECan;
-	public int nHeart;
+	// 재화와 로봇은 바뀌면 옵저버에 알린다 (상점, 보상, 로봇 선택은 값만 바꾼다: 라벨, 상태 패널, 로봇 상점 표시)
+	private int m_nLCell, m_nRCoin, m_nECan, m_nHeart, m_nRobotFlag, m_nMyRobotType, m_nPartnerRobotType;
+	public int nLCell { get { return m_nLCell; } set { m_nLCell = value; SetNotify(); } }
+	public int nRCoin { get { return m_nRCoin; } set { m_nRCoin = value; SetNotify(); } }
+	public int nECan { get { return m_nECan; } set { m_nECan = value; SetNotify(); } }
+	public int nHeart { get { return m_nHeart; } set { m_nHeart = value; SetNotify(); } }
 	public int nStar;
 
-	public int nRobotFlag;							// 보유 로봇 (로봇 타입 1 부터 비트 0 부터)
-	public int nMyRobotType;
-	public int nPartnerRobotType;
+	public int nRobotFlag { get { return m_nRobotFlag; } set { m_nRobotFlag = value; SetNotify(); } }	// 보유 로봇 (로봇 타입 1 부터 비트 0 부터)
+	public int nMyRobotType { get { return m_nMyRobotType; } set { m_nMyRobotType = value; SetNotify(); } }
+	public int nPartnerRobotType { get { return m_nPartnerRobotType; } set { m_nPartnerRobotType = value; SetNotify(); } }
 	public long lMyMemoryCardID;
 	public long lPartnerMemoryCardID;
 	public int nMemoryCardInvenCnt;
