@@ -1,0 +1,191 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using EPanelID = CommonDef.EPanelID;
+using Object = UnityEngine.Object;
+
+// The lobby's social jobs (survey jobs-lobby.md §5 H, I, J) as a person does them from Home against the game server
+// stand-in: friends (find, add, heart, delete), the mailbox (a gift memo, a friend request declined), quests,
+// attendance, notices and the my-info panel.
+public class LobbySocialTests
+{
+	// A returning player at Home; `popups` false leaves the notices and the attendance panel for the test to handle.
+	static GameRun Home(Action<GameServer.RecordStore, GameServer.UserRecord> seed = null, bool popups = true)
+	{
+		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "SocFan"; seed?.Invoke(store, u); });
+		run.ToTitle();
+		run.Click("TitleSpr");
+		run.RunUntil(GameRun.AtHome, 15f, "Home");
+		if (popups) Dismiss(run);
+		return run;
+	}
+
+	// What shows by itself (notices, attendance, tutorials, timed dialogs), closed as a person closes it, until 2 s quiet.
+	static void Dismiss(GameRun run)
+	{
+		var closers = new (EPanelID panel, string button)[] { (EPanelID.ePID_InfoDlg, "OkBtn"), (EPanelID.ePID_Notice, "NoticeCloseBtn"),
+			(EPanelID.ePID_Attendance, "AttendanceCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
+		for (float quiet = 0f; quiet < 2f; )
+		{
+			var shown = Array.Find(closers, c => GameRun.IsShown(c.panel) && (c.panel != EPanelID.ePID_InfoDlg || Look.FindActive(c.button) != null));
+			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
+			Engine.RunSeconds(0.5f);
+			run.Click(shown.button);
+			Engine.RunSeconds(0.5f);
+			quiet = 0f;
+		}
+	}
+
+	static FriendPanelItem Friend(string list, string name)
+	{
+		return Object.FindObjectsOfType<FriendPanelItem>().FirstOrDefault(i => i.m_nameLbl.text == name && Look.PathOf(i.transform).Contains("/" + list + "/"));
+	}
+
+	// A reward dialog (InfoDlgPanel's icon form): its text and amount once it is up.
+	static string Reward(GameRun run, string what)
+	{
+		UILabel msg = null;
+		run.RunUntil(() => (msg = Look.FindActive("InfoDlgPanel/Form/Icon/MsgLbl")?.GetComponent<UILabel>()) != null, 5f, what);
+		Engine.RunSeconds(0.5f);
+		return msg.text + " " + Look.FindActive("InfoDlgPanel/Form/Icon/ValueLbl").GetComponent<UILabel>().text;
+	}
+
+	static void Confirm(GameRun run, string button, string what)
+	{
+		run.Dialog(what);
+		run.Click(button);
+		Engine.RunSeconds(1.5f);
+	}
+
+	// H: the game-friend tab lists a friend from an earlier session ("Blues"); the find tab recommends the others; inviting "Roll" makes a friend at once (the server's bot accepts),
+	// the game-friend tab lists him with a heart button, a heart goes to his mailbox and starts the cooldown; Blues is
+	// deleted from the list and the server.
+	[Fact]
+	public void AddAFriendSendAHeartAndDeleteOne()
+	{
+		GameServer.UserRecord blues = null;
+		using (GameRun run = Home((store, u) => { blues = store.FindByName("Blues"); u.Friends.Add(new GameServer.FriendLink { UserId = blues.UserId });
+			blues.Friends.Add(new GameServer.FriendLink { UserId = u.UserId }); }))
+		{
+			run.Click("FriendMenuBtn");
+			Dismiss(run);
+			run.RunUntil(() => Friend("GameFriendList", "Blues") != null, 3f, "the game-friend tab lists Blues");
+			run.Click("FindFriendTab");
+			FriendPanelItem roll = null;
+			run.RunUntil(() => (roll = Friend("FindFriendList", "Roll")) != null, 5f, "Roll is recommended");
+			Assert.Null(Friend("FindFriendList", "Blues"));                      // already a friend: not recommended
+			run.Click(roll.m_inviteBtn.gameObject);
+			Confirm(run, "YesBtn", "asked to invite");
+			GameServer.UserRecord me = run.Record;
+			Assert.NotNull(me.FindFriend(run.Server.Store.FindByName("Roll").UserId));
+
+			run.Click("GameFriendTab");
+			run.RunUntil(() => (roll = Friend("GameFriendList", "Roll")) != null && Friend("GameFriendList", "Blues") != null, 5f, "Roll and Blues listed");
+			run.Click(roll.m_sendCoinBtn.gameObject);
+			Confirm(run, "YesBtn", "asked to send a heart");
+			Assert.Contains(run.Server.Store.FindByName("Roll").Memos, m => m.Type == (byte)CommonDef.MEMO_TYPE.MT_SEND_POINT && m.SenderId == me.UserId);
+			Assert.False(roll.m_sendCoinBtn.GetComponent<BoxCollider>().enabled || roll.m_delBtn.gameObject.activeSelf);   // 24 h cooldown
+
+			run.Click(Friend("GameFriendList", "Blues").m_delBtn.gameObject);
+			Confirm(run, "YesBtn", "asked to delete");
+			run.RunUntil(() => Friend("GameFriendList", "Blues") == null, 3f, "Blues leaves the list");
+			Assert.Null(run.Record.FindFriend(blues.UserId));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	// I: the gift tab lists the welcome memo; a touch receives its 500 R-coins (dialog, counter, server) and the memo
+	// goes; a friend request declined in the message tab is deleted on the server.
+	[Fact]
+	public void ReceiveTheWelcomeGiftAndDeclineARequest()
+	{
+		using (GameRun run = Home((store, u) => u.Memos.Add(new GameServer.Memo { Id = store.NewMemoId(), Type = (byte)CommonDef.MEMO_TYPE.MT_REQ_FRIEND,
+			SenderId = store.FindByName("Blues").UserId, SenderName = "Blues", SentAt = GameServer.RecordStore.Now() })))
+		{
+			int rcoin = run.Record.RCoin;
+			run.Click("MsgBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_MsgDepository), 3f, "the mailbox");
+			MsgDepositoryPanelTab gifts = Object.FindObjectsOfType<MsgDepositoryPanelTab>().First(t => t.GetTabType() == MsgDepositoryPanelTab.EType.eT_Etc);
+			run.Click(gifts.gameObject);
+			MsgDepositoryPanelMsgItem welcome = null, request = null;
+			run.RunUntil(() => (welcome = Object.FindObjectsOfType<MsgDepositoryPanelMsgItem>().FirstOrDefault(i => i.m_msgInfo.m_nType == 12)) != null
+				&& (request = Object.FindObjectsOfType<MsgDepositoryPanelMsgItem>().FirstOrDefault(i => i.m_msgInfo.m_nType == 7)) != null, 5f, "both memos listed");
+			run.Click(welcome.gameObject);
+			Assert.Equal(GlobalObj.GetLocalizeString("#UI_MSGDEPO_MSG_RECV_RCOIN") + " 500", Reward(run, "the gift dialog"));
+			run.CloseDialog("OkBtn");
+			Assert.Equal(rcoin + 500, run.Record.RCoin);
+			Assert.Equal(rcoin + 500, GlobalObj.myInfo.nRCoin);
+			run.RunUntil(() => Object.FindObjectsOfType<MsgDepositoryPanelMsgItem>().All(i => i.m_msgInfo.m_nType != 12), 3f, "the gift leaves the list");
+
+			run.Click(request.gameObject);
+			Confirm(run, "NoBtn", "asked to accept Blues");
+			Assert.Empty(run.Record.Memos);
+			Assert.Null(run.Record.FindFriend(run.Server.Store.FindByName("Blues").UserId));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	// J: the quest panel lists the achievements; ten plays complete quest 1, whose touch claims its reward (flag and
+	// R-coins on the server, the dialog's OK adds them here); the daily tab shows its list and reset time.
+	[Fact]
+	public void ClaimACompletedQuest()
+	{
+		using (GameRun run = Home((store, u) => u.PlayCnt = 10))
+		{
+			int rcoin = run.Record.RCoin;
+			run.Click("QuestBtn");
+			QuestPanelQuestItem quest = null;
+			run.RunUntil(() => (quest = Object.FindObjectsOfType<QuestPanelQuestItem>().FirstOrDefault(q => q.m_questInfo?.m_nID == 1
+				&& Look.PathOf(q.transform).Contains("QuestPanel"))) != null, 3f, "quest 1 listed");
+			Engine.RunSeconds(0.5f);
+			Assert.Equal(GlobalObj.GetLocalizeString("#UI_QUESTPAENL_REWARD"), quest.m_progressLbl.text);
+			run.Click(quest.gameObject);
+			Assert.EndsWith(" 500", Reward(run, "the reward dialog"));
+			run.CloseDialog("OkBtn");
+			Assert.True(GameServer.UserRecord.GetBit(run.Record.QuestFlag, 1));
+			Assert.Equal(rcoin + 500, run.Record.RCoin);
+			Assert.Equal(rcoin + 500, GlobalObj.myInfo.nRCoin);
+			Assert.True(quest.m_recvRewardSpr.gameObject.activeSelf);
+
+			QuestPanelTab daily = Object.FindObjectsOfType<QuestPanelTab>().First(t => t.GetCategory() == CommonDef.EQuestCategory.eQC_Today);
+			run.Click(daily.gameObject);
+			QuestPanelQuestList list = Object.FindObjectsOfType<QuestPanelQuestList>().First(l => l.IsTab(daily));
+			Assert.Equal(new[] { 1f, 0f }, new[] { list.GetComponent<UIPanel>().alpha, quest.transform.parent.parent.GetComponent<UIPanel>().alpha });
+			Assert.StartsWith(GlobalObj.GetLocalizeString("#UI_QUESTPAENL_QUEST_RESET"), Look.FindActive("QuestPanel/TabList/DescLbl").GetComponent<UILabel>().text);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	// J: a new day's first login: the notices (today-off ticked on the first, stored in SQLite, so the next login skips them),
+	// then the attendance panel at day 1, whose rewards the server grants; my info shows the record.
+	[Fact]
+	public void NoticesTodayOffAttendanceDayOneAndMyInfo()
+	{
+		using (GameRun run = Home(null, popups: false))
+		{
+			for (int i = 0; i < 16 && !GameRun.IsShown(EPanelID.ePID_Notice); i++)   // the mission panel's tutorial first
+			{
+				Engine.RunSeconds(0.5f);
+				if (GameRun.IsShown(EPanelID.ePID_Tutorial)) run.Click("TutorialNextBtn");
+			}
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Notice), 1f, "the notices");
+			Engine.RunSeconds(0.5f);
+			run.Click("TodayOffBtn");
+			while (GameRun.IsShown(EPanelID.ePID_Notice)) { run.Click("NoticeCloseBtn"); Engine.RunSeconds(0.6f); }
+			Assert.False(GlobalObj.ShowNotification());
+			Assert.Equal(DateTime.Now.Date, GlobalObj.dbMng.GetNotificationTodayOffDateTime(SystemInfo.deviceUniqueIdentifier).Date);
+
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Attendance), 5f, "the attendance panel");
+			Assert.Equal(new[] { 1, 1 }, new[] { GlobalObj.myInfo.nAttendance, run.Record.Attendance });
+			AttendanceRewardInfo day1 = GlobalObj.scriptMng.m_listAttendanceRewardInfo[0];
+			Assert.Equal(1000 + day1.m_rewardInfo[0].m_nValue, run.Record.RCoin);
+			Dismiss(run);
+
+			run.Click("MyInfoBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_MyInfo), 3f, "my info");
+			Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "SocFan" && Look.PathOf(l.transform).Contains("MyInfoPanel"));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
