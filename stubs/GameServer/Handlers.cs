@@ -171,13 +171,17 @@ namespace GameServer
 			return w;
 		}
 
-		// One attendance event (type 1), running from yesterday for 30 days.
+		// One attendance event (type 1) and the boss mission 10101's event (type 4, EQuestConditionType.ePlayMissionParam:
+		// the mission shows in world 1 with its rank button), running from yesterday for 30 days.
 		static PacketWriter EventList()
 		{
 			int now = Now();
-			return Ok().Int32(1)
+			return Ok().Int32(2)
 				.Int32(1).Int32(1).Str("Attendance").Str("Log in every day").Byte(0)
 				.Time(now - 86400).Time(now + 30 * 86400).Int32(0).Int32(24).Int32(0).Int32(0)
+				.Int32(0).Int32(0).Int32(0).Int32(0)
+				.Int32(2).Int32(4).Str("Boss mission").Str("Boss mission ranking").Byte(0)
+				.Time(now - 86400).Time(now + 30 * 86400).Int32(0).Int32(24).Int32(0).Int32(10101)
 				.Int32(0).Int32(0).Int32(0).Int32(0);
 		}
 
@@ -185,6 +189,14 @@ namespace GameServer
 		{
 			Session other = FindSession(to);
 			if (other != null) Send(other, type, w);
+		}
+
+		// CG_BROADCASTING to every logged-in player: who got which card and how (BroadcastInfo.EType: 2 combine, 3 ticket).
+		void Broadcast(int how, UserRecord u, Card card)
+		{
+			List<Session> all;
+			lock (m_sessions) all = m_sessions.Where(x => x.User != null).ToList();
+			foreach (Session x in all) Send(x, PacketType.CG_BROADCASTING, new PacketWriter().Int32(how).Int32(card.Type).Str(u.Name));
 		}
 		#endregion
 
@@ -240,10 +252,12 @@ namespace GameServer
 			for (int i = 0; i < 11; i++) w.Int32(u.WeekValue[i]).Time(u.WeekTime[i]);
 			w.Raw(u.EventFlag);
 			Send(s, PacketType.CG_USER_DATA, w);
-			// Pushed, as no request for them exists in the client: my cards, my mission results, the event list.
+			// Pushed, as no request for them exists in the client: my cards, my mission results, the event list; and my game
+			// friends (the client asks for them only after adding one: EVENT_REQUEST_GAMEFRIENDLIST is never fired).
 			Send(s, PacketType.CG_CARD_LIST, CardList(1, u));
 			Send(s, PacketType.CG_MISSION_LIST, MissionList(u));
 			Send(s, PacketType.CG_EVENT_LIST, EventList());
+			Send(s, PacketType.CG_FRIEND_LIST, FriendList(u));
 		}
 
 		// Billing: a receipt is issued only for a purchase the client sends (purchase info and signature).
@@ -354,8 +368,9 @@ namespace GameServer
 			else err = Pay(u, item.PriceType, item.Price);
 			if (err != 0) { Answer(s, PacketType.CG_BUY_CARD, err); return; }
 			Card card = Store.NewCard(u, item.BuyType == CARD_FIXED ? FixedCardType(item.Param[0]) : RandomCardType(item.Param[0]), Tables);
+			// the client adds the card when its reward dialog is closed (InfoDlgPanel.ProcessReward): no card list after it
 			Send(s, PacketType.CG_BUY_CARD, Ok().Int32(shopId).Int32(u.LCell).Int32(u.RCoin).Int32(u.Heart).Int32(ticket).Card(card));
-			Send(s, PacketType.CG_CARD_LIST, CardList(1, u));		// this answer does not add the card on the client
+			if (ticket != 0) Broadcast(3, u, card);
 		}
 
 		void SellCard(Session s, UserRecord u, PacketReader r)
@@ -399,6 +414,7 @@ namespace GameServer
 			Card card = Store.NewCard(u, RandomCardType(grade), Tables);
 			u.CardCombine++;
 			Send(s, PacketType.CG_COMBINE_CARD, Ok().Bool(true).Int32(u.RCoin).Card(card));
+			Broadcast(2, u, card);
 		}
 
 		// Feeding up to four cards into one for experience (MemoryCardPanelComposePanel's sums and cost).

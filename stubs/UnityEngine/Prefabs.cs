@@ -189,13 +189,15 @@ namespace UnityEngine
 			if (node.TryGetProperty("rotation", out JsonElement rot)) t.localRotation = Quaternion.Euler((Vector3)ToValue(rot, typeof(Vector3), null, where));
 			if (node.TryGetProperty("scale", out JsonElement scale)) t.localScale = (Vector3)ToValue(scale, typeof(Vector3), null, where);
 			if (parent != null) { t.m_parent = parent; parent.m_children.Add(t); }
+			List<Component> listed = new List<Component>();
 			if (node.TryGetProperty("components", out JsonElement comps))
 				foreach (JsonElement ce in comps.EnumerateArray())
 				{
 					string typeName = Str(ce, "type") ?? throw new InvalidDataException(where + ": component without \"type\"");
 					Type type = FindType(typeName) ?? throw new InvalidDataException(where + ": no component type " + typeName);
-					Component c = go.GetComponent(type);
-					if (c == null || c.GetType() != type) c = go.AddComponent(type);   // a nested prefab's component of that type is overridden
+					// a nested prefab's component of that type is overridden; a second entry of one type is a second component
+					Component c = Array.Find(go.GetComponents(type), x => x.GetType() == type && !listed.Contains(x)) ?? go.AddComponent(type);
+					listed.Add(c);
 					pending.Add((c, ce, where));
 				}
 			if (node.TryGetProperty("children", out JsonElement children))

@@ -1,0 +1,250 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using EPanelID = CommonDef.EPanelID;
+
+// The lobby's other jobs (jobs-lobby §5 B, K, L, M and the ranking), as a person does them after the login: the down
+// and up menus, the money labels, the broadcast ticker, the E-can refill, the options kept in RockMan.DB, the
+// withdrawal, the first-time tutorial, the back key and its quit dialog, a lost connection, the boss mission's ranking.
+public class LobbyMiscTests
+{
+	static readonly (EPanelID panel, string button)[] s_popups = { (EPanelID.ePID_InfoDlg, "OkBtn"), (EPanelID.ePID_Notice, "NoticeCloseBtn"),
+		(EPanelID.ePID_Attendance, "AttendanceCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
+
+	// Home (attended today: no attendance rewards), with what shows by itself closed until none has come for 2 s.
+	static GameRun Home(Action<GameServer.RecordStore, string> seed = null)
+	{
+		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device);
+			u.Name = "MiscFan"; u.Attendance = 1; u.AttendanceTime = GameServer.RecordStore.Now(); seed?.Invoke(store, device); });
+		Login(run);
+		return run;
+	}
+
+	static void Login(GameRun run)
+	{
+		run.ToTitle();
+		run.Click("TitleSpr");
+		run.RunUntil(GameRun.AtHome, 15f, "Home");
+		Popups(run);
+	}
+
+	static void Popups(GameRun run)
+	{
+		for (float quiet = 0f; quiet < 2f; )
+		{
+			var shown = Array.Find(s_popups, c => GameRun.IsShown(c.panel));
+			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
+			Engine.RunSeconds(0.5f); run.Click(shown.button); Engine.RunSeconds(0.5f); quiet = 0f;
+		}
+	}
+
+	static void Escape() { Engine.KeyDown(KeyCode.Escape); Engine.RunFrame(); Engine.KeyUp(KeyCode.Escape); Engine.RunFrames(2); }
+
+	static string LabelOf(string path) { return Look.FindActive(path).GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void DownMenuSwitchesSectionsAndTheFrameShowsMoneyAndBroadcasts()
+	{
+		using (GameRun run = Home((store, device) => { var u = store.GetOrCreate(device); u.LCell = 7; u.RCoin = 1234; u.ECan = 5; u.Heart = 12; u.Tickets[0] = 1; }))
+		{
+			Assert.Equal(new[] { "7", "1234", "5", "12/1000" }, new[] { "LCell", "RCoin", "ECan", "Heart" }.Select(m => LabelOf("MainFramePanel/" + m + "/ValueLbl")));
+			EPanelID[] sections = { EPanelID.ePID_CharShop, EPanelID.ePID_MemoryShop, EPanelID.ePID_ItemShop, EPanelID.ePID_Friend, EPanelID.ePID_Mission };
+			string[] buttons = { "RobotShopMenuBtn", "MemoryCardMenuBtn", "ShopMenuBtn", "FriendMenuBtn", "MissionMenuBtn" };
+			UISprite title = Look.FindActive("MainFramePanel/Title/TitleSpr").GetComponent<UISprite>();
+			MobileDef.bTutorial = false;                           // (the first-time tutorials: their own test)
+			for (int i = 0; i < sections.Length; i++)
+			{
+				run.Click(buttons[i]);
+				run.RunUntil(() => GameRun.IsShown(sections[i]) && sections.Count(GameRun.IsShown) == 1, 3f, buttons[i] + " shows its section alone");
+				run.RunUntil(() => title.spriteName == "MainFrame0" + "32415"[i], 2f, "the frame's title for " + sections[i]);
+			}
+
+			// the up menu's buttons open their popups (PanelOpenBtn)
+			run.Click("UpMenuToggleBtn");
+			run.Click("QuestBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Quest), 3f, "the quest panel");
+
+			// a server notice comes into the ticker's last line; the frame's broadcast button rolls the log down
+			GameServer.PacketWriter notice = new GameServer.PacketWriter().Int32(0).Str("Server check at 6");
+			Assert.True(run.Server.PushTo(run.Record.UserId, GameServer.PacketType.CG_ADMIN_NOTICE, notice.ToArray()));
+			string text = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_NOTICE"), "Server check at 6");
+			BroadcastPanelLogItem[] lines = UnityEngine.Object.FindObjectsOfType<BroadcastPanelLogItem>();
+			run.RunUntil(() => lines.Any(l => l.GetText() == text), 5f, "the notice in the ticker");
+			// a card drawn with a ticket is told to every player (CG_BROADCASTING, shown 4 s later)
+			run.Click("ShopMenuBtn");
+			run.Click("BuyBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_InfoDlg), 5f, "the card drawn");
+			text = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_TICKET"), "MiscFan", GlobalObj.scriptMng.GetMemoryCardName(run.Record.Cards[0].Type));
+			run.RunUntil(() => lines.Any(l => l.GetText() == text), 8f, "the ticket's card in the ticker");
+			run.Click("BroadcastBtn");
+			Transform log = Look.FindActive("BroadcastPanel/LogPanel").transform;
+			run.RunUntil(() => log.localPosition.y <= -399f, 3f, "the log rolled down");
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void EmptyECanIsRefilledByTheServerAfterTenMinutes()
+	{
+		using (GameRun run = Home((store, device) => { var u = store.GetOrCreate(device); u.ECan = 3; u.CoinRefreshTime = GameServer.RecordStore.Now() - 605; }))
+		{
+			run.RunUntil(() => GlobalObj.myInfo.nECan == 4, 5f, "CG_CHARGE_COIN's answer");
+			Assert.Equal(4, run.Record.ECan);
+			StatePanelECanLbl ecan = UnityEngine.Object.FindObjectOfType<StatePanelECanLbl>();
+			Engine.RunFrames(2);
+			Assert.Matches("^(10:00|09:[0-5][0-9])$", ecan.m_timeLbl.text);   // the next can's countdown
+			Assert.Equal(new[] { true, true, true, true, false }, ecan.m_ECanObj.Select(o => o.activeSelf));
+		}
+	}
+
+	// Application.Quit and a new start of the same device on the same data folder (the server keeps running).
+	static void Restart(GameRun run)
+	{
+		int port = MobileDef.nGameServerPort;
+		Engine.Reset();
+		typeof(GameRun).GetMethod("FreshStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		MobileDef.sGameServerIP = "127.0.0.1"; MobileDef.nGameServerPort = port;
+		MobileDef.sLoadBalanceUrl = "http://127.0.0.1:" + port; MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
+		AndroidNativePlugin.ResetState();
+		Engine.LoadScene("RockManLobby");
+	}
+
+	static OptionPanelItem Option(CommonDef.EOptionType type)
+	{ return Array.Find(UnityEngine.Object.FindObjectsOfType<OptionPanelItem>(), o => o.m_eOptionType == type); }
+
+	[Fact]
+	public void OptionsAreInTheDatabaseAfterARestartAndWithdrawalDeletesTheAccount()
+	{
+		using (GameRun run = Home())
+		{
+			run.Click("OptionBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Option), 3f, "the option panel");
+			run.Click(Option(CommonDef.EOptionType.eOT_BackgroundMusic).m_rightBtn.gameObject);   // off
+			run.Click(Option(CommonDef.EOptionType.eOT_Control).m_leftBtn.gameObject);           // buttons
+			run.Click(Option(CommonDef.EOptionType.eOT_ScreenOff).m_leftBtn.gameObject);         // keep the screen on
+			Assert.False(GlobalObj.rockManUIMain.m_bgmAudioSource.enabled);
+			Assert.True(Option(CommonDef.EOptionType.eOT_BackgroundMusic).m_rightBtn.m_pressedSpr.gameObject.activeSelf);
+			Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+			run.Click("OptionCloseBtn");
+			Restart(run);
+			run.ToTitle();                                         // the items read the options as the lobby starts
+			Assert.Equal(new[] { 0, 1, 1 }, new[] { GlobalObj.optionInfo.m_nBGM, GlobalObj.optionInfo.m_nControl,
+				GlobalObj.dbMng.GetOption(run.Device, "screen_off", 0) });
+			Assert.False(GlobalObj.rockManUIMain.m_bgmAudioSource.enabled);
+			Assert.Equal(1, GlobalObj.optionInfo.m_nSound);        // untouched: the default
+
+			// the app-info tab: the service center's page, and the withdrawal
+			Login(run);
+			run.Click("OptionBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Option), 3f, "the option panel");
+			run.Click(Array.Find(UnityEngine.Object.FindObjectsOfType<OptionPanelTab>(),
+				t => t.m_nameLbl.text == GlobalObj.GetLocalizeString("#UI_OPTIONPANEL_BTN_APPINFO")).gameObject);
+			TextWriter console = Console.Out;
+			StringWriter log = new StringWriter();                 // Application.OpenURL logs the address
+			Console.SetOut(log);
+			try { run.Click("ServiceCenterBtn"); } finally { Console.SetOut(console); }
+			Assert.Contains("Application.OpenURL: " + MobileDef.sInquiryLink + "?name=MiscFan", log.ToString());
+			run.Click("WithdrawBtn");
+			Assert.Equal(GlobalObj.GetLocalizeString("#UI_INFODLG_MSG_WITHDRAW"), run.Dialog("the withdrawal is asked first"));
+			run.Click("YesBtn");
+			run.RunUntil(() => Engine.QuitRequested, 5f, "CG_MEMBER_SECESSION's answer quits");
+			Assert.Null(run.Record);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TutorialPagesShowOnceForEachSection()
+	{
+		using (GameRun run = new GameRun((store, device) => store.GetOrCreate(device).Name = "MiscFan"))
+		{
+			run.ToTitle();
+			run.Click("TitleSpr");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Tutorial), 15f, "the mission panel's tutorial at Home");
+			Engine.RunSeconds(0.5f);
+			Assert.NotNull(Look.FindActive("TutorialPanel/Pages/Mission1"));
+			run.Click("TutorialNextBtn");
+			Assert.Equal(new[] { false, true }, new[] { "Mission1", "Mission2" }.Select(p => Look.FindActive("TutorialPanel/Pages/" + p) != null));
+			run.Click("TutorialNextBtn");
+			run.RunUntil(() => !GameRun.IsShown(EPanelID.ePID_Tutorial), 3f, "the last page closes the tutorial");
+			Assert.Equal(1, ResourceManager.instance.LoadInt("TUTORIAL_MISSIONPANEL_KEY"));
+			Popups(run);
+
+			run.Click("FriendMenuBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Tutorial) && Look.FindActive("TutorialPanel/Pages/Friend1") != null, 3f, "the friend panel's tutorial");
+			Popups(run);
+			run.Click("MissionMenuBtn");
+			Engine.RunSeconds(2f);
+			Assert.False(GameRun.IsShown(EPanelID.ePID_Tutorial));   // seen already
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void BackKeyGoesToMissionsThenAsksToQuitAndYesQuits()
+	{
+		using (GameRun run = Home())
+		{
+			MobileDef.bTutorial = false;
+			run.Click("FriendMenuBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Friend), 3f, "the friend panel");
+			Escape();                                              // not on the missions: back to them
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Mission) && !GameRun.IsShown(EPanelID.ePID_Friend), 3f, "the missions");
+			Escape();
+			Assert.Equal(GlobalObj.GetLocalizeString("#UI_INFODLG_MSG_APPLICATION_QUIT"), run.Dialog("Escape on the missions: the quit dialog"));
+			Escape();                                              // Escape on a dialog is its No
+			run.RunUntil(() => !GameRun.IsShown(EPanelID.ePID_InfoDlg), 3f, "Escape closes the dialog");
+			Assert.False(Engine.QuitRequested);
+			Escape();
+			run.Dialog("the quit dialog again");
+			run.Click("YesBtn");
+			Assert.True(Engine.QuitRequested);
+		}
+	}
+
+	// The server goes away: the next packet (the mail poll) finds the connection closed, the dialog's OK reconnects
+	// to the server back on its port and CG_USER_RECONNECT names the device again.
+	[Fact]
+	public void LostConnectionIsReportedAndOkReconnects()
+	{
+		using (GameRun run = Home())
+		{
+			int port = MobileDef.nGameServerPort;
+			run.Server.Stop();
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_InfoDlg), 31f, "the mail poll (every 30 s) meets the closed connection");
+			Assert.Equal(GlobalObj.GetLocalizeString("#UI_INFODLG_MSG_ERROR_DISCONNECT"), run.Dialog("the disconnect dialog"));
+			GameServer.Server again = new GameServer.Server { Output = null };
+			try
+			{
+				again.Start(port, 0, null);
+				run.Click("OkBtn");
+				run.RunUntil(() => { lock (again.Store.Lock) return again.Store.Find(run.Device) != null; }, 5f, "CG_USER_RECONNECT");
+				Assert.True(GlobalObj.networkBridge.IsConnected());
+			}
+			finally { again.Stop(); }
+		}
+	}
+
+	[Fact]
+	public void BossMissionRankButtonShowsTheServersRanking()
+	{
+		using (GameRun run = Home((store, device) => { store.FindByName("Blues").RankBest[2] = 7000; store.FindByName("Roll").RankBest[2] = 5000;
+			store.GetOrCreate(device).RankBest[2] = 6000; }))
+		{
+			run.Click("RankBtn");                                  // the event (type 4) brings the boss mission 10101
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Rank), 5f, "the rank panel");
+			Engine.RunSeconds(0.5f);                               // its fade-in
+			RankPanelRankItem[] rows = Look.FindActive("RankPanel/RankPanelRankList/Grid").GetComponentsInChildren<RankPanelRankItem>();
+			Assert.Equal(new[] { "1 Blues 7000", "2 MiscFan 6000", "3 Roll 5000" }, rows.Select(Row));
+			Assert.Equal("2 MiscFan 6000", Row(Look.FindActive("RankPanel/MyInfo").GetComponent<RankPanelRankItem>()));
+			Assert.Equal("Boss mission ranking", LabelOf("RankPanel/TabList/Grid/RankPanelTab/NameLbl"));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	static string Row(RankPanelRankItem item)
+	{ return string.Join(" ", new[] { "m_rankLbl", "m_nameLbl", "m_scoreLbl" }.Select(f => GameRun.Private<UILabel>(item, f).text)); }
+}
