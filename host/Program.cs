@@ -124,10 +124,20 @@ static class Program
 	{
 		GameObject go = Look.FindActive(name);
 		if (go == null) { Console.WriteLine("click " + name + ": no active object of that name or path"); return; }
-		// inside the next frame, as NGUI delivers touches (a LoadLevel it leads to waits for the frame's end)
+		// inside the next frame, as NGUI delivers touches (a LoadLevel it leads to waits for the frame's end); a finger
+		// is down for a frame before it lifts, so what reads a held button (the HUD's OnPress keys) sees it
 		Engine.Post(() =>
 		{
-			if (UICamera.SimulateClick(go)) Console.WriteLine("click " + name + ": touched " + Look.PathOf(go.transform));
+			if (UICamera.SimulatePress(go, true))
+			{
+				Console.WriteLine("click " + name + ": touched " + Look.PathOf(go.transform));
+				Engine.Post(() =>
+				{
+					if (go == null || !go.activeInHierarchy) return;
+					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				});
+			}
 			else Console.WriteLine("click " + name + ": the touch does not reach " + Look.PathOf(go.transform)
 				+ (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"));
 		});

@@ -7,6 +7,10 @@ public static class RockManScene
 {
 	public static void Build()
 	{
+		// The project's Script Execution Order: HudPanelController.LateUpdate clears the HUD's key flags (buttons,
+		// swipes, card taps), so it runs after Player.LateUpdate has read them (KeyProc).
+		Engine.ExecutionOrder["HudPanelController"] = 100;
+
 		// The track follower: a CharacterController kept on the centre lane under the player, whose triggers with the
 		// road's Navi_Collider_n steer the run and measure the distance, and with Event_Collider start the event scripts.
 		// Its height is the track height for the fall check. Layer Ignore Raycast: the bullets' and KillerBomb's casts

@@ -20,6 +20,9 @@ namespace UnityEngine
 		// or set RethrowExceptions to have them thrown out of RunFrame.
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static bool RethrowExceptions { get; set; }
+		// Unity's Script Execution Order (Project Settings): script type name -> order; lower runs first in each of
+		// Start/Update/LateUpdate, the rest (0) in creation order. Kept across Reset, as a project setting.
+		public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>();
 		#endregion
 
 		internal const float kDeltaTime = 1f / 60f;
@@ -265,7 +268,10 @@ namespace UnityEngine
 				if (!go.m_destroyed && go.activeInHierarchy)
 					foreach (Component c in go.m_components)
 						if (c is MonoBehaviour mb) list.Add(mb);
-			return list;
+			if (ExecutionOrder.Count == 0) return list;
+			List<MonoBehaviour> ordered = new List<MonoBehaviour>(list.Count);
+			foreach (MonoBehaviour mb in System.Linq.Enumerable.OrderBy(list, m => ExecutionOrder.TryGetValue(m.GetType().Name, out int o) ? o : 0)) ordered.Add(mb);
+			return ordered;
 		}
 		static bool Live(MonoBehaviour mb) { return !mb.m_destroyed && mb.enabledRaw && mb.m_awoken && mb.m_gameObject.activeInHierarchy; }
 		static void StartIfNeeded(MonoBehaviour mb) { if (!mb.m_started) { mb.m_started = true; Messages.CallEngine(mb, "Start"); } }
