@@ -129,6 +129,24 @@ sealed class GameRun : IDisposable
 		RunUntil(() => !IsShown(CommonDef.EPanelID.ePID_InfoDlg), 5f, "the dialog closes");
 	}
 
+	// What shows by itself (notices, attendance, first-time tutorials, reward dialogs), closed the way a person closes
+	// it, until none has come for 2 s.
+	public void DismissPopups()
+	{
+		var closers = new (CommonDef.EPanelID panel, string button)[] { (CommonDef.EPanelID.ePID_InfoDlg, "OkBtn"),
+			(CommonDef.EPanelID.ePID_Notice, "NoticeCloseBtn"), (CommonDef.EPanelID.ePID_Attendance, "AttendanceCloseBtn"),
+			(CommonDef.EPanelID.ePID_Tutorial, "TutorialNextBtn") };
+		for (float quiet = 0f; quiet < 2f; )
+		{
+			var shown = Array.Find(closers, c => IsShown(c.panel) && (c.panel != CommonDef.EPanelID.ePID_InfoDlg || Look.FindActive(c.button) != null));
+			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
+			Engine.RunSeconds(0.5f);
+			Click(shown.button);
+			Engine.RunSeconds(0.5f);
+			quiet = 0f;
+		}
+	}
+
 	// The title after the logo: the native stand-in has answered and the code waits for a touch.
 	public void ToTitle()
 	{

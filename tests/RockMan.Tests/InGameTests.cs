@@ -9,21 +9,6 @@ using EPanelID = CommonDef.EPanelID;
 // exit: MissionRunTests.)
 public class InGameTests
 {
-	static void DismissPopups(GameRun run)
-	{
-		var closers = new (EPanelID panel, string button)[] { (EPanelID.ePID_InfoDlg, "OkBtn"), (EPanelID.ePID_Notice, "NoticeCloseBtn"),
-			(EPanelID.ePID_Attendance, "AttendanceCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
-		for (float quiet = 0f; quiet < 2f; )
-		{
-			var shown = Array.Find(closers, c => GameRun.IsShown(c.panel));
-			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
-			Engine.RunSeconds(0.5f);
-			run.Click(shown.button);
-			Engine.RunSeconds(0.5f);
-			quiet = 0f;
-		}
-	}
-
 	// Title -> Home -> the mission card of that label -> Ready -> the RockMan scene, running.
 	static GameRun StartMission(string label, int clearMission = 0, int myCard = 0, int partnerCard = 0, int friendCard = 0)
 	{
@@ -44,7 +29,7 @@ public class InGameTests
 		run.ToTitle();
 		run.Click("TitleSpr");
 		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		DismissPopups(run);
+		run.DismissPopups();
 		MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == label);
 		Assert.True(mission != null, "the mission card " + label + " is listed");
 		run.Click(mission.gameObject);
@@ -53,7 +38,7 @@ public class InGameTests
 		if (friendCard != 0) run.Click("JoinBtn");                 // the friend's card along
 		run.Click("StatePanel/StartBtn");
 		run.RunUntil(() => Application.loadedLevelName == "RockMan", 20f, "the RockMan scene");
-		DismissPopups(run);
+		run.DismissPopups();
 		run.RunUntil(() => GameManager.IsMode(PlayerMode.RUNNING), 10f, "running");
 		return run;
 	}

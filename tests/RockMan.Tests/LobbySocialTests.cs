@@ -17,24 +17,8 @@ public class LobbySocialTests
 		run.ToTitle();
 		run.Click("TitleSpr");
 		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		if (popups) Dismiss(run);
+		if (popups) run.DismissPopups();
 		return run;
-	}
-
-	// What shows by itself (notices, attendance, tutorials, timed dialogs), closed as a person closes it, until 2 s quiet.
-	static void Dismiss(GameRun run)
-	{
-		var closers = new (EPanelID panel, string button)[] { (EPanelID.ePID_InfoDlg, "OkBtn"), (EPanelID.ePID_Notice, "NoticeCloseBtn"),
-			(EPanelID.ePID_Attendance, "AttendanceCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
-		for (float quiet = 0f; quiet < 2f; )
-		{
-			var shown = Array.Find(closers, c => GameRun.IsShown(c.panel) && (c.panel != EPanelID.ePID_InfoDlg || Look.FindActive(c.button) != null));
-			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
-			Engine.RunSeconds(0.5f);
-			run.Click(shown.button);
-			Engine.RunSeconds(0.5f);
-			quiet = 0f;
-		}
 	}
 
 	static FriendPanelItem Friend(string list, string name)
@@ -69,7 +53,7 @@ public class LobbySocialTests
 			blues.Friends.Add(new GameServer.FriendLink { UserId = u.UserId }); }))
 		{
 			run.Click("FriendMenuBtn");
-			Dismiss(run);
+			run.DismissPopups();
 			run.RunUntil(() => Friend("GameFriendList", "Blues") != null, 3f, "the game-friend tab lists Blues");
 			run.Click("FindFriendTab");
 			FriendPanelItem roll = null;
@@ -180,7 +164,7 @@ public class LobbySocialTests
 			Assert.Equal(new[] { 1, 1 }, new[] { GlobalObj.myInfo.nAttendance, run.Record.Attendance });
 			AttendanceRewardInfo day1 = GlobalObj.scriptMng.m_listAttendanceRewardInfo[0];
 			Assert.Equal(1000 + day1.m_rewardInfo[0].m_nValue, run.Record.RCoin);
-			Dismiss(run);
+			run.DismissPopups();
 
 			run.Click("MyInfoBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_MyInfo), 3f, "my info");

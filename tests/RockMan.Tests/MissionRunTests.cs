@@ -7,23 +7,6 @@ using EPanelID = CommonDef.EPanelID;
 // GameManager.SetPlayData -> back to the lobby -> the result panel -> CG_GAME_RESULT -> Home with the server's totals.
 public class MissionRunTests
 {
-	// What shows by itself (the notices 2 s after the login, the attendance event, first-time tutorials, reward
-	// dialogs), closed the way a person closes them, until none has come for 2 s.
-	static void DismissPopups(GameRun run)
-	{
-		var closers = new (EPanelID panel, string button)[] { (EPanelID.ePID_InfoDlg, "OkBtn"), (EPanelID.ePID_Notice, "NoticeCloseBtn"),
-			(EPanelID.ePID_Attendance, "AttendanceCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
-		for (float quiet = 0f; quiet < 2f; )
-		{
-			var shown = Array.Find(closers, c => GameRun.IsShown(c.panel));
-			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
-			Engine.RunSeconds(0.5f);
-			run.Click(shown.button);
-			Engine.RunSeconds(0.5f);
-			quiet = 0f;
-		}
-	}
-
 	// From the title to the running game: mission 1-1's card and start button, Ready, the State panel's start button,
 	// then the in-game tutorial, which holds the run (GameManager.SetStop) until its last page.
 	static GameRun StartMission(out int rcoin)
@@ -32,7 +15,7 @@ public class MissionRunTests
 		run.ToTitle();
 		run.Click("TitleSpr");
 		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		DismissPopups(run);
+		run.DismissPopups();
 		int ecan = run.Record.ECan, plays = run.Record.PlayCnt;
 		rcoin = run.Record.RCoin;
 		MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == "1-1");
@@ -41,7 +24,7 @@ public class MissionRunTests
 		run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Ready), 5f, "Ready");
 		run.Click("StatePanel/StartBtn");
 		run.RunUntil(() => Application.loadedLevelName == "RockMan", 20f, "the RockMan scene");
-		DismissPopups(run);
+		run.DismissPopups();
 		Assert.Equal(new[] { ecan - 1, plays + 1 }, new[] { run.Record.ECan, run.Record.PlayCnt });   // CG_GAME_START
 		Assert.Equal(new[] { ecan - 1, plays + 1 }, new[] { GlobalObj.myInfo.nECan, GlobalObj.myInfo.nPlayCnt });
 		return run;
@@ -55,7 +38,7 @@ public class MissionRunTests
 		run.RunUntil(() => (close = Look.FindActive("ResultCloseBtn")) != null, 20f, "the result's close button");
 		run.Click(close);
 		run.RunUntil(GameRun.AtHome, 10f, "Home again");
-		DismissPopups(run);                                        // the reward dialogs add their rewards on OK
+		run.DismissPopups();                                        // the reward dialogs add their rewards on OK
 	}
 
 	[Fact]
