@@ -58,18 +58,43 @@ public static class Look
 	}
 
 	// The active object with that name (anywhere) or path ("/Root/Child", "Parent/Child"); "(Clone)" may be left out.
+	// "name#n" is the n-th of them (from 1), in the order `look` lists them: the shown panels' objects first, then the rest.
 	public static GameObject FindActive(string name)
 	{
 		if (string.IsNullOrEmpty(name)) return null;
-		GameObject go = GameObject.Find(name);
-		if (go != null) return go;
+		int hash = name.LastIndexOf('#'), n;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+		else n = 1;
 		string want = name.Trim('/');
-		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
+		List<Transform> order = new List<Transform>();
+		foreach (Panel panel in Object.FindObjectsOfType(typeof(Panel))) order.AddRange(panel.GetComponentsInChildren<Transform>());
+		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform))) order.Add(t);
+		HashSet<Transform> seen = new HashSet<Transform>();
+		foreach (Transform t in order)
 		{
 			string path = PathOf(t).Replace("(Clone)", "");
-			if (path == want || path.EndsWith("/" + want, StringComparison.Ordinal)) return t.gameObject;
+			if (seen.Add(t) && (path == want || name[0] != '/' && path.EndsWith("/" + want, StringComparison.Ordinal)) && --n == 0)
+				return t.gameObject;
 		}
 		return null;
+	}
+
+	// A touch as NGUI delivers it, inside the next frame (a LoadLevel it leads to waits for the frame's end): the finger
+	// is down for a frame before it lifts, so what reads a held button (the HUD's OnPress keys) sees it. reached says
+	// whether the touch gets to go (UICamera takes touches and its collider is on).
+	public static void Touch(GameObject go, Action<bool> reached)
+	{
+		Engine.Post(() =>
+		{
+			bool ok = UICamera.SimulatePress(go, true);
+			reached(ok);
+			if (ok) Engine.Post(() =>
+			{
+				if (go == null || !go.activeInHierarchy) return;
+				go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			});
+		});
 	}
 
 	public static string PathOf(Transform t)

@@ -2,14 +2,15 @@
 // installs the phone's native plug-in stand-in, registers the two scenes, loads RockManLobby and runs frames in real
 // time (60 a second). Standard input stands in for the touch screen and the keys, one command a line, applied on the
 // main thread between frames:
-//   click <object name or path>   a touch through UICamera      type <object> <text>   an NGUI input field (or label)
+//   click <object name or path>   a touch through UICamera      type <object> <text>   an NGUI input field
+//   (<name or path>#<n> is the n-th active object of that name, in the order `look` lists them)
 //   key <KeyCode>                 down this frame, up the next  wait <seconds>         game time before the next command
 //   look                          the panels shown: labels, input fields, buttons       quit   Application.Quit
 // With no input it runs until `quit` or Application.Quit. Exceptions thrown by game code inside a frame are printed by
 // the engine ([Error] ...) and the frames go on, as in Unity.
-// Settings: --server <ip>:<port> points MobileDef's game server and its two web addresses (load balancer, notice list)
-// at it; --data <folder> is persistentDataPath (default ./rockman-data); --device <id> is deviceUniqueIdentifier
-// (default host-device).
+// Settings: --server <ip>:<port> (default 127.0.0.1:10001) points MobileDef's game server and its two web addresses
+// (load balancer, notice list) at it; --data <folder> is persistentDataPath (default ./rockman-data); --device <id> is
+// deviceUniqueIdentifier (default host-device).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -27,7 +28,7 @@ static class Program
 
 	static int Main(string[] args)
 	{
-		string server = null, data = "rockman-data";
+		string server = "127.0.0.1:10001", data = "rockman-data";
 		Engine.DeviceUniqueIdentifier = "host-device";
 		for (int i = 0; i < args.Length; i += 2)
 		{
@@ -43,15 +44,12 @@ static class Program
 		}
 		Engine.PersistentDataPath = Path.GetFullPath(data);
 		Directory.CreateDirectory(Engine.PersistentDataPath);
-		if (server != null)
-		{
-			// The game server, and its web addresses (load balancer, notice list): the server answers HTTP on the same port.
-			int colon = server.LastIndexOf(':');
-			MobileDef.sGameServerIP = server.Substring(0, colon);
-			MobileDef.nGameServerPort = int.Parse(server.Substring(colon + 1));
-			MobileDef.sLoadBalanceUrl = "http://" + server;
-			MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
-		}
+		// The game server, and its web addresses (load balancer, notice list): the server answers HTTP on the same port.
+		int colon = server.LastIndexOf(':');
+		MobileDef.sGameServerIP = server.Substring(0, colon);
+		MobileDef.nGameServerPort = int.Parse(server.Substring(colon + 1));
+		MobileDef.sLoadBalanceUrl = "http://" + server;
+		MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
 
 		AndroidNativePlugin.Install();
 		Engine.RegisterScene("RockManLobby", Scenes.BuildLobby);
@@ -124,23 +122,8 @@ static class Program
 	{
 		GameObject go = Look.FindActive(name);
 		if (go == null) { Console.WriteLine("click " + name + ": no active object of that name or path"); return; }
-		// inside the next frame, as NGUI delivers touches (a LoadLevel it leads to waits for the frame's end); a finger
-		// is down for a frame before it lifts, so what reads a held button (the HUD's OnPress keys) sees it
-		Engine.Post(() =>
-		{
-			if (UICamera.SimulatePress(go, true))
-			{
-				Console.WriteLine("click " + name + ": touched " + Look.PathOf(go.transform));
-				Engine.Post(() =>
-				{
-					if (go == null || !go.activeInHierarchy) return;
-					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				});
-			}
-			else Console.WriteLine("click " + name + ": the touch does not reach " + Look.PathOf(go.transform)
-				+ (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"));
-		});
+		Look.Touch(go, reached => Console.WriteLine("click " + name + (reached ? ": touched " + Look.PathOf(go.transform)
+			: ": the touch does not reach " + Look.PathOf(go.transform) + (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"))));
 	}
 
 	static void TypeText(string arg)
@@ -150,10 +133,8 @@ static class Program
 		string text = space < 0 ? "" : arg.Substring(space + 1);
 		GameObject go = Look.FindActive(name);
 		UIInput input = go != null ? go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>() : null;
-		UILabel label = go != null ? go.GetComponent<UILabel>() : null;
-		if (input != null) input.value = text;
-		else if (label != null) label.text = text;
-		else { Console.WriteLine("type " + name + ": no active input field (UIInput) or label of that name or path"); return; }
+		if (input == null) { Console.WriteLine("type " + name + ": no active input field (UIInput) of that name or path"); return; }
+		input.value = text;
 		Console.WriteLine("type " + name + ": \"" + text + "\" into " + Look.PathOf(go.transform));
 	}
 }

@@ -77,7 +77,7 @@ sealed class GameRun : IDisposable
 			+ string.Join(" ", Shown()) + ")");
 	}
 
-	// A touch on the active object of that name or path, as the host's `click`.
+	// A touch on the active object of that name or path (name#n: the n-th), as the host's `click`.
 	public void Click(string name)
 	{
 		GameObject go = null;
@@ -91,7 +91,8 @@ sealed class GameRun : IDisposable
 		Engine.RunUntil(() => UICamera.CanTouch(go), 5f);
 		string path = Look.PathOf(go.transform) + (UICamera.AcceptsTouch ? " (collider off)" : " (touch off)");
 		bool reached = false;
-		Engine.Post(() => reached = UICamera.SimulateClick(go));   // inside a frame, as NGUI delivers touches
+		Look.Touch(go, ok => reached = ok);                       // the host's touch: pressed a frame, then released
+		Engine.RunFrame();
 		Engine.RunFrame();
 		Assert.True(reached, "the touch does not reach " + path);
 	}
