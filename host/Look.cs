@@ -1,6 +1,6 @@
 // The host's screen: `look` prints what a person would see -- the panels shown (Panel components whose GameObject is
-// active), the texts of their active UILabels, their input fields and their active buttons -- and FindActive finds the object a `click`
-// or `type` names.
+// active), the texts of their active UILabels, their input fields and their active buttons, but for those in a part
+// faded out to alpha 0 -- and FindActive finds the object a `click` or `type` names.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -23,12 +23,15 @@ public static class Look
 			sb.AppendLine("panel " + panel.name + " (" + panel.m_ePanelID + ")" + (ui != null && ui.alpha < 1f ? " alpha " + ui.alpha.ToString("0.00") : ""));
 			foreach (UIPanel part in panel.GetComponentsInChildren<UIPanel>())
 				if (part != ui) sb.AppendLine("  part " + part.name + (part.alpha < 1f ? " alpha " + part.alpha.ToString("0.00") : ""));
-			foreach (UILabel label in panel.GetComponentsInChildren<UILabel>())
-				if (!string.IsNullOrEmpty(label.text)) sb.AppendLine("  label " + label.name + ": " + label.text.Replace("\n", "\\n"));
-			foreach (UIInput input in panel.GetComponentsInChildren<UIInput>())
-				sb.AppendLine("  input " + input.name + ": \"" + input.value + "\"");
+			List<Transform> seen = Seen(panel);
+			foreach (Transform t in seen)
+				foreach (UILabel label in t.GetComponents<UILabel>())
+					if (!string.IsNullOrEmpty(label.text)) sb.AppendLine("  label " + label.name + ": " + label.text.Replace("\n", "\\n"));
+			foreach (Transform t in seen)
+				foreach (UIInput input in t.GetComponents<UIInput>())
+					sb.AppendLine("  input " + input.name + ": \"" + input.value + "\"");
 			List<string> buttons = new List<string>();
-			foreach (Transform t in panel.GetComponentsInChildren<Transform>())
+			foreach (Transform t in seen)
 				if (IsButton(t.gameObject)) buttons.Add(t.name);
 			for (int i = 0; i < buttons.Count; i++)
 			{
@@ -39,6 +42,17 @@ public static class Look
 		foreach (ProgressPanel busy in Object.FindObjectsOfType(typeof(ProgressPanel)))
 			sb.AppendLine("busy: " + busy.name + " (the progress spinner is shown)");
 		Console.Write(sb.ToString());
+	}
+
+	// The panel's active objects that a person sees: not those inside a part (a UIPanel below it) faded out to alpha 0.
+	static List<Transform> Seen(Panel panel)
+	{
+		return new List<Transform>(panel.GetComponentsInChildren<Transform>()).FindAll(t =>
+		{
+			for (Transform p = t; p != panel.transform; p = p.parent)
+				if (p.GetComponent<UIPanel>() is UIPanel part && part.alpha <= 0f) return false;
+			return true;
+		});
 	}
 
 	// A button: an NGUI UIButtonMessage, or an enabled collider on an object whose scripts handle OnClick (a UIPlayTween
@@ -58,7 +72,7 @@ public static class Look
 	}
 
 	// The active object with that name (anywhere) or path ("/Root/Child", "Parent/Child"); "(Clone)" may be left out.
-	// "name#n" is the n-th of them (from 1), in the order `look` lists them: the shown panels' objects first, then the rest.
+	// "name#n" is the n-th of them (from 1), in the order `look` lists them: what the shown panels show first, then the rest.
 	public static GameObject FindActive(string name)
 	{
 		if (string.IsNullOrEmpty(name)) return null;
@@ -67,7 +81,7 @@ public static class Look
 		else n = 1;
 		string want = name.Trim('/');
 		List<Transform> order = new List<Transform>();
-		foreach (Panel panel in Object.FindObjectsOfType(typeof(Panel))) order.AddRange(panel.GetComponentsInChildren<Transform>());
+		foreach (Panel panel in Object.FindObjectsOfType(typeof(Panel))) order.AddRange(Seen(panel));
 		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform))) order.Add(t);
 		HashSet<Transform> seen = new HashSet<Transform>();
 		foreach (Transform t in order)
