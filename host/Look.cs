@@ -41,8 +41,7 @@ public static class Look
 		Console.Write(sb.ToString());
 	}
 
-	// A button: an NGUI UIButtonMessage, or an enabled collider on an object whose scripts handle OnClick (a UIPlayTween
-	// only when it plays on click).
+	// A button: an NGUI UIButtonMessage, or an enabled collider on an object whose scripts handle OnClick.
 	static bool IsButton(GameObject go)
 	{
 		if (go.GetComponent<UIButtonMessage>() != null) return true;
@@ -51,7 +50,6 @@ public static class Look
 		if (!collider) return false;
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 		{
-			if (mb is UIPlayTween tween) { if (tween.trigger == AnimationOrTween.Trigger.OnClick) return true; continue; }
 			if (mb.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return true;
 		}
 		return false;

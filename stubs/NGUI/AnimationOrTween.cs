@@ -1,9 +1,6 @@
-// Stand-in for NGUI 3 (AnimationOrTween): the enums that tweens and UIPlayTween use.
+// Stand-in for NGUI (AnimationOrTween): the direction a UIPlayTween plays in.
 
 namespace AnimationOrTween
 {
-	public enum Trigger { None, OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse, OnActivate, OnActivateTrue, OnActivateFalse, OnDoubleClick, OnSelect, OnSelectTrue, OnSelectFalse }
-	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-	public enum EnableCondition { DoNothing = 0, EnableThenPlay, IgnoreDisabledState }
-	public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
+	public enum Direction { Reverse = -1, Forward = 1 }
 }

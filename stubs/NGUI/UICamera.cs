@@ -8,7 +8,6 @@ public class UICamera : MonoBehaviour
 {
 	public bool useMouse = true;
 	public bool useTouch = true;
-	public bool allowMultiTouch = true;
 	public bool useKeyboard = true;
 	public bool useController = true;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
-	public int characterLimit = 0;
 	string mValue = "";
 
 	public string value
@@ -13,11 +12,9 @@ public class UIInput : MonoBehaviour
 		get { return mValue; }
 		set
 		{
-			string v = value ?? "";
-			if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
-			mValue = v;
+			mValue = value ?? "";
 			if (label == null) label = GetComponentInChildren<UILabel>();
-			if (label != null) label.text = v;
+			if (label != null) label.text = mValue;
 		}
 	}
 

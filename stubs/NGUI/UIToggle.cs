@@ -1,44 +1,32 @@
-// Stand-in for NGUI 3 (UIToggle): a checkbox or tab. `value` holds its state, a click flips it (toggles of one
-// `group` switch each other off; one of a group stays on unless optionCanBeNone), Start applies `startsActive`, and each
-// change is sent as `functionName` (with the new value) to `eventReceiver` -- the way the prefabs wire OnToggle.
-using System.Collections.Generic;
+// Stand-in for NGUI (UIToggle): a checkbox or tab. It starts as `startsActive` says, a click turns it over, and each
+// change is sent as `functionName` to `eventReceiver` (the prefabs' OnToggle). Of the enabled toggles of one `group`
+// (not 0) one is on: turning one on turns the others off, and a click can't turn it off.
 using UnityEngine;
 
-public class UIToggle : UIWidgetContainer
+public class UIToggle : MonoBehaviour
 {
-	// Enabled toggles of the scene, for groups.
-	public static List<UIToggle> list = new List<UIToggle>();
-	public static UIToggle current;
-
 	public int group = 0;
 	public bool startsActive = false;
-	public bool optionCanBeNone = false;
-	public UIWidget activeSprite;
 	public GameObject eventReceiver;
-	public string functionName = "OnActivate";
+	public string functionName;
 
-	bool mIsActive = true;
-	bool mStarted = false;
+	bool m_bValue;
+	bool m_bStarted = false;
 
 	public bool value
 	{
-		get { return mIsActive; }
-		set { if (group == 0 || value || optionCanBeNone || !mStarted) Set(value); }
+		get { return m_bStarted ? m_bValue : startsActive; }
+		set
+		{
+			if (!m_bStarted) startsActive = value;
+			else if (value || group == 0) Set(value);
+		}
 	}
-
-	public static UIToggle GetActiveToggle(int group)
-	{
-		foreach (UIToggle t in list) if (t != null && t.group == group && t.mIsActive) return t;
-		return null;
-	}
-
-	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
-	void OnDisable() { list.Remove(this); }
 
 	void Start()
 	{
-		mIsActive = !startsActive;
-		mStarted = true;
+		m_bStarted = true;
+		m_bValue = !startsActive;
 		Set(startsActive);
 	}
 
@@ -46,33 +34,17 @@ public class UIToggle : UIWidgetContainer
 
 	void Set(bool state)
 	{
-		if (!mStarted)
+		if (m_bValue == state) return;
+		m_bValue = state;
+		if (state && group != 0)
 		{
-			mIsActive = state;
-			startsActive = state;
-			if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
-			return;
-		}
-		if (mIsActive == state) return;
-
-		if (group != 0 && state)
-		{
-			foreach (UIToggle t in list.ToArray())
-				if (t != this && t != null && t.group == group) t.Set(false);
-		}
-
-		mIsActive = state;
-		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
-
-		if (current == null)
-		{
-			current = this;
-			try
+			foreach (UIToggle other in FindObjectsOfType(typeof(UIToggle)))
 			{
-				if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-					eventReceiver.SendMessage(functionName, mIsActive, SendMessageOptions.DontRequireReceiver);
+				if (other == this || other.group != group || !other.enabled) continue;
+				if (other.m_bStarted) other.Set(false); else other.startsActive = false;
 			}
-			finally { current = null; }
 		}
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, SendMessageOptions.DontRequireReceiver);
 	}
 }

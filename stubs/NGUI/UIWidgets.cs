@@ -47,13 +47,11 @@ public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
 	[SerializeField] Color mEffectColor = Color.black;
-	[SerializeField] Color mGradientTop = Color.white;
 	[SerializeField] Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
 
 	// NGUI keeps "" for null; the text may carry NGUI's [rrggbb]...[-] colour codes.
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
-	public Color gradientTop { get { return mGradientTop; } set { mGradientTop = value; } }
 	public Color gradientBottom { get { return mGradientBottom; } set { mGradientBottom = value; } }
 }
 
@@ -71,9 +69,8 @@ public class UIWidgetContainer : MonoBehaviour { }
 
 public class UIGrid : UIWidgetContainer
 {
-	public bool repositionNow = false;
 	// Laying out the children is drawing work; nothing to do here.
-	public void Reposition() { repositionNow = false; }
+	public void Reposition() { }
 }
 
 public class UIDragScrollView : MonoBehaviour { }
