@@ -6,7 +6,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public static Func<string, string, object[], object> NativeHandler;
 
@@ -35,12 +35,7 @@ namespace UnityEngine
 		}
 
 		public void Call(string methodName, params object[] args) { Native(methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { return Convert<T>(Native(methodName, args)); }
-		public void CallStatic(string methodName, params object[] args) { Native(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Native(methodName, args)); }
-		public T Get<T>(string fieldName) { return Convert<T>(Native("get:" + fieldName, null)); }
-		public T GetStatic<T>(string fieldName) { return Convert<T>(Native("get:" + fieldName, null)); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

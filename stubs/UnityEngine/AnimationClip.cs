@@ -25,12 +25,6 @@ namespace UnityEngine
 			m_Events.Insert(i, copy);
 		}
 
-		public AnimationEvent[] events
-		{
-			get { List<AnimationEvent> l = new List<AnimationEvent>(); foreach (AnimationEvent e in m_Events) l.Add(e.Copy()); return l.ToArray(); }
-			set { m_Events.Clear(); if (value != null) foreach (AnimationEvent e in value) AddEvent(e); }
-		}
-
 		// Sorted by time, for Animation.
 		internal List<AnimationEvent> EngineEvents { get { return m_Events; } }
 	}

@@ -10,26 +10,16 @@ namespace UnityEngine
 		{
 			get { string p = Engine.PersistentDataPath; try { Directory.CreateDirectory(p); } catch (IOException) { } return p.Replace('\\', '/').TrimEnd('/'); }
 		}
-		public static string temporaryCachePath { get { return persistentDataPath + "/cache"; } }
 		// The player's data folder (<app>/Data); the game only builds paths from it.
 		public static string dataPath { get { return Path.Combine(System.AppContext.BaseDirectory, "Data").Replace('\\', '/'); } }
-		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static string unityVersion { get { return "4.3.4f1"; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		public static string loadedLevelName { get { return Engine.s_loadedLevelName; } }
-		public static int loadedLevel { get { return Engine.s_loadedLevel; } }
-		public static int levelCount { get { return Engine.SceneCount; } }
 
 		public static void LoadLevel(string name) { Load(name, null); }
 		public static void LoadLevel(int index) { Load(index, null); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { AsyncOperation op = new AsyncOperation(); Load(levelName, op); return op; }
-		public static AsyncOperation LoadLevelAsync(int index) { AsyncOperation op = new AsyncOperation(); Load(index, op); return op; }
 
 		static void Load(string name, AsyncOperation op)
 		{

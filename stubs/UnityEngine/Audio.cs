@@ -15,7 +15,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 
 		// Playing from Play until Stop or Pause (a clip never ends by itself here, as no time is heard).

@@ -16,13 +16,9 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal string m_methodName;
-		internal IEnumerator m_routine;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal object m_wait;          // Coroutine, WWW or AsyncOperation waited for
 		internal double m_resumeAt;      // WaitForSeconds
@@ -36,7 +32,7 @@ namespace UnityEngine
 	{
 		static readonly List<Coroutine> s_running = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.m_destroyed || owner.m_gameObject == null || owner.m_gameObject.m_isAsset || !owner.m_gameObject.activeInHierarchy)
@@ -44,7 +40,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_owner = owner, m_methodName = methodName, m_routine = routine };
+			Coroutine co = new Coroutine { m_owner = owner };
 			co.m_stack.Push(routine);
 			s_running.Add(co);
 			Step(co);
@@ -112,18 +108,6 @@ namespace UnityEngine
 				if (!co.m_done && co.m_endOfFrame) Step(co);
 		}
 
-		internal static void Stop(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine co in s_running.ToArray()) if (co.m_owner == (object)owner && co.m_methodName == methodName) Finish(co, true);
-		}
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_running.ToArray()) if (co.m_owner == (object)owner && co.m_routine == routine) Finish(co, true);
-		}
-		internal static void Stop(MonoBehaviour owner, Coroutine routine)
-		{
-			if (routine != null && routine.m_owner == (object)owner) Finish(routine, true);
-		}
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_running.ToArray()) if (co.m_owner == (object)owner) Finish(co, true);

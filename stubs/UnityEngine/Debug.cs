@@ -17,13 +17,11 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write("[Warning] ", message); }
 		public static void LogError(object message) { Write("[Error] ", message); }
 		public static void LogError(object message, Object context) { Write("[Error] ", message); }
-		public static void LogException(Exception exception) { Write("[Error] ", exception); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void Break() { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 }

@@ -1,11 +1,10 @@
 // Stand-in for Unity 4's engine (UnityEngine): the player loop. Engine holds the scene's objects and runs frames
-// (Start, Update, Invoke, coroutines, built-in per-frame work, physics, LateUpdate, destroys, scene loads), the
+// (Start, Update, coroutines, built-in per-frame work, physics, LateUpdate, destroys, scene loads), the
 // settings the start passes, input feeding, native messages and scene builders. Tests call Engine.Reset between tests.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -16,10 +15,8 @@ namespace UnityEngine
 		public static string DeviceUniqueIdentifier { get; set; } = "0123456789abcdef";
 		public static string ResourcesRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static bool QuitRequested { get; set; }
-		// Exceptions thrown by game code the engine called (Unity logs them and goes on). Tests may look at them,
-		// or set RethrowExceptions to have them thrown out of RunFrame.
+		// Exceptions thrown by game code the engine called (Unity logs them and goes on). Tests may look at them.
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		public static bool RethrowExceptions { get; set; }
 		// Unity's Script Execution Order (Project Settings): script type name -> order; lower runs first in each of
 		// Start/Update/LateUpdate, the rest (0) in creation order. Kept across Reset, as a project setting.
 		public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>();
@@ -36,11 +33,8 @@ namespace UnityEngine
 		static readonly List<(string name, Action build)> s_scenes = new List<(string, Action)>();
 		static int s_pendingLevel = -1;
 		static readonly List<AsyncOperation> s_pendingLoadOps = new List<AsyncOperation>();
-		internal static int s_loadedLevel = -1;
 		internal static string s_loadedLevelName = "";
-		internal static double s_levelLoadTime;
 
-		public static bool InFrame { get { return s_inFrame; } }
 		public static int FrameCount { get { return s_frame; } }
 
 		#region Objects
@@ -123,7 +117,6 @@ namespace UnityEngine
 		{
 			Disable(mb);
 			Coroutines.StopAll(mb);
-			CancelInvoke(mb, null);
 			if (mb.m_awoken) Messages.CallEngine(mb, "OnDestroy");
 		}
 
@@ -131,7 +124,7 @@ namespace UnityEngine
 		{
 			if (go.m_destroyed) return;
 			foreach (Component c in go.m_components.ToArray())
-				if (c is MonoBehaviour mb) { Disable(mb); Coroutines.StopAll(mb); CancelInvoke(mb, null); }
+				if (c is MonoBehaviour mb) { Disable(mb); Coroutines.StopAll(mb); }
 			foreach (Transform child in go.m_transform.m_children.ToArray())
 				DestroyTree(child.m_gameObject, active && child.m_gameObject.m_activeSelf);
 			foreach (Component c in go.m_components.ToArray())
@@ -159,36 +152,6 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Invoke
-		sealed class InvokeEntry { public MonoBehaviour mb; public string name; public double at; public float repeat; }
-		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
-
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
-		{
-			s_invokes.Add(new InvokeEntry { mb = mb, name = name, at = s_time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour mb, string name)
-		{
-			s_invokes.RemoveAll(e => e.mb == (object)mb && (name == null || e.name == name));
-		}
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			return s_invokes.Exists(e => e.mb == (object)mb && (name == null || e.name == name));
-		}
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_invokes.ToArray())
-			{
-				if (!s_invokes.Contains(e) || e.at > s_time + 1e-6) continue;
-				if (e.mb.m_destroyed) { s_invokes.Remove(e); continue; }
-				if (e.repeat > 0f) e.at += e.repeat; else s_invokes.Remove(e);
-				if (!e.mb.m_gameObject.activeInHierarchy) continue;
-				if (!Messages.Call(e.mb, e.name, null))
-					Debug.LogError("Trying to Invoke method: " + e.mb.GetType().Name + "." + e.name + " couldn't be called.");
-			}
-		}
-		#endregion
-
 		#region Frame loop
 		public static void RunFrame()
 		{
@@ -210,7 +173,6 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in LiveBehaviours())
 					if (Live(mb)) { StartIfNeeded(mb); Messages.CallEngine(mb, "Update"); }
 
-				RunInvokes();
 				Coroutines.Tick();
 
 				foreach (GameObject go in SceneObjects())
@@ -224,7 +186,7 @@ namespace UnityEngine
 					}
 				}
 
-				// Physics (engine-more's Physics.cs): trigger enter/exit once a frame.
+				// Physics: trigger enter/exit once a frame.
 				try { Physics.EngineStep(); } catch (Exception e) { ReportException(e); }
 
 				foreach (MonoBehaviour mb in LiveBehaviours())
@@ -247,7 +209,7 @@ namespace UnityEngine
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
 		public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds * 60f - 1e-3)); }
 		// Runs frames until done() (checked before each frame) or maxSeconds of game time pass. Between frames it
-		// sleeps RunUntilSleepMs of real time, so answers from other threads (sockets, WWW) can arrive meanwhile.
+		// sleeps a millisecond of real time, so answers from other threads (sockets, WWW) can arrive meanwhile.
 		public static bool RunUntil(Func<bool> done, float maxSeconds)
 		{
 			int frames = (int)Math.Ceiling(maxSeconds * 60f - 1e-3);
@@ -255,11 +217,10 @@ namespace UnityEngine
 			{
 				if (done()) return true;
 				RunFrame();
-				if (RunUntilSleepMs > 0) System.Threading.Thread.Sleep(RunUntilSleepMs);
+				System.Threading.Thread.Sleep(1);
 			}
 			return done();
 		}
-		public static int RunUntilSleepMs { get; set; } = 1;
 
 		static List<MonoBehaviour> LiveBehaviours()
 		{
@@ -285,7 +246,6 @@ namespace UnityEngine
 		{
 			lock (Exceptions) Exceptions.Add(e);
 			Debug.LogError(e.ToString());
-			if (RethrowExceptions) ExceptionDispatchInfo.Capture(e).Throw();
 		}
 
 		// Thread-safe: runs a on the main thread at the start of the next frame.
@@ -318,7 +278,6 @@ namespace UnityEngine
 		}
 
 		internal static int SceneIndex(string name) { return s_scenes.FindIndex(s => s.name == name); }
-		internal static int SceneCount { get { return s_scenes.Count; } }
 
 		// Application.LoadLevel*: at the end of the current frame, or at once outside a frame.
 		internal static bool RequestLoad(int index, AsyncOperation op)
@@ -340,9 +299,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in SceneObjects())
 				if (!go.m_destroyed && go.m_transform.m_parent == null && !go.m_dontDestroyOnLoad) DestroyNow(go);
-			s_loadedLevel = index;
 			s_loadedLevelName = s_scenes[index].name;
-			s_levelLoadTime = s_time;
 			List<Component> deferred = s_deferred = new List<Component>();
 			try { Guard(s_scenes[index].build); }
 			finally { s_deferred = null; }
@@ -366,13 +323,9 @@ namespace UnityEngine
 		public static void KeyUp(KeyCode key) { Input.Queue(Input.EventKind.KeyUp, (int)key, default(Vector3)); }
 		public static void MouseDown(Vector3 pos) { Input.Queue(Input.EventKind.MouseDown, 0, pos); }
 		public static void MouseUp(Vector3 pos) { Input.Queue(Input.EventKind.MouseUp, 0, pos); }
-		public static void MouseMove(Vector3 pos) { Input.Queue(Input.EventKind.MouseMove, 0, pos); }
-		public static void TouchBegin(Vector2 pos) { Input.Queue(Input.EventKind.TouchBegin, 0, new Vector3(pos.x, pos.y, 0f)); }
-		public static void TouchMove(Vector2 pos) { Input.Queue(Input.EventKind.TouchMove, 0, new Vector3(pos.x, pos.y, 0f)); }
-		public static void TouchEnd(Vector2 pos) { Input.Queue(Input.EventKind.TouchEnd, 0, new Vector3(pos.x, pos.y, 0f)); }
 		#endregion
 
-		// Destroys every object (scene and DontDestroyOnLoad) and clears coroutines, invokes, pending messages, input,
+		// Destroys every object (scene and DontDestroyOnLoad) and clears coroutines, pending messages, input,
 		// time and caches; registered scenes stay.
 		public static void Reset()
 		{
@@ -381,15 +334,12 @@ namespace UnityEngine
 				if (!go.m_destroyed && go.m_transform.m_parent == null) { try { DestroyNow(go); } catch (Exception e) { Debug.LogError(e.ToString()); } }
 			s_objects.Clear();
 			Coroutines.Clear();
-			s_invokes.Clear();
 			lock (s_pendingDestroy) s_pendingDestroy.Clear();
 			while (s_posted.TryDequeue(out _)) { }
 			s_pendingLevel = -1;
 			s_pendingLoadOps.Clear();
-			Time.timeScale = 1f;
-			s_loadedLevel = -1;
 			s_loadedLevelName = "";
-			s_time = 0; s_frame = 0; s_levelLoadTime = 0;
+			s_time = 0; s_frame = 0;
 			Input.Clear();
 			Resources.ClearCache();
 			Physics.EngineReset();

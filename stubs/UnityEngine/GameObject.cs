@@ -16,10 +16,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool asAsset)
 		{
 			this.name = name;
@@ -63,9 +59,6 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform)) return m_transform;
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			AttachComponent(c);
 			if (!m_isAsset && activeInHierarchy) Engine.AwakeAndEnable(c);
@@ -84,12 +77,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				if (!c.m_destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
 		public Component[] GetComponents(Type type)
 		{
 			List<Component> list = new List<Component>();
@@ -136,40 +123,11 @@ namespace UnityEngine
 				child.m_gameObject.CollectInChildren(type, includeInactive, list);
 		}
 
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (!t.m_gameObject.activeInHierarchy && !m_isAsset) continue;
-				Component c = t.m_gameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-		public T GetComponentInParent<T>() where T : Component { return GetComponentInParent(typeof(T)) as T; }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (!includeInactive && !t.m_gameObject.activeInHierarchy && !m_isAsset) continue;
-				list.AddRange(t.m_gameObject.GetComponents(type));
-			}
-			return list.ToArray();
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive) where T : Component
-		{
-			return Array.ConvertAll(GetComponentsInParent(typeof(T), includeInactive), c => (T)c);
-		}
-		public T[] GetComponentsInParent<T>() where T : Component { return GetComponentsInParent<T>(false); }
-
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		#endregion
 
@@ -192,23 +150,6 @@ namespace UnityEngine
 			for (Transform t = m_transform; t != null; t = t.m_parent)
 				found |= Messages.Send(t.m_gameObject, methodName, value);
 			Messages.CheckReceiver(found, methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool found = Broadcast(methodName, parameter);
-			Messages.CheckReceiver(found, methodName, options);
-		}
-		bool Broadcast(string methodName, object parameter)
-		{
-			if (!activeInHierarchy) return false;
-			bool found = Messages.Send(this, methodName, parameter);
-			foreach (Transform child in m_transform.m_children.ToArray())
-				found |= child.m_gameObject.Broadcast(methodName, parameter);
-			return found;
 		}
 		#endregion
 

@@ -39,11 +39,5 @@ namespace UnityEngine
 				return -1;
 			}
 		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer > 31) return "";
-			lock (s_Lock) return s_Names[layer] ?? "";
-		}
 	}
 }

@@ -70,7 +70,7 @@ namespace UnityEngine
 			if (m == null) return false;
 			object result = Invoke(mb, m, value);
 			if (result is IEnumerator e && typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && !mb.m_destroyed)
-				Coroutines.Start(mb, e, name);
+				Coroutines.Start(mb, e);
 			return true;
 		}
 

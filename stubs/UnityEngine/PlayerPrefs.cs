@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's engine (UnityEngine): PlayerPrefs, kept in <persistentDataPath>/PlayerPrefs.txt (one
-// "key<TAB>type<TAB>value" line each), written on every Set/Delete and on Save.
+// "key<TAB>type<TAB>value" line each), written on every Set and Delete.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -66,15 +66,10 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Get(key) is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key) is float f ? f : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key) is string s ? s : defaultValue; }
+		public static int GetInt(string key) { return Get(key) is int i ? i : 0; }
+		public static float GetFloat(string key) { return Get(key) is float f ? f : 0f; }
+		public static string GetString(string key) { return Get(key) is string s ? s : ""; }
 		public static bool HasKey(string key) { return Get(key) != null; }
 		public static void DeleteKey(string key) { lock (s_lock) { if (Values().Remove(key)) Write(); } }
-		public static void DeleteAll() { lock (s_lock) { Values().Clear(); Write(); } }
-		public static void Save() { lock (s_lock) { Values(); Write(); } }
 	}
 }

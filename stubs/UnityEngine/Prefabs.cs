@@ -1,6 +1,12 @@
-// Stand-in for Unity 4's engine (UnityEngine): prefab files and Instantiate. A prefab file (<ResourcesRoot>/<path>.prefab.json,
-// see DESIGN.md "Prefabs and data") becomes a GameObject hierarchy kept out of the scene (no callbacks, not found by
-// Find). Instantiate clones a hierarchy into the scene: new component instances (field initializers run), serialized
+// Stand-in for Unity 4's engine (UnityEngine): prefab files and Instantiate. A prefab file (<ResourcesRoot>/<path>.prefab.json)
+// becomes a GameObject hierarchy kept out of the scene (no callbacks, not found by Find). A file holds one object:
+//   { "name": "TitlePanel", "tag": "Player", "layer": "UI" (or its number), "active": false,
+//     "position": [x, y, z], "rotation": [x, y, z] (Euler degrees), "scale": [x, y, z],
+//     "components": [ { "type": "TweenAlpha", "from": 0, "to": 1, "enabled": false }, ... ],
+//     "children": [ { ...an object... }, { "prefab": "UI/Prefabs/SomeItem", "name": "Item1" } ] }
+// A component's other keys set its serialized fields (public or [SerializeField]) or public settable properties (see
+// ToValue for the value forms). A node with "prefab" is a copy of that prefab that its own keys change; a second entry of
+// one component type is a second component. Instantiate clones a hierarchy into the scene: new component instances (field initializers run), serialized
 // fields (public or [SerializeField]) copied, built-in components' public settable properties copied, references into
 // the cloned hierarchy pointing at the clone; then Awake/OnEnable run for active objects.
 using System;
@@ -293,8 +299,10 @@ namespace UnityEngine
 			throw new InvalidDataException(where + ": " + target.GetType().Name + " has no serialized field or settable property " + name);
 		}
 
-		// A JSON value as a field value (see the file comment in DESIGN.md: numbers, strings, enums, arrays, vectors,
-		// colors, objects for serializable classes, references "Path", "Path:Type", ".", "res:Path").
+		// A JSON value as a field value: a number, string, bool, enum member name ("A|B" for flags), array or list, a vector,
+		// quaternion (Euler) or color as an array of numbers, a color as "rrggbb[aa]", a layer mask as a layer name or a list
+		// of them, an object for a serializable class, or a reference: "Child/Path" (a GameObject), "Child/Path:Type" (a
+		// component), "." (the root) or "res:Path" (another resource: prefab, text, clip, texture).
 		static object ToValue(JsonElement v, Type type, GameObject root, string where)
 		{
 			if (v.ValueKind == JsonValueKind.Null) return type.IsValueType ? Activator.CreateInstance(type) : null;
@@ -368,7 +376,7 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(s)) return null;
 			if (s.StartsWith("res:", StringComparison.Ordinal))
 			{
-				Object asset = Resources.Load(s.Substring(4), type == typeof(Transform) || typeof(Component).IsAssignableFrom(type) ? type : type);
+				Object asset = Resources.Load(s.Substring(4), type);
 				if (asset == null) throw new InvalidDataException(where + ": resource " + s + " not found");
 				return asset;
 			}

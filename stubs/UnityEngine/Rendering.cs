@@ -87,12 +87,6 @@ namespace UnityEngine
 				m_Shared = value; m_Instance = value;
 			}
 		}
-
-		public Material[] materials
-		{
-			get { Material m = material; return m != null ? new[] { m } : new Material[0]; }
-			set { material = value != null && value.Length > 0 ? value[0] : null; }
-		}
 	}
 
 	public class MeshRenderer : Renderer { }

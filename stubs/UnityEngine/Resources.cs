@@ -71,9 +71,6 @@ namespace UnityEngine
 			int slash = path.LastIndexOf('/');
 			return slash < 0 ? path : path.Substring(slash + 1);
 		}
-
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_isDone = true }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public class TextAsset : Object

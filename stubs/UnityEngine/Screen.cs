@@ -6,10 +6,7 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get { return 320f; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool fullScreen { get; set; } = true;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
 	public sealed class SleepTimeout
@@ -21,9 +18,5 @@ namespace UnityEngine
 	public sealed class SystemInfo
 	{
 		public static string deviceUniqueIdentifier { get { return Engine.DeviceUniqueIdentifier; } }
-		public static string deviceModel { get { return "RockMan Stand-in Phone"; } }
-		public static string deviceName { get { return "stand-in"; } }
-		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
-		public static int systemMemorySize { get { return 2048; } }
 	}
 }

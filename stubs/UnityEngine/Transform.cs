@@ -17,9 +17,8 @@ namespace UnityEngine
 
 		#region Hierarchy
 		// Unity 4's setter keeps the world position, rotation and scale.
-		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		public Transform parent { get { return m_parent; } set { SetParent(value); } }
+		void SetParent(Transform newParent)
 		{
 			if (newParent == m_parent) return;
 			for (Transform t = newParent; t != null; t = t.m_parent)
@@ -29,12 +28,9 @@ namespace UnityEngine
 			if (m_parent != null) m_parent.m_children.Remove(this);
 			m_parent = newParent;
 			if (newParent != null) newParent.m_children.Add(this);
-			if (worldPositionStays)
-			{
-				position = pos; rotation = rot;
-				Vector3 ps = m_parent != null ? m_parent.lossyScale : new Vector3(1f, 1f, 1f);
-				m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-			}
+			position = pos; rotation = rot;
+			Vector3 ps = m_parent != null ? m_parent.lossyScale : new Vector3(1f, 1f, 1f);
+			m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			bool isActive = m_gameObject.activeInHierarchy;
 			if (wasActive != isActive && !m_gameObject.m_isAsset) Engine.OnHierarchyActiveChanged(m_gameObject, isActive);
 		}
@@ -42,15 +38,6 @@ namespace UnityEngine
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_parent) if (t == parent) return true;
-			return false;
-		}
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.parent = null; }
-		public int GetSiblingIndex() { return m_parent != null ? m_parent.m_children.IndexOf(this) : 0; }
-		public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
-		public void SetAsFirstSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(0, this); } }
 
 		// "A/B/C" relative to this transform; finds inactive children too.
 		public Transform Find(string name)
@@ -73,7 +60,7 @@ namespace UnityEngine
 
 		#region Local values
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
-		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = Norm(value); } }
+		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = Quaternion.Normalized(value); } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 		#endregion
@@ -86,8 +73,8 @@ namespace UnityEngine
 		}
 		public Quaternion rotation
 		{
-			get { return m_parent != null ? Mul(m_parent.rotation, m_localRotation) : m_localRotation; }
-			set { m_localRotation = Norm(m_parent != null ? Mul(Inv(m_parent.rotation), value) : value); }
+			get { return m_parent != null ? m_parent.rotation * m_localRotation : m_localRotation; }
+			set { m_localRotation = Quaternion.Normalized(m_parent != null ? Quaternion.Inverse(m_parent.rotation) * value : value); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
@@ -100,24 +87,23 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public Vector3 forward { get { return Rot(rotation, new Vector3(0f, 0f, 1f)); } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return Rot(rotation, new Vector3(1f, 0f, 0f)); } }
-		public Vector3 up { get { return Rot(rotation, new Vector3(0f, 1f, 0f)); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 v = Rot(m_localRotation, new Vector3(p.x * m_localScale.x, p.y * m_localScale.y, p.z * m_localScale.z));
+			Vector3 v = m_localRotation * new Vector3(p.x * m_localScale.x, p.y * m_localScale.y, p.z * m_localScale.z);
 			v = new Vector3(v.x + m_localPosition.x, v.y + m_localPosition.y, v.z + m_localPosition.z);
 			return m_parent != null ? m_parent.TransformPoint(v) : v;
 		}
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = m_parent != null ? m_parent.InverseTransformPoint(p) : p;
-			Vector3 v = Rot(Inv(m_localRotation), new Vector3(q.x - m_localPosition.x, q.y - m_localPosition.y, q.z - m_localPosition.z));
+			Vector3 v = Quaternion.Inverse(m_localRotation) * new Vector3(q.x - m_localPosition.x, q.y - m_localPosition.y, q.z - m_localPosition.z);
 			return new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return Rot(rotation, d); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Rot(Inv(rotation), d); }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		#endregion
 
 		#region Moves
@@ -139,23 +125,15 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
 			Quaternion e = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = Mul(m_localRotation, e);
-			else rotation = Mul(e, rotation);
+			if (relativeTo == Space.Self) localRotation = m_localRotation * e;
+			else rotation = e * rotation;
 		}
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) localRotation = Mul(m_localRotation, q);
-			else rotation = Mul(q, rotation);
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			Vector3 p = position;
-			Vector3 d = Rot(q, new Vector3(p.x - point.x, p.y - point.y, p.z - point.z));
-			position = new Vector3(point.x + d.x, point.y + d.y, point.z + d.z);
-			rotation = Mul(q, rotation);
+			if (relativeTo == Space.Self) localRotation = m_localRotation * q;
+			else rotation = q * rotation;
 		}
 
 		public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
@@ -170,36 +148,6 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Quaternion arithmetic (kept here so the Transform depends only on Quaternion's fields)
-		internal static Quaternion Mul(Quaternion a, Quaternion b)
-		{
-			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
-		internal static Quaternion Inv(Quaternion q)
-		{
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			if (n < 1e-12f) return new Quaternion(0f, 0f, 0f, 1f);
-			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-		internal static Vector3 Rot(Quaternion q, Vector3 v)
-		{
-			// v' = v + 2w(u x v) + 2u x (u x v)
-			float tx = 2f * (q.y * v.z - q.z * v.y), ty = 2f * (q.z * v.x - q.x * v.z), tz = 2f * (q.x * v.y - q.y * v.x);
-			return new Vector3(
-				v.x + q.w * tx + (q.y * tz - q.z * ty),
-				v.y + q.w * ty + (q.z * tx - q.x * tz),
-				v.z + q.w * tz + (q.x * ty - q.y * tx));
-		}
-		static Quaternion Norm(Quaternion q)
-		{
-			float n = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return n < 1e-6f ? new Quaternion(0f, 0f, 0f, 1f) : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-		#endregion
 	}
 }

@@ -64,13 +64,10 @@ namespace UnityEngine
 			}
 		}
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
 	}
 
 	public sealed class AssetBundle : Object
 	{
-		public Object mainAsset { get { return null; } }
 		public Object Load(string name) { return null; }
 		public Object Load(string name, Type type) { return null; }
 		public bool Contains(string name) { return false; }
