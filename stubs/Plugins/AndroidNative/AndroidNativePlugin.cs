@@ -1,26 +1,20 @@
 // Stand-in for the phone's native plug-in com.xf.api.AndroidBridge: the Java class (Kakao and Google sign-in, push id,
-// in-app purchase, review) that AndroidBridge.cs reaches through AndroidJavaClass/AndroidJavaObject.
+// in-app purchase) that AndroidBridge.cs reaches through AndroidJavaClass/AndroidJavaObject.
 // Install() sets the engine's AndroidJavaObject.NativeHandler. Like the Java plug-in, it answers each request later,
 // by a Unity message (Engine.UnitySendMessage) to the GameObject named ReceiverName ("PlatformBridge").
 //
-// Calls: "Instance" (static) gives the plug-in object; every other call "Req<Name>" (or "<Name>", "_Req<Name>") is
-// answered by the message "On<Name>" whose string argument is a JSON object with "result" (0 = success):
-//   GetGateInfo                 -> OnGetGateInfo              {"result":0,"market":"google","deviceId":...}
-//   LoginKakao, GetKakaoUserInfo -> OnLoginKakao, OnGetKakaoUserInfo {"result":0,"userId":"<digits>","nickname":...,
-//                                  "profileImageUrl":"","messageBlocked":false}  (result -1 after LogoutKakao or
-//                                  UnregisterKakao, until LoginKakao)
-//   GetKakaoFriendList          -> OnGetKakaoFriendList       {"result":0,"appFriends":[],"friends":[]}
-//   LogoutKakao, UnregisterKakao -> OnLogoutKakao, OnUnregisterKakao {"result":0}
-//   KakaoSendMessage(id), KakaoSendMessageForFriend(id), KakaoSendMessageForAppFriend(id)
-//                               -> On<same> {"result":0,"userId":"<id>"}
-//   LoginGoogle, GetGoogleUserInfo -> OnLoginGoogle, OnGetGoogleUserInfo {"result":0,"accountId":...,"email":...,
-//                                  "displayName":...}
-//   RegisterPushID              -> OnRegisterPushID           {"result":0,"pushId":...}
-//   IAP(shopItemId)             -> OnIAP {"result":1,"shopItemId":n,"purchaseInfo":"","signature":""}: unpaid,
-//                                  unless a test called SetPurchaseAnswer(true, ...): then result 0 with them
-//   Review                      -> OnReview                   {"result":0}
-// "SetReceiver"/"Init" with a string argument change ReceiverName. The account is a fixed test account derived from
-// Engine.DeviceUniqueIdentifier. Calls of other classes go to the handler that was there before Install.
+// Calls: "Instance" (static) gives the plug-in object; every other call "Req<Name>" is answered by the message
+// "On<Name>" whose string argument is a JSON object with "result" (0 = success) and what PlatformBridge reads:
+//   GetGateInfo                  -> OnGetGateInfo              {"result":0}
+//   LoginKakao, GetKakaoUserInfo -> OnLoginKakao, OnGetKakaoUserInfo {"result":0,"userId":"<digits>","profileImageUrl":""}
+//                                   (result -1 after LogoutKakao, until LoginKakao)
+//   GetKakaoFriendList           -> OnGetKakaoFriendList       {"result":0,"appFriends":[],"friends":[]}
+//   LogoutKakao                  -> OnLogoutKakao              {"result":0}
+//   KakaoSendMessageForFriend(id), KakaoSendMessageForAppFriend(id) -> On<same> {"result":0}
+//   LoginGoogle, GetGoogleUserInfo -> OnLoginGoogle, OnGetGoogleUserInfo {"result":0}
+//   RegisterPushID               -> OnRegisterPushID           {"result":0,"pushId":...}
+//   IAP(shopItemId)              -> OnIAP                      {"result":1}: unpaid, always
+// The account is a fixed test account derived from Engine.DeviceUniqueIdentifier.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -29,69 +23,38 @@ using UnityEngine;
 
 public static class AndroidNativePlugin
 {
-	public const string ClassName = "com.xf.api.AndroidBridge";
+	const string ClassName = "com.xf.api.AndroidBridge";
 
 	// The GameObject the answers are sent to.
-	public static string ReceiverName = "PlatformBridge";
+	const string ReceiverName = "PlatformBridge";
 
 	// Every call received ("Method" plus its arguments), for tests.
 	public static readonly List<string> Calls = new List<string>();
 
-	static Func<string, string, object[], object> s_previous;
-	static bool s_installed;
-	static bool s_purchasePaid;
-	static string s_purchaseInfo = "";
-	static string s_signature = "";
 	static bool s_kakaoSignedIn = true;
 
-	public static void Install()
-	{
-		if (s_installed && AndroidJavaObject.NativeHandler == (Func<string, string, object[], object>)Handle) return;
-		s_previous = AndroidJavaObject.NativeHandler;
-		AndroidJavaObject.NativeHandler = Handle;
-		s_installed = true;
-	}
+	public static void Install() { AndroidJavaObject.NativeHandler = Handle; }
 
-	// Back to the defaults: purchases unpaid, Kakao signed in, receiver "PlatformBridge", no calls recorded.
+	// Back to the defaults: Kakao signed in, no calls recorded.
 	public static void ResetState()
 	{
 		lock (Calls) Calls.Clear();
-		ReceiverName = "PlatformBridge";
-		s_purchasePaid = false;
-		s_purchaseInfo = "";
-		s_signature = "";
 		s_kakaoSignedIn = true;
-	}
-
-	// For tests only: how the store answers the next purchases. paid = false (the default) answers unpaid.
-	public static void SetPurchaseAnswer(bool paid, string purchaseInfo = null, string signature = null)
-	{
-		s_purchasePaid = paid;
-		s_purchaseInfo = paid ? (purchaseInfo ?? "") : "";
-		s_signature = paid ? (signature ?? "") : "";
 	}
 
 	static object Handle(string className, string method, object[] args)
 	{
-		if (className != ClassName)
-			return s_previous != null ? s_previous(className, method, args) : null;
-		if (string.IsNullOrEmpty(method) || method.StartsWith("<")) return null;   // constructor
+		if (className != ClassName || method.StartsWith("<")) return null;   // another class, or the constructor
 		args = args ?? new object[0];
 		lock (Calls) Calls.Add(method + (args.Length > 0 ? "(" + string.Join(",", Array.ConvertAll(args, a => Convert.ToString(a))) + ")" : ""));
 
 		if (method == "Instance") return new AndroidJavaObject(ClassName);
 
-		string name = method.TrimStart('_');
-		if (name.StartsWith("Req")) name = name.Substring(3);
-
+		string name = method.Substring(3);   // "Req<Name>"
 		switch (name)
 		{
-			case "SetReceiver":
-			case "Init":
-				if (args.Length > 0 && args[0] is string receiver && receiver.Length > 0) ReceiverName = receiver;
-				return null;
 			case "GetGateInfo":
-				Answer(name, new { result = 0, market = "google", deviceId = DeviceId });
+				Answer(name, new { result = 0 });
 				return null;
 			case "LoginKakao":
 				s_kakaoSignedIn = true;
@@ -104,31 +67,22 @@ public static class AndroidNativePlugin
 				Answer(name, s_kakaoSignedIn ? (object)new { result = 0, appFriends = new object[0], friends = new object[0] } : new { result = -1 });
 				return null;
 			case "LogoutKakao":
-			case "UnregisterKakao":
 				s_kakaoSignedIn = false;
 				Answer(name, new { result = 0 });
 				return null;
-			case "KakaoSendMessage":
 			case "KakaoSendMessageForFriend":
 			case "KakaoSendMessageForAppFriend":
-				Answer(name, new { result = s_kakaoSignedIn ? 0 : -1, userId = args.Length > 0 ? Convert.ToString(args[0]) : "" });
+				Answer(name, new { result = s_kakaoSignedIn ? 0 : -1 });
 				return null;
 			case "LoginGoogle":
 			case "GetGoogleUserInfo":
-				Answer(name, new { result = 0, accountId = "g" + AccountNumber, email = "tester" + AccountNumber % 1000000 + "@example.com", displayName = Nickname });
+				Answer(name, new { result = 0 });
 				return null;
 			case "RegisterPushID":
 				Answer(name, new { result = 0, pushId = "push-" + Hash(DeviceId + "/push").ToString("x16") });
 				return null;
 			case "IAP":
-			{
-				int shopItemId = args.Length > 0 ? Convert.ToInt32(args[0]) : 0;
-				if (s_purchasePaid) Answer(name, new { result = 0, shopItemId, purchaseInfo = s_purchaseInfo, signature = s_signature });
-				else Answer(name, new { result = 1, shopItemId, purchaseInfo = "", signature = "" });
-				return null;
-			}
-			case "Review":
-				Answer(name, new { result = 0 });
+				Answer(name, new { result = 1 });
 				return null;
 			default:
 				Debug.LogWarning(ClassName + ": no method " + method);
@@ -145,11 +99,10 @@ public static class AndroidNativePlugin
 
 	// The test account: a Kakao user number (12 digits) derived from the device id.
 	static long AccountNumber { get { return 100000000000L + (long)(Hash(DeviceId) % 900000000000UL); } }
-	static string Nickname { get { return "Tester" + (AccountNumber % 10000).ToString("0000"); } }
 
 	static object KakaoUser()
 	{
-		return new { result = 0, userId = AccountNumber.ToString(), nickname = Nickname, profileImageUrl = "", messageBlocked = false };
+		return new { result = 0, userId = AccountNumber.ToString(), profileImageUrl = "" };
 	}
 
 	static ulong Hash(string s)

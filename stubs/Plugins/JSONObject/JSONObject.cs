@@ -16,8 +16,6 @@ public class JSONObject
 		catch (JsonException) { m_obj = new JObject(); }
 	}
 
-	public bool HasField(string key) { return m_obj.ContainsKey(key); }
-
 	public string GetString(string key, string defaultValue)
 	{
 		JToken t;
@@ -34,6 +32,4 @@ public class JSONObject
 		if (t.Type == JTokenType.String && int.TryParse((string)t, NumberStyles.Integer, CultureInfo.InvariantCulture, out v)) return v;
 		return defaultValue;
 	}
-
-	public override string ToString() { return m_obj.ToString(Formatting.None); }
 }
