@@ -8,18 +8,9 @@ public class UIImageButton : MonoBehaviour
 	public string hoverSprite;
 	public string pressedSprite;
 	public string disabledSprite;
-	public bool pixelSnap = true;
 
-	public bool isEnabled
-	{
-		get { Collider col = GetComponent<Collider>(); return col == null || col.enabled; }
-		set
-		{
-			Collider col = GetComponent<Collider>();
-			if (col == null) return;
-			if (col.enabled != value) { col.enabled = value; UpdateImage(); }
-		}
-	}
+	// Enabled while its collider is (or when it has none).
+	bool isEnabled { get { Collider col = GetComponent<Collider>(); return col == null || col.enabled; } }
 
 	void OnEnable()
 	{
@@ -43,6 +34,5 @@ public class UIImageButton : MonoBehaviour
 	{
 		if (target == null || string.IsNullOrEmpty(sprite)) return;
 		target.spriteName = sprite;
-		if (pixelSnap) target.MakePixelPerfect();
 	}
 }
