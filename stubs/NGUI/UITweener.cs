@@ -32,11 +32,13 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
+	// Back to `from`, to run forward from there.
 	public void ResetToBeginning()
 	{
-		m_fFactor = m_bForward ? 0f : 1f;
+		m_fFactor = 0f;
+		m_bForward = true;
 		m_fWait = delay;
-		OnUpdate(m_fFactor);
+		OnUpdate(0f);
 	}
 
 	void OnEnable() { m_fWait = delay; }
