@@ -55,8 +55,7 @@ public static class Look
 		});
 	}
 
-	// A button: an NGUI UIButtonMessage, or an enabled collider on an object whose scripts handle OnClick (a UIPlayTween
-	// only when it plays on click).
+	// A button: an NGUI UIButtonMessage, or an enabled collider on an object whose scripts handle OnClick.
 	static bool IsButton(GameObject go)
 	{
 		if (go.GetComponent<UIButtonMessage>() != null) return true;
@@ -64,10 +63,7 @@ public static class Look
 		foreach (Collider c in go.GetComponents<Collider>()) collider |= c.enabled;
 		if (!collider) return false;
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-		{
-			if (mb is UIPlayTween tween) { if (tween.trigger == AnimationOrTween.Trigger.OnClick) return true; continue; }
 			if (mb.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return true;
-		}
 		return false;
 	}
 
