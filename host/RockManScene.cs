@@ -1,6 +1,6 @@
 // The RockMan scene (the game): the root objects the Unity scene file held, with their serialized values.
 // GameManager.Awake finds the four managers by tag and loads the tables and the two robots; MapManager.Start builds
-// the track from GameInfo/RoadInfo/BGInfo; the player runs along it led by Navigation (survey/jobs-ingame.md 1a).
+// the track from GameInfo/RoadInfo/BGInfo; the player runs along it led by Navigation.
 using UnityEngine;
 
 public static class RockManScene

@@ -7,7 +7,7 @@ public class ScriptShopItemInfo
 	public bool m_bPresent;
 	public int m_nPriceType;			// CommonDef.EPriceType
 	public int m_nPrice;
-	public int m_nShopTab;				// GlobalDefine.SHOP_TYPE
+	public int m_nShopTab;				// ShopPanelTab.ETabType
 	public int m_nShopPos;
 	public string m_sSprName;
 	public int m_nBuyType;				// CommonDef.EBuyType

@@ -14,7 +14,6 @@ public static class GoToHell
 	public static int Decrypt(int value)	{ return value ^ INT_KEY; }
 
 	public static long Encrypt(long value)	{ return value ^ LONG_KEY; }
-	public static long Decrypt(long value)	{ return value ^ LONG_KEY; }
 
 	public static float Encrypt(float value)	{ return XorFloat(value); }
 	public static float Decrypt(float value)	{ return XorFloat(value); }
