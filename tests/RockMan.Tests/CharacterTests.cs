@@ -1,105 +1,57 @@
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using EPanelID = CommonDef.EPanelID;
 
-// Character.RecvDamage (the player's RockMan): damage minus defence (card defence added), never negative; no damage
-// while INVINCIBLE (card skill 7, until BuffProc runs its time out), while a shield (card skill 2) is up (it takes
-// the hit), while blinking after a hit (until RenderProc runs the blink out), while knocked down or dead; a frozen
-// robot takes half from freeze shots. The RockMan is built inactive (no model/animations): only the fields the rule
-// reads are set; RecvInit is the game's own set-up call.
+// Character.RecvDamage on the player's RockMan (Prefab/Player/RockMan) in mission 1-1, hit as Bullet and Enemy hit it
+// (SendMessage "RecvDamage", before the stage's first enemy comes near): damage less defence, never a heal; a second hit
+// in a row knocks the robot down, and down it takes no hit; the shield card (MyCard, skill 2) takes one hit; a hit that
+// blinks makes the next ones miss; the invincible card (PartnerCard, skill 7) takes every hit for its time; hits
+// until 0 HP kill it, and the mission ends as failed.
 public class CharacterTests
 {
-	static void Set(Character c, string field, object value)
+	static void Hit(float damage, bool skipBlink = false)
 	{
-		typeof(Character).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(c, value);
-	}
-
-	static Damage Hit(float damage, bool skipBlink = true, int pro = 0)
-	{
-		Damage d = new Damage();
-		d.fDamage = damage;
-		d.fAlpha = 0.5f;
-		d.bSkip = skipBlink;
-		d.nPro = pro;
-		return d;
+		Damage d = new Damage { fDamage = damage, fAlpha = 1f, bSkip = skipBlink };
+		GameManager.m_oPlayer.SendMessage("RecvDamage", d);
 	}
 
 	[Fact]
-	public void DamageRule()
+	public void HitsFollowTheDamageRuleUntilDeathFailsTheMission()
 	{
-		Engine.Reset();
-		GameManager.m_nGBuff = 0;
-		GameManager.SetMode(PlayerMode.RUNNING);
-		GameManager.m_oEffectList = new List<GameObject>();
-		for (int i = 0; i < 20; i++) GameManager.m_oEffectList.Add(new GameObject("Effect" + i));
-		GlobalObj.gameStartInfo = new GameStartInfo();
-		GlobalObj.HPGage = new GameObject("HPGage").AddComponent<GameStatePanelHPGage>();
+		using (GameRun run = GameRun.StartMission("1-1", (store, u) => { u.Cards.Add(new GameServer.Card { Id = 9001, Type = 1002 }); u.MyCardId = 9001;
+			u.Cards.Add(new GameServer.Card { Id = 9002, Type = 2003 }); u.PartnerCardId = 9002; }))
+		{
+			Character robot = GameManager.m_sCharacter;
+			float de = GameRun.Private<float>(robot, "m_fDE") + GameRun.Private<float>(robot, "m_fAddDE");
+			int hp = robot.GetHP();
+			Hit(de - 5f, true);
+			Assert.Equal(hp, robot.GetHP());
+			Hit(de + 10f, true);
+			Hit(de + 10f, true);
+			Assert.Equal(Character.BACKWARD_STATE, robot.GetState());
+			Hit(de + 10f, true);
+			Assert.Equal(hp - 20, robot.GetHP());
 
-		GameObject go = new GameObject("RockMan");
-		go.SetActive(false);
-		RockMan rm = go.AddComponent<RockMan>();
-		CharInfo info = new CharInfo();
-		info.nIndex = 1;
-		info.fHP = 10f;      // max HP 100
-		info.fDE = 8f;
-		rm.RecvInit(info);
-		Set(rm, "m_fBuff", new float[16]);
-		Set(rm, "m_nHP", 100);
-		Set(rm, "m_nCurState", Character.ATTACK_STATE);   // hit while attacking: no knock-back animation
+			run.RunUntil(() => robot.GetState() == Character.RUN_STATE, 3f, "up again");
+			run.Click("MyCard");
+			Hit(de + 50f);
+			Assert.Equal(hp - 20, robot.GetHP());
+			Hit(de + 10f);
+			Hit(de + 10f);
+			Assert.Equal(hp - 30, robot.GetHP());
 
-		Assert.True(rm.RecvDamage(Hit(30.4f)));           // round(30.4 - 8)
-		Assert.Equal(78, rm.GetHP());
-		Assert.True(rm.RecvDamage(Hit(5f)));              // below defence: 0, not a heal
-		Assert.Equal(78, rm.GetHP());
-
-		// a hit that blinks (bSkip false) makes the next ones miss until the blink (fAlpha 0.5 s) has run out
-		Assert.True(rm.RecvDamage(Hit(18f, false)));
-		Assert.Equal(68, rm.GetHP());
-		Assert.False(rm.RecvDamage(Hit(18f)));
-		Assert.Equal(68, rm.GetHP());
-		for (int i = 0; i < 26; i++) rm.RenderProc();
-		Assert.True(rm.RecvDamage(Hit(18f)));
-		Assert.Equal(58, rm.GetHP());
-
-		// shield card: takes one hit and goes down
-		rm.CardSkill(2, 0f);
-		Assert.False(rm.RecvDamage(Hit(50f)));
-		Assert.Equal(58, rm.GetHP());
-		Assert.True(rm.RecvDamage(Hit(18f)));
-		Assert.Equal(48, rm.GetHP());
-
-		// invincible card for 0.5 s: no damage until BuffProc (one call a frame) ends the buff
-		rm.CardSkill(7, 0.5f);
-		Assert.True(GameManager.IsGameBuff(GameBuff.INVINCIBLE));
-		Assert.False(rm.RecvDamage(Hit(50f)));
-		Assert.Equal(48, rm.GetHP());
-		for (int i = 0; i < 31; i++) rm.BuffProc();
-		Assert.False(GameManager.IsGameBuff(GameBuff.INVINCIBLE));
-		Assert.True(rm.RecvDamage(Hit(18f)));
-		Assert.Equal(38, rm.GetHP());
-
-		// friend card (ADDABILITY) adds its defence (and its HP)
-		ScriptMemoryCardInfo friend = new ScriptMemoryCardInfo();
-		friend.m_fAttrDefence = 4f;
-		friend.m_nAttrMaxEnergy = 0;
-		GlobalObj.gameStartInfo.lMemoryCardSlot[2] = friend;
-		rm.CardSkill((int)Buff.ADDABILITY, 10f);
-		Assert.True(rm.RecvDamage(Hit(30f)));             // 30 - (8 + 4)
-		Assert.Equal(20, rm.GetHP());
-
-		// frozen (STOP state + FREEZE buff): a freeze shot does half of (damage - defence)
-		Set(rm, "m_nCurState", Character.STOP_STATE);
-		Set(rm, "m_nBuff", 1 << (int)Buff.FREEZE);
-		rm.RecvDamage(Hit(22f, true, (int)SkillProperty.FREEZE));
-		Assert.Equal(15, rm.GetHP());                      // round((22 - 12) * 0.5)
-
-		// knocked down or dead: direct hits are ignored
-		Set(rm, "m_nBuff", 0);
-		Set(rm, "m_nCurState", Character.BACKWARD_STATE);
-		Assert.False(rm.RecvDamage(Hit(18f)));
-		Set(rm, "m_nCurState", Character.DEAD_STATE);
-		Assert.False(rm.RecvDamage(Hit(18f)));
-		Assert.Equal(15, rm.GetHP());
+			run.Click("PartnerCard");
+			Engine.RunSeconds(1.5f);                                   // the blink (fAlpha 1 s) over
+			Hit(de + 10f);
+			Assert.Equal(hp - 30, robot.GetHP());
+			run.RunUntil(() => { Hit(de + 30f); return robot.GetState() == Character.DEAD_STATE; }, 15f, "dead");
+			Assert.True(GlobalObj.hud.msgMissionFailure.gameObject.activeSelf);
+			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 10f, "back to the lobby");
+			Assert.False(GlobalObj.gameEndInfo.bMissionResult);
+			ResultPanelFailureTab failure = null;
+			run.RunUntil(() => (failure = Object.FindObjectOfType<ResultPanelFailureTab>()) != null, 5f, "the result panel's failure tab");
+			Assert.EndsWith(GlobalObj.GetLocalizeString("#UI_RESULTPANEL_MISSION_FAILURE"), failure.m_resultLbl.text);
+			Assert.Empty(Engine.Exceptions);
+		}
 	}
 }

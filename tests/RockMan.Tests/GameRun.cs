@@ -163,6 +163,26 @@ sealed class GameRun : IDisposable
 			&& IsShown(CommonDef.EPanelID.ePID_State) && IsShown(CommonDef.EPanelID.ePID_DownMenu);
 	}
 
+	// Title -> Home -> the mission card of that label -> Ready -> the RockMan scene (what shows by itself closed), running.
+	public static GameRun StartMission(string label, Action<GameServer.RecordStore, GameServer.UserRecord> seed = null)
+	{
+		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "RunFan"; seed?.Invoke(store, u); });
+		run.ToTitle();
+		run.Click("TitleSpr");
+		run.RunUntil(AtHome, 15f, "Home");
+		run.DismissPopups();
+		MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == label);
+		Assert.True(mission != null, "the mission card " + label + " is listed");
+		run.Click(mission.gameObject);
+		run.Click(mission.m_startBtnObj);
+		run.RunUntil(() => IsShown(CommonDef.EPanelID.ePID_Ready), 5f, "Ready");
+		run.Click("StatePanel/StartBtn");
+		run.RunUntil(() => Application.loadedLevelName == "RockMan", 20f, "the RockMan scene");
+		run.DismissPopups();
+		run.RunUntil(() => GameManager.IsMode(PlayerMode.RUNNING), 10f, "running");
+		return run;
+	}
+
 	public GameServer.UserRecord Record { get { lock (Server.Store.Lock) return Server.Store.Find(Device); } }
 
 	public void Dispose()
