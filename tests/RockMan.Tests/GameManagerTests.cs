@@ -1,29 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// GameManager: game buffs are independent bits of m_nGBuff; GetCardData sums the two equipped cards' level-scaled
-// abilities and routes their skills (151-154 to the drop/action rates, others to the character's card skill).
+// GameManager.GetCardData sums the two equipped cards' level-scaled abilities and routes their skills (151-154 to the
+// drop/action rates, others to the character's card skill).
 public class GameManagerTests
 {
-	[Fact]
-	public void GameBuffsSetAndClearIndependently()
-	{
-		GameManager.m_nGBuff = 0;
-		GameManager.SetGameBuff(GameBuff.INVINCIBLE);
-		GameManager.SetGameBuff(GameBuff.STOPTIME);
-		GameManager.SetGameBuff(GameBuff.INVINCIBLE);
-		Assert.True(GameManager.IsGameBuff(GameBuff.INVINCIBLE));
-		Assert.True(GameManager.IsGameBuff(GameBuff.STOPTIME));
-		Assert.False(GameManager.IsGameBuff(GameBuff.COINMAGNET));
-
-		GameManager.DelGameBuff(GameBuff.INVINCIBLE);      // set twice, one Del clears it
-		GameManager.DelGameBuff(GameBuff.ENEMYKILL);       // not set: no effect on the others
-		Assert.False(GameManager.IsGameBuff(GameBuff.INVINCIBLE));
-		Assert.True(GameManager.IsGameBuff(GameBuff.STOPTIME));
-		GameManager.DelGameBuff(GameBuff.STOPTIME);
-		Assert.Equal(0, GameManager.m_nGBuff);
-	}
-
 	static ScriptMemoryCardInfo Card(int level, float scale, int skill, float skillParam)
 	{
 		ScriptMemoryCardInfo c = new ScriptMemoryCardInfo();

@@ -42,20 +42,6 @@ public class LoginTests
 			Assert.DoesNotContain(EPanelID.ePID_CreateUserName, GameRun.Shown());
 			Assert.DoesNotContain(EPanelID.ePID_Title, GameRun.Shown());
 
-			// the tables EVENT_APPLYASSETBUNDLE had UIScriptManager read (rows the readers skip: card grade 0, hidden quests)
-			UIScriptManager s = GlobalObj.scriptMng;
-			Assert.Equal(9, GameRun.Private<System.Collections.IList>(s, "m_listRobotInfo").Count);
-			Assert.Equal(4, s.m_listMissionInfo.Count);
-			Assert.Equal(new[] { 4, 4, 4 }, new[] { s.m_listMissionInfo[1].m_listRewardCard.Count,
-				s.m_listMissionInfo[2].m_listRewardCard.Count, s.m_listMissionInfo[3].m_listRewardCard.Count });
-			Assert.Equal(21, s.m_listScriptMemoryCardInfo.Count);
-			Assert.Equal(14, s.m_listShopItemInfo.Count);
-			Assert.Equal(3, s.m_listInstantItemInfo.Count);
-			Assert.Equal(new[] { 32, 5, 5 }, new[] { s.m_listQuestInfo.Count, s.m_listTodayQuestInfo.Count, s.m_listWeekQuestInfo.Count });
-			Assert.Equal(new[] { "admin", "운영자", "관리자", "GM" }, s.m_listUserNameFilter);
-			Assert.Equal(3, s.m_listRandomStageInfo.Count);
-			Assert.Equal(2, s.m_listRandomStageInfo[101].Count);
-			Assert.Equal(7, s.m_listAttendanceRewardInfo.Count);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

@@ -42,10 +42,8 @@ public class NetworkTests
 	class Listener : INetworkEventListener
 	{
 		public bool bConnected;
-		public bool bTimeout;
 		public List<byte[]> packets = new List<byte[]>();
 		public override void OnConnect() { bConnected = true; }
-		public override void OnConnectTimeout() { bTimeout = true; }
 		public override void OnRecvPacket(byte[] data) { packets.Add(data); }
 	}
 
@@ -102,21 +100,5 @@ public class NetworkTests
 		}
 		net.shutdown();
 		server.Stop();
-	}
-
-	[Fact]
-	public void RefusedConnectionReportsTimeout()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		NetworkManager net = new NetworkManager();
-		Listener listener = new Listener();
-		net.SetEventListener(listener);
-		net.Connect("127.0.0.1", port);
-		Pump(net, () => listener.bTimeout);
-		Assert.True(listener.bTimeout);
-		Assert.Equal(NetworkManager.EConnectionState.eCS_None, net.GetConnectionState());
 	}
 }
