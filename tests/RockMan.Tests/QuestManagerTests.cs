@@ -3,8 +3,9 @@ using Xunit;
 using CommonDef;
 
 // QuestManager, driven as NetworkBridge / InfoDlgPanel / the result panel drive it: the events add to the record
-// (achievements, GetCnt) and to each daily/weekly quest item (UpdateInfo); GetNoticeCnt counts the items whose target
-// is reached and whose reward is not taken yet; CheckSubMission judges a game result.
+// (achievements, GetCnt) and to each daily/weekly quest item (UI/Prefabs/QuestPanelQuestItem, made as QuestPanelList
+// makes it); GetNoticeCnt counts the items whose target is reached and whose reward is not taken yet; CheckSubMission
+// judges a game result.
 public class QuestManagerTests
 {
 	// quest condition types (CommonDef.QUEST_ID)
@@ -13,14 +14,7 @@ public class QuestManagerTests
 
 	static QuestPanelQuestItem Item(EQuestCategory category, int id, int type, int need, int param2 = 0)
 	{
-		GameObject go = new GameObject("Quest" + id);
-		QuestPanelQuestItem q = go.AddComponent<QuestPanelQuestItem>();
-		q.m_emblemSpr = go.AddComponent<UISprite>();
-		q.m_rewardSpr = go.AddComponent<UISprite>();
-		q.m_descLbl = go.AddComponent<UILabel>();
-		q.m_progressLbl = go.AddComponent<UILabel>();
-		q.m_rewardLbl = go.AddComponent<UILabel>();
-		q.m_recvRewardSpr = new GameObject("Recv").AddComponent<UISprite>();
+		QuestPanelQuestItem q = ((GameObject)Object.Instantiate(Resources.Load("UI/Prefabs/QuestPanelQuestItem"))).GetComponent<QuestPanelQuestItem>();
 		ScriptQuestInfo info = new ScriptQuestInfo();
 		info.m_nID = id; info.m_nConditionType = type; info.m_nConditionParam1 = need; info.m_nConditionParam2 = param2;
 		q.Init(category, info);
