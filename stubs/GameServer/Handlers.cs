@@ -22,9 +22,7 @@ namespace GameServer
 				case PacketType.CG_GATE_INFO: GateInfo(s, r); return;
 				case PacketType.CG_USER_LOGIN: Login(s, r, type); return;
 				case PacketType.CG_USER_RECONNECT: Login(s, r, type); return;
-				case PacketType.CB_RECEIPT_GOOGLE: Receipt(s, r, true); return;
-				case PacketType.CB_RECEIPT_NAVER: Receipt(s, r, false); return;
-				case PacketType.CB_RECEIPT_APPLE: Answer(s, type, ErrorCode.EC_VERIFY_RECEIPT); return;	// carries no receipt
+				case PacketType.CB_RECEIPT_GOOGLE: Receipt(s, r); return;
 				case PacketType.CG_LIVE_CHECK: Answer(s, type, 0); return;
 				case PacketType.CG_USER_LOGOUT: Answer(s, type, 0); return;
 			}
@@ -43,15 +41,11 @@ namespace GameServer
 				case PacketType.CG_USER_CHARGE: UserCharge(s, u, r); break;
 				case PacketType.CG_BUY_ROBOT: BuyRobot(s, u, r); break;
 				case PacketType.CG_SEL_ROBOT: SelRobot(s, u, r); break;
-				case PacketType.CG_CARD_LIST: Send(s, type, CardList(1, u)); break;
-				case PacketType.CG_ADD_CARD: Answer(s, type, 0); break;
-				case PacketType.CG_DEL_CARD: Answer(s, type, 0); break;
 				case PacketType.CG_SEL_CARD: SelCard(s, u, r); break;
 				case PacketType.CG_BUY_CARD: BuyCard(s, u, r); break;
 				case PacketType.CG_SELL_CARD: SellCard(s, u, r); break;
 				case PacketType.CG_UPGRADE_CARD: UpgradeCard(s, u, r); break;
 				case PacketType.CG_COMBINE_CARD: CombineCard(s, u, r); break;
-				case PacketType.CG_MISSION_LIST: Send(s, type, MissionList(u)); break;
 				case PacketType.CG_CHARGE_COIN: ChargeCoin(s, u); break;
 				case PacketType.CG_ACHIEVE_QUEST: Quest(s, u, r, type, Tables.Quests, null, null); break;
 				case PacketType.CG_DAILY_QUEST: Quest(s, u, r, type, Tables.DailyQuests, u.DailyTime, u.DailyValue); break;
@@ -71,12 +65,10 @@ namespace GameServer
 				case PacketType.CG_REQ_ATTEND: Attend(s, u); break;
 				case PacketType.CG_REG_REGID: Answer(s, type, 0); break;
 				case PacketType.CG_USER_RECEIVE: u.InviteMsg = r.Bool(); Answer(s, type, 0); break;
-				case PacketType.CG_USER_INVITE: Send(s, type, Ok().Int32(u.LCell).Int32(u.RCoin).Int32(u.FriendInvitationCnt).Int32(0).Int32(0)); break;
 				case PacketType.CG_MEMBER_SECESSION: Store.Remove(u); s.User = null; Answer(s, type, 0); break;
 				case PacketType.CG_EXP_CARD: ExpCard(s, u, r); break;
 				case PacketType.CG_RANKING_LIST: Ranking(s, u, r); break;
 				case PacketType.CG_OPEN_MISSION: OpenMission(s, u, r); break;
-				case PacketType.CG_SEND_ITEM: Answer(s, type, 0); break;
 				case PacketType.CG_DEBUG_CMD: Answer(s, type, 0); break;
 				default: Log("no handler for " + PacketType.Name(type)); break;
 			}
@@ -87,17 +79,17 @@ namespace GameServer
 		void Answer(Session s, ushort type, int result) { Send(s, type, new PacketWriter().Int32(result)); }
 		static int Now() { return RecordStore.Now(); }
 
-		// Takes a price; 0 or the error code for "not enough".
+		// Takes a price; 0, the error code for "not enough", or for a price not paid here (cash goes through a receipt).
 		static int Pay(UserRecord u, int priceType, int price)
 		{
-			if (price <= 0) return 0;
+			price = Math.Max(0, price);
 			switch (priceType)
 			{
 				case LCELL: if (u.LCell < price) return ErrorCode.EC_DBTASK_LESSCASH; u.LCell -= price; u.LCellUse += price; return 0;
 				case RCOIN: if (u.RCoin < price) return ErrorCode.EC_DBTASK_LESSMONEY; u.RCoin -= price; u.RCoinUse += price; return 0;
 				case HEART: if (u.Heart < price) return ErrorCode.EC_DBTASK_LESSPOINT; u.Heart -= price; return 0;
 				case ECAN: if (u.ECan < price) return ErrorCode.EC_DBTASK_LESSCOIN; u.ECan -= price; return 0;
-				default: return 0;
+				default: return ErrorCode.EC_INVALID_PRODUCT_ID;
 			}
 		}
 
@@ -260,19 +252,14 @@ namespace GameServer
 			Send(s, PacketType.CG_FRIEND_LIST, FriendList(u));
 		}
 
-		// Billing: a receipt is issued only for a purchase the client sends (purchase info and signature).
-		void Receipt(Session s, PacketReader r, bool google)
+		// Billing: every receipt is refused but for a purchase that a test's own call registered (RecordStore.RegisterPurchase).
+		void Receipt(Session s, PacketReader r)
 		{
-			ushort type = google ? PacketType.CB_RECEIPT_GOOGLE : PacketType.CB_RECEIPT_NAVER;
 			long userId = r.Int64();
-			if (google) r.Int64();
-			byte[] purchase = r.Blob(), signature = r.Blob();
-			if (Store.Find(userId) == null || purchase.Length == 0 || signature.Length == 0)
-			{
-				Answer(s, type, ErrorCode.EC_VERIFY_RECEIPT);
-				return;
-			}
-			Send(s, type, Ok().Int64(Store.IssueReceipt(userId)));
+			r.Int64();
+			long receipt = Store.IssueReceipt(userId, System.Text.Encoding.UTF8.GetString(r.Blob()));
+			if (receipt == 0) Answer(s, PacketType.CB_RECEIPT_GOOGLE, ErrorCode.EC_VERIFY_RECEIPT);
+			else Send(s, PacketType.CB_RECEIPT_GOOGLE, Ok().Int64(receipt));
 		}
 		#endregion
 
@@ -363,6 +350,7 @@ namespace GameServer
 			ShopRow item = Tables.ShopItem(shopId);
 			int err = 0, ticket = 0;
 			if (item == null) err = ErrorCode.EC_SHOP_NOT_FOUND;
+			else if (item.BuyType != CARD_RANDOM && item.BuyType != CARD_FIXED) err = ErrorCode.EC_INVALID_PRODUCT_ID;
 			else if (u.Cards.Count >= u.InvenCnt) err = ErrorCode.EC_DBTASK_MAXCARD;
 			else if (shopId >= 1 && shopId <= 5 && u.Tickets[shopId - 1] > 0) { ticket = shopId; u.Tickets[shopId - 1]--; }
 			else err = Pay(u, item.PriceType, item.Price);
@@ -455,12 +443,12 @@ namespace GameServer
 		#region E-Can, quests, attendance, missions
 		void ChargeCoin(Session s, UserRecord u)
 		{
-			int now = Now();
-			if (u.ECan < MAX_ECAN)
+			// one can for each full 600 s since the refill clock, up to the most; the clock moves on by what was given
+			int cans = Math.Min(MAX_ECAN - u.ECan, (Now() - u.CoinRefreshTime) / ECAN_SECONDS);
+			if (cans > 0)
 			{
-				int cans = Math.Max(1, (now - u.CoinRefreshTime) / ECAN_SECONDS);
-				u.ECan = Math.Min(MAX_ECAN, u.ECan + cans);
-				u.CoinRefreshTime = now;
+				u.ECan += cans;
+				u.CoinRefreshTime += cans * ECAN_SECONDS;
 			}
 			Send(s, PacketType.CG_CHARGE_COIN, Ok().Int32(u.ECan));
 		}
@@ -719,13 +707,6 @@ namespace GameServer
 				u.SendHeart++;
 				FriendLink link = u.FindFriend(to.UserId);
 				if (link != null) link.HeartTime = Now();
-			}
-			if (type == 7 && to.IsBot)
-			{
-				MakeFriends(u, to);		// a seeded user accepts at once
-				Send(s, PacketType.CG_SEND_MEMO, Ok().Byte(type));
-				Send(s, PacketType.CG_NOTIFICATION, Ok().Byte(8));
-				return;
 			}
 			to.Memos.Add(memo);
 			Send(s, PacketType.CG_SEND_MEMO, Ok().Byte(type));

@@ -1,6 +1,6 @@
 // Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
-// The two web addresses (MobileDef.sNoticeUrl ".../Notice/NoticeList" and MobileDef.sLoadBalanceUrl, path "/"), on a
-// small HTTP/1.1 responder on 127.0.0.1:
+// The two web addresses (MobileDef.sNoticeUrl ".../Notice/NoticeList" and MobileDef.sLoadBalanceUrl, path "/"): a small
+// HTTP/1.1 responder for a GET that comes to the game port:
 //   a path ending in "NoticeList"   -> the notice list: a JSON array of page URLs (LoginManager reads List<string>,
 //                                      NoticePanel opens each URL in a web view)
 //   "/Notice/<n>"                   -> that notice page (a little HTML)
@@ -10,15 +10,12 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace GameServer
 {
 	public class HttpResponder
 	{
 		readonly Server m_server;
-		TcpListener m_listener;
-		volatile bool m_running;
 
 		public static readonly string[] Notices =
 		{
@@ -27,33 +24,6 @@ namespace GameServer
 		};
 
 		public HttpResponder(Server server) { m_server = server; }
-
-		public int Start(int port)
-		{
-			m_listener = new TcpListener(IPAddress.Loopback, port);
-			m_listener.Start();
-			m_running = true;
-			new Thread(Loop) { IsBackground = true, Name = "GameServer http" }.Start();
-			return ((IPEndPoint)m_listener.LocalEndpoint).Port;
-		}
-
-		public void Stop()
-		{
-			m_running = false;
-			try { m_listener?.Stop(); } catch (SocketException) { }
-		}
-
-		void Loop()
-		{
-			while (m_running)
-			{
-				TcpClient client;
-				try { client = m_listener.AcceptTcpClient(); }
-				catch (SocketException) { return; }
-				catch (ObjectDisposedException) { return; }
-				ThreadPool.QueueUserWorkItem(_ => Serve(client));
-			}
-		}
 
 		internal void Serve(TcpClient client)
 		{
@@ -97,7 +67,7 @@ namespace GameServer
 
 		string Answer(string path, out string contentType)
 		{
-			string baseUrl = "http://127.0.0.1:" + m_server.HttpPort;
+			string baseUrl = "http://127.0.0.1:" + m_server.TcpPort;
 			string p = path.TrimEnd('/');
 			if (p.EndsWith("NoticeList", StringComparison.OrdinalIgnoreCase))
 			{

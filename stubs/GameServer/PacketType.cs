@@ -53,6 +53,7 @@ namespace GameServer
 		public const int EC_CARD_MAX_LEVEL = 5015;
 		public const int EC_INVALID_ATTEND = 5016;
 		public const int EC_SHOP_NOT_FOUND = 5019;
+		public const int EC_INVALID_PRODUCT_ID = 5020;	// a shop row not sold by that request, or a price not paid in game money
 		public const int EC_INVALID_QUEST = 5021;
 		public const int EC_ISSET_ACHIEVE_QUEST = 5023;
 		public const int EC_MISSION_NOT_FOUND = 5033;

@@ -1,5 +1,5 @@
 // Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
-// dotnet run --project stubs/GameServer -- [--port 10001] [--http 8888] [--data <Info folder>]
+// dotnet run --project stubs/GameServer -- [--port 10001] [--data <Info folder>] [--start-money <lcell>,<rcoin>]
 // Runs until Enter is pressed or the process is stopped (Ctrl+C).
 using System;
 using System.Threading;
@@ -10,24 +10,29 @@ namespace GameServer
 	{
 		public static int Main(string[] args)
 		{
-			int port = 10001, http = 8888;
+			int port = 10001;
 			string data = null;
+			Server server = new Server();
 			for (int i = 0; i < args.Length; i++)
 			{
 				string next = i + 1 < args.Length ? args[i + 1] : null;
 				switch (args[i])
 				{
 					case "--port": port = int.Parse(next); i++; break;
-					case "--http": http = int.Parse(next); i++; break;
 					case "--data": data = next; i++; break;
+					case "--start-money":		// a new player's L-cells and R-coins
+						string[] money = next.Split(',');
+						server.StartLCell = int.Parse(money[0]);
+						server.StartRCoin = int.Parse(money[1]);
+						i++;
+						break;
 					default:
-						Console.Error.WriteLine("usage: GameServer [--port 10001] [--http 8888] [--data <Info folder>]");
+						Console.Error.WriteLine("usage: GameServer [--port 10001] [--data <Info folder>] [--start-money <lcell>,<rcoin>]");
 						return 2;
 				}
 			}
 
-			Server server = new Server();
-			server.Start(port, http, data);
+			server.Start(port, data);
 			ManualResetEvent quit = new ManualResetEvent(false);
 			Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
 			new Thread(() => { if (Console.In.ReadLine() != null) quit.Set(); }) { IsBackground = true }.Start();

@@ -25,7 +25,6 @@ namespace GameServer
 		public string DeviceId;
 		public long UserId;
 		public string Name = "";						// "" = not chosen yet: the login answers needName
-		public bool IsBot;								// a seeded user: accepts a friend request at once
 		public int LCell, RCoin, ECan, Heart, Star;
 		public int RobotFlag;							// bit (robot type - 1) set = owned
 		public byte MyRobot = 1, PartnerRobot = 2;
@@ -83,24 +82,12 @@ namespace GameServer
 		readonly Dictionary<string, UserRecord> m_byDevice = new Dictionary<string, UserRecord>();
 		readonly Dictionary<long, UserRecord> m_byId = new Dictionary<long, UserRecord>();
 		readonly Dictionary<long, long> m_receipts = new Dictionary<long, long>();	// receipt id -> user id, until used
+		readonly Dictionary<string, long> m_purchases = new Dictionary<string, long>();	// purchase info -> user id, until verified
 		long m_nextUserId = 1001, m_nextCardId = 1, m_nextMemoId = 1, m_nextReceipt = 900001;
 		public readonly Random Random = new Random(7);
 
-		// Starting values of a new record.
-		public int StartLCell = 10, StartRCoin = 1000, StartECan = 5, StartHeart = 10;
-
-		public RecordStore()
-		{
-			Seed("bot-roll", "Roll", 105);
-			Seed("bot-blues", "Blues", 203);
-		}
-
-		void Seed(string device, string name, int clearMission)
-		{
-			UserRecord r = GetOrCreate(device);
-			r.Name = name; r.IsBot = true; r.ClearMission = clearMission; r.CurMission = clearMission;
-			r.Memos.Clear();
-		}
+		// Starting values of a new record (L-cells and R-coins: Server.StartLCell, StartRCoin).
+		public int StartLCell, StartRCoin, StartECan = 5, StartHeart = 10;
 
 		public IEnumerable<UserRecord> All { get { return m_byId.Values; } }
 
@@ -119,7 +106,6 @@ namespace GameServer
 				RobotFlag = 0x3,							// robot 1 (mine) and robot 2 (partner): the game loads both
 				CoinRefreshTime = Now(),
 			};
-			r.Memos.Add(new Memo { Id = NewMemoId(), Type = 12, SenderName = "RockMan", SentAt = Now(), Param = 500, Title = "Welcome", Text = "500 R-Coin" });
 			m_byDevice[deviceId] = r;
 			m_byId[r.UserId] = r;
 			return r;
@@ -143,7 +129,19 @@ namespace GameServer
 
 		public long NewMemoId() { return m_nextMemoId++; }
 
-		public long IssueReceipt(long userId) { long id = m_nextReceipt++; m_receipts[id] = userId; return id; }
+		// A purchase a test's own call made: the billing check verifies it once for that user.
+		public void RegisterPurchase(long userId, string purchaseInfo) { m_purchases[purchaseInfo] = userId; }
+
+		// A receipt for a registered purchase of this user (spending the registration); 0 for any other.
+		public long IssueReceipt(long userId, string purchaseInfo)
+		{
+			long owner;
+			if (!m_purchases.TryGetValue(purchaseInfo, out owner) || owner != userId) return 0;
+			m_purchases.Remove(purchaseInfo);
+			long id = m_nextReceipt++;
+			m_receipts[id] = userId;
+			return id;
+		}
 
 		// A receipt this server issued to this user and not used yet; using it spends it.
 		public bool UseReceipt(long id, long userId)

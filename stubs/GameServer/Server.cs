@@ -1,8 +1,7 @@
 // Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
-// The server: a TCP listener on 127.0.0.1 (game and billing packets on the same port; an HTTP GET there is answered as
-// on the HTTP port), one thread per connection, the record store and tables shared under one lock, and the HTTP
-// responder. Usable in-process:
-//   var server = new GameServer.Server(); var ports = server.Start(0, 0, null); ... server.Stop();
+// The server: one TCP listener on 127.0.0.1 (game and billing packets, and an HTTP GET for the two web addresses, on
+// the same port), one thread per connection, the record store and tables shared under one lock. Usable in-process:
+//   var server = new GameServer.Server(); int port = server.Start(0, null); ... server.Stop();
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,20 +25,20 @@ namespace GameServer
 		public RecordStore Store { get; private set; }
 		public Tables Tables { get; private set; }
 		public int TcpPort { get; private set; }
-		public int HttpPort { get; private set; }
 		public TextWriter Output = Console.Out;		// one line per request and per answer; null = quiet
+		public int StartLCell = 10, StartRCoin = 1000;	// what a new player starts with (--start-money)
 
 		TcpListener m_listener;
 		HttpResponder m_http;
 		readonly List<Session> m_sessions = new List<Session>();
 		volatile bool m_running;
 
-		// Binds 127.0.0.1:<tcpPort> and 127.0.0.1:<httpPort> (0 = a free port) and loads the tables from <dataDir>
-		// (null = src/Assets/Resources/Info found upward). Returns the bound ports.
-		public (int TcpPort, int HttpPort) Start(int tcpPort, int httpPort, string dataDir)
+		// Binds 127.0.0.1:<tcpPort> (0 = a free port) and loads the tables from <dataDir> (null = src/Assets/Resources/Info
+		// found upward). Returns the bound port.
+		public int Start(int tcpPort, string dataDir)
 		{
 			Tables = Tables.Load(dataDir);
-			Store = new RecordStore();
+			Store = new RecordStore { StartLCell = StartLCell, StartRCoin = StartRCoin };
 			Log("tables from " + (Tables.Folder ?? "(none found)") + ": " + Tables.Robots.Count + " robots, " + Tables.Cards.Count
 				+ " cards, " + Tables.Shop.Count + " shop items, " + Tables.Missions.Count + " missions, "
 				+ (Tables.Quests.Count + Tables.DailyQuests.Count + Tables.WeekQuests.Count) + " quests, " + Tables.AttendRewards.Count + " attendance days");
@@ -48,18 +47,16 @@ namespace GameServer
 			m_listener.Start();
 			TcpPort = ((IPEndPoint)m_listener.LocalEndpoint).Port;
 			m_http = new HttpResponder(this);
-			HttpPort = m_http.Start(httpPort);
 			m_running = true;
 			new Thread(AcceptLoop) { IsBackground = true, Name = "GameServer accept" }.Start();
-			Log("listening: tcp 127.0.0.1:" + TcpPort + ", http 127.0.0.1:" + HttpPort);
-			return (TcpPort, HttpPort);
+			Log("listening: 127.0.0.1:" + TcpPort);
+			return TcpPort;
 		}
 
 		public void Stop()
 		{
 			m_running = false;
 			try { m_listener?.Stop(); } catch (SocketException) { }
-			m_http?.Stop();
 			lock (m_sessions)
 			{
 				foreach (Session s in m_sessions) s.Client.Close();
@@ -91,7 +88,7 @@ namespace GameServer
 			byte[] body;
 			if (StartsWithGet(s.Client))
 			{
-				// the web addresses answer on this port too, so one address can serve all three
+				// the web addresses answer on this port, so one address serves all three
 				lock (m_sessions) m_sessions.Remove(s);
 				m_http.Serve(s.Client);
 				return;

@@ -1,6 +1,7 @@
 // Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
-// The game's tables (src/Assets/Resources/Info/*.txt, layouts of survey/data.md), read for the prices and rewards the
-// server hands out. Plain CSV, no header; a missing file or a row that does not parse is skipped.
+// The game's tables (src/Assets/Resources/Info/*.txt, the files the client's UIScriptManager reads), read for the prices
+// and rewards the server hands out: only the columns each row class below names, by their index in Load. Plain CSV, no
+// header; a missing file or a row that does not parse is skipped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -18,7 +18,7 @@ sealed class GameRun : IDisposable
 	public GameRun(Action<GameServer.RecordStore, string> seed = null)
 	{
 		Server.Output = null;
-		int port = Server.Start(0, 0, null).TcpPort;
+		int port = Server.Start(0, null);
 		seed?.Invoke(Server.Store, Device);
 		Directory.CreateDirectory(m_data);
 		Engine.PersistentDataPath = m_data;
@@ -163,6 +163,17 @@ sealed class GameRun : IDisposable
 	}
 
 	public GameServer.UserRecord Record { get { lock (Server.Store.Lock) return Server.Store.Find(Device); } }
+
+	// Another player, as if the device "seed-<name>" had logged in before; a friend of <friend> when one is given.
+	public static GameServer.UserRecord Player(GameServer.RecordStore store, string name, GameServer.UserRecord friend = null)
+	{
+		GameServer.UserRecord p = store.GetOrCreate("seed-" + name);
+		p.Name = name;
+		if (friend == null) return p;
+		p.Friends.Add(new GameServer.FriendLink { UserId = friend.UserId });
+		friend.Friends.Add(new GameServer.FriendLink { UserId = p.UserId });
+		return p;
+	}
 
 	public void Dispose()
 	{

@@ -20,11 +20,9 @@ public class InGameTests
 			if (myCard != 0) { u.Cards.Add(new GameServer.Card { Id = 9001, Type = myCard }); u.MyCardId = 9001; }
 			if (partnerCard != 0) { u.Cards.Add(new GameServer.Card { Id = 9002, Type = partnerCard }); u.PartnerCardId = 9002; }
 			if (friendCard == 0) return;
-			GameServer.UserRecord roll = store.Find("bot-roll");   // the bot Roll, a friend with that card
+			GameServer.UserRecord roll = GameRun.Player(store, "Roll", u);   // a friend with that card
 			roll.Cards.Add(new GameServer.Card { Id = 9003, Type = friendCard });
 			roll.MyCardId = 9003;
-			u.Friends.Add(new GameServer.FriendLink { UserId = roll.UserId });
-			roll.Friends.Add(new GameServer.FriendLink { UserId = u.UserId });
 		});
 		run.ToTitle();
 		run.Click("TitleSpr");

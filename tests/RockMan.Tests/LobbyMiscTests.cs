@@ -219,7 +219,7 @@ public class LobbyMiscTests
 			GameServer.Server again = new GameServer.Server { Output = null };
 			try
 			{
-				again.Start(port, 0, null);
+				again.Start(port, null);
 				run.Click("OkBtn");
 				run.RunUntil(() => { lock (again.Store.Lock) return again.Store.Find(run.Device) != null; }, 5f, "CG_USER_RECONNECT");
 				Assert.True(GlobalObj.networkBridge.IsConnected());
@@ -231,7 +231,7 @@ public class LobbyMiscTests
 	[Fact]
 	public void BossMissionRankButtonShowsTheServersRanking()
 	{
-		using (GameRun run = Home((store, device) => { store.FindByName("Blues").RankBest[2] = 7000; store.FindByName("Roll").RankBest[2] = 5000;
+		using (GameRun run = Home((store, device) => { GameRun.Player(store, "Blues").RankBest[2] = 7000; GameRun.Player(store, "Roll").RankBest[2] = 5000;
 			store.GetOrCreate(device).RankBest[2] = 6000; }))
 		{
 			run.Click("RankBtn");                                  // the event (type 4) brings the boss mission 10101

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 using EPanelID = CommonDef.EPanelID;
@@ -42,15 +43,30 @@ public class LobbySocialTests
 		Engine.RunSeconds(1.5f);
 	}
 
-	// H: the game-friend tab lists a friend from an earlier session ("Blues"); the find tab recommends the others; inviting "Roll" makes a friend at once (the server's bot accepts),
-	// the game-friend tab lists him with a heart button, a heart goes to his mailbox and starts the cooldown; Blues is
+	// The other player's device accepts the request as its client does (MsgDepositoryPanelMsgItem): login, CG_ADD_FRIEND.
+	static void AcceptOnOtherDevice(GameRun run, string device, long from)
+	{
+		using (TcpClient other = new TcpClient("127.0.0.1", run.Server.TcpPort))
+		{
+			NetworkStream stream = other.GetStream();
+			foreach (var (type, body) in new[] { (GameServer.PacketType.CG_USER_LOGIN, new GameServer.PacketWriter().Int32(5).Str(device)),
+				(GameServer.PacketType.CG_ADD_FRIEND, new GameServer.PacketWriter().Int64(from)) })
+			{
+				byte[] frame = GameServer.Framing.Frame(type, body.ToArray());
+				stream.Write(frame, 0, frame.Length);
+				Assert.True(GameServer.Framing.Read(stream, out _, out _));
+			}
+		}
+	}
+
+	// H: the game-friend tab lists a friend from an earlier session ("Blues"); the find tab recommends the others; inviting "Roll" sends him a
+	// request, which his device accepts; the game-friend tab lists him with a heart button, a heart goes to his mailbox and starts the cooldown; Blues is
 	// deleted from the list and the server.
 	[Fact]
 	public void AddAFriendSendAHeartAndDeleteOne()
 	{
-		GameServer.UserRecord blues = null;
-		using (GameRun run = Home((store, u) => { blues = store.FindByName("Blues"); u.Friends.Add(new GameServer.FriendLink { UserId = blues.UserId });
-			blues.Friends.Add(new GameServer.FriendLink { UserId = u.UserId }); }))
+		GameServer.UserRecord blues = null, rollRecord = null;
+		using (GameRun run = Home((store, u) => { blues = GameRun.Player(store, "Blues", u); rollRecord = GameRun.Player(store, "Roll"); }))
 		{
 			run.Click("FriendMenuBtn");
 			run.DismissPopups();
@@ -62,13 +78,15 @@ public class LobbySocialTests
 			run.Click(roll.m_inviteBtn.gameObject);
 			Confirm(run, "YesBtn", "asked to invite");
 			GameServer.UserRecord me = run.Record;
-			Assert.NotNull(me.FindFriend(run.Server.Store.FindByName("Roll").UserId));
+			Assert.Contains(rollRecord.Memos, m => m.Type == (byte)CommonDef.MEMO_TYPE.MT_REQ_FRIEND && m.SenderId == me.UserId);
+			AcceptOnOtherDevice(run, rollRecord.DeviceId, me.UserId);
+			Assert.NotNull(me.FindFriend(rollRecord.UserId));
 
 			run.Click("GameFriendTab");
 			run.RunUntil(() => (roll = Friend("GameFriendList", "Roll")) != null && Friend("GameFriendList", "Blues") != null, 5f, "Roll and Blues listed");
 			run.Click(roll.m_sendCoinBtn.gameObject);
 			Confirm(run, "YesBtn", "asked to send a heart");
-			Assert.Contains(run.Server.Store.FindByName("Roll").Memos, m => m.Type == (byte)CommonDef.MEMO_TYPE.MT_SEND_POINT && m.SenderId == me.UserId);
+			Assert.Contains(rollRecord.Memos, m => m.Type == (byte)CommonDef.MEMO_TYPE.MT_SEND_POINT && m.SenderId == me.UserId);
 			Assert.False(roll.m_sendCoinBtn.GetComponent<BoxCollider>().enabled || roll.m_delBtn.gameObject.activeSelf);   // 24 h cooldown
 
 			run.Click(Friend("GameFriendList", "Blues").m_delBtn.gameObject);
@@ -79,13 +97,15 @@ public class LobbySocialTests
 		}
 	}
 
-	// I: the gift tab lists the welcome memo; a touch receives its 500 R-coins (dialog, counter, server) and the memo
+	// I: the gift tab lists a welcome memo; a touch receives its 500 R-coins (dialog, counter, server) and the memo
 	// goes; a friend request declined in the message tab is deleted on the server.
 	[Fact]
 	public void ReceiveTheWelcomeGiftAndDeclineARequest()
 	{
-		using (GameRun run = Home((store, u) => u.Memos.Add(new GameServer.Memo { Id = store.NewMemoId(), Type = (byte)CommonDef.MEMO_TYPE.MT_REQ_FRIEND,
-			SenderId = store.FindByName("Blues").UserId, SenderName = "Blues", SentAt = GameServer.RecordStore.Now() })))
+		using (GameRun run = Home((store, u) => u.Memos.AddRange(new[] {
+			new GameServer.Memo { Id = store.NewMemoId(), Type = 12, SenderName = "RockMan", SentAt = GameServer.RecordStore.Now(), Param = 500, Title = "Welcome" },
+			new GameServer.Memo { Id = store.NewMemoId(), Type = (byte)CommonDef.MEMO_TYPE.MT_REQ_FRIEND,
+				SenderId = GameRun.Player(store, "Blues").UserId, SenderName = "Blues", SentAt = GameServer.RecordStore.Now() } })))
 		{
 			int rcoin = run.Record.RCoin;
 			run.Click("MsgBtn");

@@ -84,7 +84,7 @@ public class LoginTests
 	[Fact]
 	public void BadNicknamesAreRefused()
 	{
-		using (GameRun run = new GameRun())
+		using (GameRun run = new GameRun((store, device) => GameRun.Player(store, "Roll")))
 		{
 			ToNicknamePanel(run);
 			string invalid = GlobalObj.GetLocalizeString("#UI_INFODLG_MSG_INVALID_CHAR");
@@ -98,7 +98,7 @@ public class LoginTests
 			}
 			Assert.Equal("", run.Record.Name);
 
-			run.Type("NameInput", "Roll");                         // the server's seeded user "Roll"
+			run.Type("NameInput", "Roll");                         // another player's name
 			run.Click("NameOkBtn");
 			run.Dialog("the nickname is confirmed first");
 			run.CloseDialog("YesBtn");
@@ -134,7 +134,7 @@ public class LoginTests
 			Assert.False(GlobalObj.networkBridge.IsConnected());
 			run.CloseDialog("OkBtn");
 
-			run.Server.Start(port, 0, null);                       // back on the same port
+			run.Server.Start(port, null);                          // back on the same port
 			run.Click("TitleSpr");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_ConditionPolicy), 10f, "connected: the terms panel");
 		}
