@@ -79,14 +79,15 @@ namespace GameServer
 		void Answer(Session s, ushort type, int result) { Send(s, type, new PacketWriter().Int32(result)); }
 		static int Now() { return RecordStore.Now(); }
 
-		// Takes a price; 0, the error code for "not enough", or for a price not paid here (cash goes through a receipt).
+		// Takes a price (the quests' L-cell and R-coin use counts only what the client reports: card draws, upgrades,
+		// experience); 0, the error code for "not enough", or for a price not paid here (cash goes through a receipt).
 		static int Pay(UserRecord u, int priceType, int price)
 		{
 			price = Math.Max(0, price);
 			switch (priceType)
 			{
-				case LCELL: if (u.LCell < price) return ErrorCode.EC_DBTASK_LESSCASH; u.LCell -= price; u.LCellUse += price; return 0;
-				case RCOIN: if (u.RCoin < price) return ErrorCode.EC_DBTASK_LESSMONEY; u.RCoin -= price; u.RCoinUse += price; return 0;
+				case LCELL: if (u.LCell < price) return ErrorCode.EC_DBTASK_LESSCASH; u.LCell -= price; return 0;
+				case RCOIN: if (u.RCoin < price) return ErrorCode.EC_DBTASK_LESSMONEY; u.RCoin -= price; return 0;
 				case HEART: if (u.Heart < price) return ErrorCode.EC_DBTASK_LESSPOINT; u.Heart -= price; return 0;
 				case ECAN: if (u.ECan < price) return ErrorCode.EC_DBTASK_LESSCOIN; u.ECan -= price; return 0;
 				default: return ErrorCode.EC_INVALID_PRODUCT_ID;
@@ -356,6 +357,8 @@ namespace GameServer
 			else err = Pay(u, item.PriceType, item.Price);
 			if (err != 0) { Answer(s, PacketType.CG_BUY_CARD, err); return; }
 			Card card = Store.NewCard(u, item.BuyType == CARD_FIXED ? FixedCardType(item.Param[0]) : RandomCardType(item.Param[0]), Tables);
+			if (item.PriceType == LCELL) u.LCellUse += item.Price;		// the row's price, a ticket's draw too (recv_CG_BUY_CARD)
+			if (item.PriceType == RCOIN) u.RCoinUse += item.Price;
 			// the client adds the card when its reward dialog is closed (InfoDlgPanel.ProcessReward): no card list after it
 			Send(s, PacketType.CG_BUY_CARD, Ok().Int32(shopId).Int32(u.LCell).Int32(u.RCoin).Int32(u.Heart).Int32(ticket).Card(card));
 			if (ticket != 0) Broadcast(3, u, card);
@@ -387,6 +390,8 @@ namespace GameServer
 			if (row != null && c.Level >= row.MaxLevel) UserRecord.SetBit(u.MaxLevelCardFlag, row.Id);
 			u.CardUpgrade++;
 			u.CardUpgradeSucc++;
+			u.RCoinUse += row != null ? row.UpgradeCost : 0;				// the client counts the card's upgrade cost once
+
 			Send(s, PacketType.CG_UPGRADE_CARD, Ok().Bool(true).Int32(u.RCoin).Int64(c.Id).Int32(c.Type).Int32(c.Level).Int32(c.Exp));
 		}
 
@@ -436,6 +441,7 @@ namespace GameServer
 			foreach (Card c in sources) RemoveCard(u, c.Id);
 			target.Exp += gain;
 			u.CardExp += gain;
+			u.RCoinUse += cost;
 			Send(s, PacketType.CG_EXP_CARD, Ok().Int32(u.RCoin).Int64(target.Id).Int32(target.Exp));
 		}
 		#endregion
@@ -522,7 +528,8 @@ namespace GameServer
 			u.PlayingFriend = friend;
 			FriendLink link = u.FindFriend(friend);
 			if (link != null) link.UseTime = Now();
-			if (u.MyRobot >= 1 && u.MyRobot <= 9) u.RobotPlayCnt[u.MyRobot - 1]++;
+			foreach (int robot in new[] { u.MyRobot, u.PartnerRobot }.Distinct())		// both robots of the game (GameStartInfo.nRobotSlot)
+				if (robot >= 1 && robot <= 9) u.RobotPlayCnt[robot - 1]++;
 			Send(s, PacketType.CG_GAME_START, Ok().Int32(u.RCoin).Int32(u.ECan).Time(u.CoinRefreshTime).Int32(u.PlayCnt));
 		}
 

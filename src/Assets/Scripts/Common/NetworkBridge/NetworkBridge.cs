@@ -2418,7 +2418,8 @@ public class NetworkBridge : INetworkEventListener
 				SwEventParam<int, object> eventParam = new SwEventParam<int, object>();
 				if( nRCoin[5] != 0 )
 				{
-					eventParam.param1 = 3;
+					GlobalObj.myInfo.nRCoin -= nRCoin[5];
+					eventParam.param1 = (int)CommonDef.EBuyType.eBT_RCoin;
 					eventParam.param2 = nRCoin[5];
 					SwEventManager.instance.FireEvent( false, "EVENT_GAMERESULT_CLEARREWARD", eventParam );							
 				}
