@@ -73,7 +73,7 @@ public class AttendancePanel : Panel
             todayInfo.GetComponent<AttendancePanelDayItem>().ShowAnimation();
 		}
 
-		m_closeBtn.SetActive(true);
+		StartCoroutine(ShowReward());
     }
 
     IEnumerator ShowReward()
