@@ -184,9 +184,11 @@ namespace GameServer
 			if (other != null) Send(other, type, w);
 		}
 
-		// CG_BROADCASTING to every logged-in player: who got which card and how (BroadcastInfo.EType: 2 combine, 3 ticket).
+		// CG_BROADCASTING to every logged-in player: who got which card and how (BroadcastInfo.EType: 1 reward of a mission,
+		// quest or attendance, 2 combine, 3 ticket).
 		void Broadcast(int how, UserRecord u, Card card)
 		{
+			if (card == null) return;
 			List<Session> all;
 			lock (m_sessions) all = m_sessions.Where(x => x.User != null).ToList();
 			foreach (Session x in all) Send(x, PacketType.CG_BROADCASTING, new PacketWriter().Int32(how).Int32(card.Type).Str(u.Name));
@@ -473,6 +475,7 @@ namespace GameServer
 			if (times != null) w.Time(Now());
 			Send(s, type, w);
 			if (card != null) Send(s, PacketType.CG_CARD_LIST, CardList(1, u));
+			Broadcast(1, u, card);
 		}
 
 		void Attend(Session s, UserRecord u)
@@ -496,6 +499,7 @@ namespace GameServer
 				}
 			Send(s, PacketType.CG_REQ_ATTEND, Ok().Int32(u.Attendance).Time(u.AttendanceTime));
 			if (card != null) Send(s, PacketType.CG_CARD_LIST, CardList(1, u));
+			Broadcast(1, u, card);
 		}
 
 		void OpenMission(Session s, UserRecord u, PacketReader r)
@@ -617,6 +621,7 @@ namespace GameServer
 			foreach (Card c in cards) w.Card(c);
 			Send(s, PacketType.CG_GAME_RESULT, w);
 			if (cards.Any(c => c != null)) Send(s, PacketType.CG_CARD_LIST, CardList(1, u));
+			foreach (Card c in cards) Broadcast(1, u, c);
 		}
 
 		void Ranking(Session s, UserRecord u, PacketReader r)
