@@ -30,13 +30,16 @@ public static class Look
 			foreach (Transform t in seen)
 				foreach (UIInput input in t.GetComponents<UIInput>())
 					sb.AppendLine("  input " + input.name + ": \"" + input.value + "\"");
-			List<string> buttons = new List<string>();
-			foreach (Transform t in seen)
-				if (IsButton(t.gameObject)) buttons.Add(t.name);
-			for (int i = 0; i < buttons.Count; i++)
+			List<Transform> buttons = seen.FindAll(t => IsButton(t.gameObject));
+			foreach (Transform b in buttons)
 			{
-				int n = buttons.FindAll(b => b == buttons[i]).Count;
-				if (buttons.IndexOf(buttons[i]) == i) sb.AppendLine("  button " + buttons[i] + (n > 1 ? " x" + n : ""));
+				List<Transform> same = buttons.FindAll(o => o.name == b.name);
+				if (same[0] != b) continue;
+				// an XF_Button shows its pressed sprite for the choice that is on (the option rows)
+				List<string> on = new List<string>();
+				for (int n = 0; n < same.Count; n++)
+					if (same[n].GetComponent<XF_Button>() is XF_Button xf && xf.m_pressedSpr != null && xf.m_pressedSpr.gameObject.activeSelf) on.Add("#" + (n + 1));
+				sb.AppendLine("  button " + b.name + (same.Count > 1 ? " x" + same.Count : "") + (on.Count > 0 ? " (pressed: " + string.Join(" ", on) + ")" : ""));
 			}
 		}
 		foreach (ProgressPanel busy in Object.FindObjectsOfType(typeof(ProgressPanel)))
