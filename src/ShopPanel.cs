@@ -13,17 +13,17 @@ public class ShopPanel : Panel
 
 	public override void SendMessageEx(object obj1, object obj2)
 	{
+        // ShowSeq 는 팰이 켜지기 전에 보낸다: 켜진 뒤에 다시 받자
+        if(false==gameObject.activeSelf)
+        {
+            AddCmd(CommonDef.EPanelCmdType.ePCT_Param, (int)obj1);
+            return;
+        }
 		OnPanelParam((int)obj1);
 
         if(string.Empty==ResourceManager.instance.LoadString("BILL_PURCHASEINFO_KEY"))
         {
             return;
-        }
-        else
-        {
-            ResourceManager.instance.DelKey("BILL_PURCHASEINFO_KEY");
-            ResourceManager.instance.DelKey("BILL_SIGNATURE_KEY");
-
         }
 
         GlobalObj.uiShareInfo.m_googlePurchaseInfo.sPurchaseInfo = ResourceManager.instance.LoadString("BILL_PURCHASEINFO_KEY");

@@ -203,6 +203,29 @@ public class LobbyShopTests
 		}
 	}
 
+	// G: a purchase whose receipt the server has not confirmed yet: the login opens the shop on the L-cell tab and the
+	// receipt goes to the billing server again.
+	[Fact]
+	public void APendingReceiptIsSentAgainAtLoginOnTheLCellTab()
+	{
+		using (GameRun run = new GameRun((store, device) => store.GetOrCreate(device).Name = "ShopFan"))
+		{
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			run.Server.Output = System.IO.TextWriter.Synchronized(log);
+			GlobalObj.myInfo.lUserID = run.Record.UserId;
+			ResourceManager.instance.SaveString("BILL_PURCHASEINFO_KEY", "{\"orderId\":\"GPA.1\"}");
+			ResourceManager.instance.SaveString("BILL_SIGNATURE_KEY", "c2ln");
+			run.ToTitle();
+			run.Click("TitleSpr");
+			run.RunUntil(GameRun.AtHome, 15f, "Home");
+			run.DismissPopups();
+			run.RunUntil(() => log.ToString().Contains("recv CB_RECEIPT_GOOGLE"), 5f, "the receipt sent again");
+			Assert.True(GameRun.IsShown(EPanelID.ePID_ItemShop));
+			Assert.Equal(ShopPanelTab.ETabType.eTT_LCell, All<ShopPanelList>().Single(l => l.gameObject.activeSelf).m_tab.m_eTabType);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	// Not enough L-cells for a robot: the dialog leads to the shop's L-cell tab and nothing is bought; a robot whose
 	// cards are missing can't be released; thirty cards: the draw leads to the card list instead.
 	[Fact]
