@@ -19,6 +19,12 @@ public class LobbyStartTests
 				Look.FindActive("TitlePanel/MsgLbl").GetComponent<UILabel>().text);
 			Assert.Equal(GameServer.HttpResponder.Notices.Length, GlobalObj.noticeList.Count);
 			Assert.True(UICamera.AcceptsTouch);
+
+			System.IO.TextWriter console = System.Console.Out;      // left alone 15 s, the title plays an intro movie
+			System.IO.StringWriter movie = new System.IO.StringWriter();
+			System.Console.SetOut(movie);
+			try { Engine.RunSeconds(15f); } finally { System.Console.SetOut(console); }
+			Assert.Contains("Handheld.PlayFullScreenMovie Intro", movie.ToString());
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

@@ -14,6 +14,7 @@ public class LoginManager
     {
         SwEventManager.instance.AddListener("EVENT_NOTIFY_RESTARTSCENE", OnRestartScene);
         SwEventManager.instance.AddListener("TIMER_CHECK_INTRO_MOVIE", OnCheckIntroMovie);
+        SwEventManager.instance.FireEventDelay(15f, "TIMER_CHECK_INTRO_MOVIE", m_nMovieTimer);
     }
 
     void OnRestartScene()
