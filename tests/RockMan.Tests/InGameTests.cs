@@ -80,6 +80,7 @@ public class InGameTests
 			Swipe(0, 200);                                         // up: a jump
 			run.RunUntil(() => PlayerPos.y > 2f, 1f, "the robot in the air");
 			run.RunUntil(() => PlayerPos.y < 0.1f && GameManager.m_sCharacter.GetState() == 4, 3f, "landed, running");
+			Assert.Equal(1, GameManager.m_sPlayData.nJump);        // the jump sub-mission's count
 			run.RunUntil(() =>                                     // the HUD's attack button (once not hurt)
 			{
 				if (GameManager.m_sCharacter.GetState() == 4) Press("ActionBtn");

@@ -390,6 +390,8 @@ public class Player : MonoBehaviour
 		if( ScriptManager.m_eKey == Key.JUMP_KEY )
 			GameManager.m_oScriptManager.SendMessage( "RecvKey", true, SendMessageOptions.DontRequireReceiver );
 
+		GameManager.m_sPlayData.nJump++;
+
 		return true;
 	}
 	#endregion 점프
