@@ -62,8 +62,11 @@ public class LobbyMiscTests
 				run.RunUntil(() => title.spriteName == "MainFrame0" + "32415"[i], 2f, "the frame's title for " + sections[i]);
 			}
 
-			// the up menu's buttons open their popups (PanelOpenBtn)
+			// the up menu slides (its toggle plays its tween); its buttons open their popups (PanelOpenBtn)
+			Transform upMenu = Look.FindActive("MainFramePanel/UpMenu").transform;
+			Vector3 slid = upMenu.localPosition;
 			run.Click("UpMenuToggleBtn");
+			run.RunUntil(() => upMenu.localPosition != slid, 1f, "the up menu slides");
 			run.Click("QuestBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Quest), 3f, "the quest panel");
 
