@@ -9,9 +9,9 @@ public class MissionRunTests
 {
 	// From the title to the running game: mission 1-1's card and start button, Ready, the State panel's start button,
 	// then the in-game tutorial, which holds the run (GameManager.SetStop) until its last page.
-	static GameRun StartMission(out int rcoin)
+	static GameRun StartMission(out int rcoin, int clearMission = 0)
 	{
-		GameRun run = new GameRun((store, device) => store.GetOrCreate(device).Name = "RunFan");
+		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "RunFan"; u.ClearMission = clearMission; });
 		run.ToTitle();
 		run.Click("TitleSpr");
 		run.RunUntil(GameRun.AtHome, 15f, "Home");
@@ -78,6 +78,35 @@ public class MissionRunTests
 			Assert.Equal(0, run.Record.ClearMission);
 			Assert.Equal(101, GlobalObj.myInfo.nCurMission);
 			Assert.Equal(rcoin + GlobalObj.gameEndInfo.nRCoin, run.Record.RCoin);
+			Assert.Equal(run.Record.RCoin, GlobalObj.myInfo.nRCoin);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	// A cleared mission played again (its start kept in the DB) and left: within its cooldown the next start asks for
+	// R-coins; No keeps Ready closed, Yes pays the server's price and opens Ready.
+	[Fact]
+	public void ReplayWithinTheCooldownAsksToPayRCoins()
+	{
+		using (GameRun run = StartMission(out int rcoin, 101))
+		{
+			run.RunUntil(() => GameManager.IsMode(PlayerMode.RUNNING), 10f, "running");
+			run.Click("PauseBtn");
+			run.Click("ExitBtn");
+			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 10f, "back to the lobby");
+			CloseResult(run);
+			MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == "1-1");
+			run.Click(mission.gameObject);
+			run.Click(mission.m_startBtnObj);
+			Assert.Matches("^남은 시간 4분 .*초. R코인 [0-9]+개로 바로 시작하시겠습니까\\?$", run.Dialog("the cooldown's price"));
+			run.CloseDialog("NoBtn");
+			Assert.False(GameRun.IsShown(EPanelID.ePID_Ready));
+			run.Click(mission.m_startBtnObj);
+			run.Dialog("the cooldown's price");
+			rcoin = run.Record.RCoin;
+			run.CloseDialog("YesBtn");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Ready), 5f, "Ready");
+			Assert.InRange(rcoin - run.Record.RCoin, 20, 620);
 			Assert.Equal(run.Record.RCoin, GlobalObj.myInfo.nRCoin);
 			Assert.Empty(Engine.Exceptions);
 		}
