@@ -70,7 +70,7 @@ public static class Look
 		return false;
 	}
 
-	// The active object with that name (anywhere) or path ("/Root/Child", "Parent/Child"); "(Clone)" may be left out.
+	// The active object with that name (anywhere) or path ("/Root/Child", "Parent/Child"), "(Clone)" left out or not.
 	// "name#n" is the n-th of them (from 1), in the order `look` lists them: what the shown panels show first, then the rest.
 	public static GameObject FindActive(string name)
 	{
@@ -78,7 +78,7 @@ public static class Look
 		int hash = name.LastIndexOf('#'), n;
 		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
 		else n = 1;
-		string want = name.Trim('/');
+		string want = name.Trim('/').Replace("(Clone)", "");
 		List<Transform> order = new List<Transform>();
 		foreach (Panel panel in Object.FindObjectsOfType(typeof(Panel))) order.AddRange(Seen(panel));
 		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform))) order.Add(t);

@@ -18,21 +18,27 @@ sealed class GameRun : IDisposable
 	public GameRun(Action<GameServer.RecordStore, string> seed = null)
 	{
 		Server.Output = null;
-		int port = Server.Start(0, null);
+		Server.Start(0, null);
 		seed?.Invoke(Server.Store, Device);
 		Directory.CreateDirectory(m_data);
 		Engine.PersistentDataPath = m_data;
 		Engine.DeviceUniqueIdentifier = Device;
+		AndroidNativePlugin.Install();
+		Engine.RegisterScene("RockManLobby", Scenes.BuildLobby);
+		Engine.RegisterScene("RockMan", RockManScene.Build);
+		Restart();
+	}
+
+	// The program's start, again after an Application.Quit: the same device and data folder, the server still running.
+	public void Restart()
+	{
 		Engine.Reset();
 		FreshStatics();
 		MobileDef.sGameServerIP = "127.0.0.1";
-		MobileDef.nGameServerPort = port;
-		MobileDef.sLoadBalanceUrl = "http://127.0.0.1:" + port;
+		MobileDef.nGameServerPort = Server.TcpPort;
+		MobileDef.sLoadBalanceUrl = "http://127.0.0.1:" + Server.TcpPort;
 		MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
-		AndroidNativePlugin.Install();
 		AndroidNativePlugin.ResetState();
-		Engine.RegisterScene("RockManLobby", Scenes.BuildLobby);
-		Engine.RegisterScene("RockMan", RockManScene.Build);
 		Engine.LoadScene("RockManLobby");
 	}
 
@@ -131,8 +137,8 @@ sealed class GameRun : IDisposable
 	}
 
 	// What shows by itself (notices, attendance, first-time tutorials, reward dialogs), closed the way a person closes
-	// it, until none has come for 2 s.
-	public void DismissPopups()
+	// it, until none has come for 2 s (the run itself, to go on with).
+	public GameRun DismissPopups()
 	{
 		var closers = new (CommonDef.EPanelID panel, string button)[] { (CommonDef.EPanelID.ePID_InfoDlg, "OkBtn"),
 			(CommonDef.EPanelID.ePID_Notice, "NoticeCloseBtn"), (CommonDef.EPanelID.ePID_Attendance, "AttendanceCloseBtn"),
@@ -146,6 +152,7 @@ sealed class GameRun : IDisposable
 			Engine.RunSeconds(0.5f);
 			quiet = 0f;
 		}
+		return this;
 	}
 
 	// The title after the logo: the native stand-in has answered and the code waits for a touch.
@@ -163,19 +170,36 @@ sealed class GameRun : IDisposable
 			&& IsShown(CommonDef.EPanelID.ePID_State) && IsShown(CommonDef.EPanelID.ePID_DownMenu);
 	}
 
-	// Title -> Home -> the mission card of that label -> Ready -> the RockMan scene (what shows by itself closed), running.
-	public static GameRun StartMission(string label, Action<GameServer.RecordStore, GameServer.UserRecord> seed = null)
+	// The title's touch of a device the server knows, to Home.
+	public void Login()
 	{
-		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "RunFan"; seed?.Invoke(store, u); });
-		run.ToTitle();
-		run.Click("TitleSpr");
-		run.RunUntil(AtHome, 15f, "Home");
-		run.DismissPopups();
+		ToTitle();
+		Click("TitleSpr");
+		RunUntil(AtHome, 15f, "Home");
+	}
+
+	// A returning player "RockFan" (attended today, unless the seed says otherwise) at Home, with what shows by itself
+	// closed (popups false: left for the test).
+	public static GameRun Home(Action<GameServer.RecordStore, GameServer.UserRecord> seed = null, bool popups = true)
+	{
+		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "RockFan";
+			u.Attendance = 1; u.AttendanceTime = GameServer.RecordStore.Now(); seed?.Invoke(store, u); });
+		run.Login();
+		if (popups) run.DismissPopups();
+		return run;
+	}
+
+	// Home -> the mission card of that label -> Ready (a helper friend's JoinBtn when joinFriend) -> the RockMan scene
+	// (what shows by itself closed), running.
+	public static GameRun StartMission(string label, Action<GameServer.RecordStore, GameServer.UserRecord> seed = null, bool joinFriend = false)
+	{
+		GameRun run = Home(seed);
 		MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == label);
 		Assert.True(mission != null, "the mission card " + label + " is listed");
 		run.Click(mission.gameObject);
 		run.Click(mission.m_startBtnObj);
 		run.RunUntil(() => IsShown(CommonDef.EPanelID.ePID_Ready), 5f, "Ready");
+		if (joinFriend) run.Click("JoinBtn");
 		run.Click("StatePanel/StartBtn");
 		run.RunUntil(() => Application.loadedLevelName == "RockMan", 20f, "the RockMan scene");
 		run.DismissPopups();

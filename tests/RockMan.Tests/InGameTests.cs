@@ -3,42 +3,25 @@ using UnityEngine;
 using Xunit;
 using EPanelID = CommonDef.EPanelID;
 
-// In a mission (survey/jobs-ingame.md §4): a person's swipes, taps, keys, HUD buttons and cards move, jump, shoot and
+// In a mission: a person's swipes, taps, keys, HUD buttons and cards move, jump, shoot and
 // fire skills; coins fill the energy label; the boss mission's talk waits for a click, its boss stops the run until
 // killed, stage 4 follows and ends it; the random mission opens after 1-1 and hurts. (1-1 with no input and pause +
 // exit: MissionRunTests.)
 public class InGameTests
 {
-	// Title -> Home -> the mission card of that label -> Ready -> the RockMan scene, running.
+	// The mission of that label, running, with those cards equipped and a friend (Roll) lending friendCard on Ready.
 	static GameRun StartMission(string label, int clearMission = 0, int myCard = 0, int partnerCard = 0, int friendCard = 0)
 	{
-		GameRun run = new GameRun((store, device) =>
+		return GameRun.StartMission(label, (store, u) =>
 		{
-			GameServer.UserRecord u = store.GetOrCreate(device);
-			u.Name = "InGameFan";
 			if (clearMission != 0) { u.ClearMission = clearMission; u.CurMission = clearMission + 1; }
 			if (myCard != 0) { u.Cards.Add(new GameServer.Card { Id = 9001, Type = myCard }); u.MyCardId = 9001; }
 			if (partnerCard != 0) { u.Cards.Add(new GameServer.Card { Id = 9002, Type = partnerCard }); u.PartnerCardId = 9002; }
 			if (friendCard == 0) return;
-			GameServer.UserRecord roll = GameRun.Player(store, "Roll", u);   // a friend with that card
+			GameServer.UserRecord roll = GameRun.Player(store, "Roll", u);
 			roll.Cards.Add(new GameServer.Card { Id = 9003, Type = friendCard });
 			roll.MyCardId = 9003;
-		});
-		run.ToTitle();
-		run.Click("TitleSpr");
-		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		run.DismissPopups();
-		MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == label);
-		Assert.True(mission != null, "the mission card " + label + " is listed");
-		run.Click(mission.gameObject);
-		run.Click(mission.m_startBtnObj);
-		run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Ready), 5f, "Ready");
-		if (friendCard != 0) run.Click("JoinBtn");                 // the friend's card along
-		run.Click("StatePanel/StartBtn");
-		run.RunUntil(() => Application.loadedLevelName == "RockMan", 20f, "the RockMan scene");
-		run.DismissPopups();
-		run.RunUntil(() => GameManager.IsMode(PlayerMode.RUNNING), 10f, "running");
-		return run;
+		}, friendCard != 0);
 	}
 
 	// A finger on the screen (HudPanelController's slide control, the default option): down, then up dx/dy away.
@@ -156,7 +139,6 @@ public class InGameTests
 				return GameManager.GetPlayData(5) == 1;
 			}, 60f, "the boss dead");
 			Assert.Equal(stop, GameManager.m_fDistance, 1);           // no step forward while it lived
-			Assert.True(GlobalObj.gameEndInfo.bMissionResult);
 
 			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 40f, "the mission ends");
 			Assert.True(GlobalObj.gameEndInfo.bMissionResult);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using EPanelID = CommonDef.EPanelID;
@@ -11,36 +10,6 @@ using EPanelID = CommonDef.EPanelID;
 // withdrawal, the first-time tutorial, the back key and its quit dialog, a lost connection, the boss mission's ranking.
 public class LobbyMiscTests
 {
-	static readonly (EPanelID panel, string button)[] s_popups = { (EPanelID.ePID_InfoDlg, "OkBtn"), (EPanelID.ePID_Notice, "NoticeCloseBtn"),
-		(EPanelID.ePID_Attendance, "AttendanceCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
-
-	// Home (attended today: no attendance rewards), with what shows by itself closed until none has come for 2 s.
-	static GameRun Home(Action<GameServer.RecordStore, string> seed = null)
-	{
-		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device);
-			u.Name = "MiscFan"; u.Attendance = 1; u.AttendanceTime = GameServer.RecordStore.Now(); seed?.Invoke(store, device); });
-		Login(run);
-		return run;
-	}
-
-	static void Login(GameRun run)
-	{
-		run.ToTitle();
-		run.Click("TitleSpr");
-		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		Popups(run);
-	}
-
-	static void Popups(GameRun run)
-	{
-		for (float quiet = 0f; quiet < 2f; )
-		{
-			var shown = Array.Find(s_popups, c => GameRun.IsShown(c.panel));
-			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
-			Engine.RunSeconds(0.5f); run.Click(shown.button); Engine.RunSeconds(0.5f); quiet = 0f;
-		}
-	}
-
 	static void Escape() { Engine.KeyDown(KeyCode.Escape); Engine.RunFrame(); Engine.KeyUp(KeyCode.Escape); Engine.RunFrames(2); }
 
 	static string LabelOf(string path) { return Look.FindActive(path).GetComponent<UILabel>().text; }
@@ -48,16 +17,16 @@ public class LobbyMiscTests
 	[Fact]
 	public void DownMenuSwitchesSectionsAndTheFrameShowsMoneyAndBroadcasts()
 	{
-		using (GameRun run = Home((store, device) => { var u = store.GetOrCreate(device); u.LCell = 7; u.RCoin = 1234; u.ECan = 5; u.Heart = 12; u.Tickets[0] = 1; }))
+		using (GameRun run = GameRun.Home((store, u) => { u.LCell = 7; u.RCoin = 1234; u.ECan = 5; u.Heart = 12; u.Tickets[0] = 1; }))
 		{
 			Assert.Equal(new[] { "7", "1234", "5", "12/1000" }, new[] { "LCell", "RCoin", "ECan", "Heart" }.Select(m => LabelOf("MainFramePanel/" + m + "/ValueLbl")));
 			EPanelID[] sections = { EPanelID.ePID_CharShop, EPanelID.ePID_MemoryShop, EPanelID.ePID_ItemShop, EPanelID.ePID_Friend, EPanelID.ePID_Mission };
 			string[] buttons = { "RobotShopMenuBtn", "MemoryCardMenuBtn", "ShopMenuBtn", "FriendMenuBtn", "MissionMenuBtn" };
 			UISprite title = Look.FindActive("MainFramePanel/Title/TitleSpr").GetComponent<UISprite>();
-			MobileDef.bTutorial = false;                           // (the first-time tutorials: their own test)
 			for (int i = 0; i < sections.Length; i++)
 			{
 				run.Click(buttons[i]);
+				run.DismissPopups();                               // a section's first-time tutorial
 				run.RunUntil(() => GameRun.IsShown(sections[i]) && sections.Count(GameRun.IsShown) == 1, 3f, buttons[i] + " shows its section alone");
 				run.RunUntil(() => title.spriteName == "MainFrame0" + "32415"[i], 2f, "the frame's title for " + sections[i]);
 			}
@@ -80,7 +49,7 @@ public class LobbyMiscTests
 			run.Click("ShopMenuBtn");
 			run.Click("BuyBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_InfoDlg), 5f, "the card drawn");
-			text = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_TICKET"), "MiscFan", GlobalObj.scriptMng.GetMemoryCardName(run.Record.Cards[0].Type));
+			text = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_TICKET"), "RockFan", GlobalObj.scriptMng.GetMemoryCardName(run.Record.Cards[0].Type));
 			run.RunUntil(() => lines.Any(l => l.GetText() == text), 8f, "the ticket's card in the ticker");
 			run.Click("BroadcastBtn");
 			Transform log = Look.FindActive("BroadcastPanel/LogPanel").transform;
@@ -92,7 +61,7 @@ public class LobbyMiscTests
 	[Fact]
 	public void EmptyECanIsRefilledByTheServerAfterTenMinutes()
 	{
-		using (GameRun run = Home((store, device) => { var u = store.GetOrCreate(device); u.ECan = 3; u.CoinRefreshTime = GameServer.RecordStore.Now() - 605; }))
+		using (GameRun run = GameRun.Home((store, u) => { u.ECan = 3; u.CoinRefreshTime = GameServer.RecordStore.Now() - 605; }))
 		{
 			run.RunUntil(() => GlobalObj.myInfo.nECan == 4, 5f, "CG_CHARGE_COIN's answer");
 			Assert.Equal(4, run.Record.ECan);
@@ -103,25 +72,13 @@ public class LobbyMiscTests
 		}
 	}
 
-	// Application.Quit and a new start of the same device on the same data folder (the server keeps running).
-	static void Restart(GameRun run)
-	{
-		int port = MobileDef.nGameServerPort;
-		Engine.Reset();
-		typeof(GameRun).GetMethod("FreshStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-		MobileDef.sGameServerIP = "127.0.0.1"; MobileDef.nGameServerPort = port;
-		MobileDef.sLoadBalanceUrl = "http://127.0.0.1:" + port; MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
-		AndroidNativePlugin.ResetState();
-		Engine.LoadScene("RockManLobby");
-	}
-
 	static OptionPanelItem Option(CommonDef.EOptionType type)
 	{ return Array.Find(UnityEngine.Object.FindObjectsOfType<OptionPanelItem>(), o => o.m_eOptionType == type); }
 
 	[Fact]
 	public void OptionsAreInTheDatabaseAfterARestartAndWithdrawalDeletesTheAccount()
 	{
-		using (GameRun run = Home())
+		using (GameRun run = GameRun.Home())
 		{
 			run.Click("OptionBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Option), 3f, "the option panel");
@@ -132,7 +89,7 @@ public class LobbyMiscTests
 			Assert.True(Option(CommonDef.EOptionType.eOT_BackgroundMusic).m_rightBtn.m_pressedSpr.gameObject.activeSelf);
 			Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 			run.Click("OptionCloseBtn");
-			Restart(run);
+			run.Restart();
 			run.ToTitle();                                         // the items read the options as the lobby starts
 			Assert.Equal(new[] { 0, 1, 1 }, new[] { GlobalObj.optionInfo.m_nBGM, GlobalObj.optionInfo.m_nControl,
 				GlobalObj.dbMng.GetOption(run.Device, "screen_off", 0) });
@@ -140,7 +97,8 @@ public class LobbyMiscTests
 			Assert.Equal(1, GlobalObj.optionInfo.m_nSound);        // untouched: the default
 
 			// the app-info tab: the service center's page, and the withdrawal
-			Login(run);
+			run.Login();
+			run.DismissPopups();
 			run.Click("OptionBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Option), 3f, "the option panel");
 			run.Click(Array.Find(UnityEngine.Object.FindObjectsOfType<OptionPanelTab>(),
@@ -149,7 +107,7 @@ public class LobbyMiscTests
 			StringWriter log = new StringWriter();                 // Application.OpenURL logs the address
 			Console.SetOut(log);
 			try { run.Click("ServiceCenterBtn"); } finally { Console.SetOut(console); }
-			Assert.Contains("Application.OpenURL: " + MobileDef.sInquiryLink + "?name=MiscFan", log.ToString());
+			Assert.Contains("Application.OpenURL: " + MobileDef.sInquiryLink + "?name=RockFan", log.ToString());
 			run.Click("WithdrawBtn");
 			Assert.Equal(GlobalObj.GetLocalizeString("#UI_INFODLG_MSG_WITHDRAW"), run.Dialog("the withdrawal is asked first"));
 			run.Click("YesBtn");
@@ -162,11 +120,9 @@ public class LobbyMiscTests
 	[Fact]
 	public void TutorialPagesShowOnceForEachSection()
 	{
-		using (GameRun run = new GameRun((store, device) => store.GetOrCreate(device).Name = "MiscFan"))
+		using (GameRun run = GameRun.Home(null, popups: false))
 		{
-			run.ToTitle();
-			run.Click("TitleSpr");
-			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Tutorial), 15f, "the mission panel's tutorial at Home");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Tutorial), 5f, "the mission panel's tutorial at Home");
 			Engine.RunSeconds(0.5f);
 			Assert.NotNull(Look.FindActive("TutorialPanel/Pages/Mission1"));
 			run.Click("TutorialNextBtn");
@@ -174,11 +130,11 @@ public class LobbyMiscTests
 			run.Click("TutorialNextBtn");
 			run.RunUntil(() => !GameRun.IsShown(EPanelID.ePID_Tutorial), 3f, "the last page closes the tutorial");
 			Assert.Equal(1, ResourceManager.instance.LoadInt("TUTORIAL_MISSIONPANEL_KEY"));
-			Popups(run);
+			run.DismissPopups();
 
 			run.Click("FriendMenuBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Tutorial) && Look.FindActive("TutorialPanel/Pages/Friend1") != null, 3f, "the friend panel's tutorial");
-			Popups(run);
+			run.DismissPopups();
 			run.Click("MissionMenuBtn");
 			Engine.RunSeconds(2f);
 			Assert.False(GameRun.IsShown(EPanelID.ePID_Tutorial));   // seen already
@@ -189,11 +145,11 @@ public class LobbyMiscTests
 	[Fact]
 	public void BackKeyGoesToMissionsThenAsksToQuitAndYesQuits()
 	{
-		using (GameRun run = Home())
+		using (GameRun run = GameRun.Home())
 		{
-			MobileDef.bTutorial = false;
 			run.Click("FriendMenuBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Friend), 3f, "the friend panel");
+			run.DismissPopups();                                   // its first-time tutorial
 			Escape();                                              // not on the missions: back to them
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Mission) && !GameRun.IsShown(EPanelID.ePID_Friend), 3f, "the missions");
 			Escape();
@@ -213,7 +169,7 @@ public class LobbyMiscTests
 	[Fact]
 	public void LostConnectionIsReportedAndOkReconnects()
 	{
-		using (GameRun run = Home())
+		using (GameRun run = GameRun.Home())
 		{
 			int port = MobileDef.nGameServerPort;
 			run.Server.Stop();
@@ -234,15 +190,15 @@ public class LobbyMiscTests
 	[Fact]
 	public void BossMissionRankButtonShowsTheServersRanking()
 	{
-		using (GameRun run = Home((store, device) => { GameRun.Player(store, "Blues").RankBest[2] = 7000; GameRun.Player(store, "Roll").RankBest[2] = 5000;
-			store.GetOrCreate(device).RankBest[2] = 6000; }))
+		using (GameRun run = GameRun.Home((store, u) => { GameRun.Player(store, "Blues").RankBest[2] = 7000; GameRun.Player(store, "Roll").RankBest[2] = 5000;
+			u.RankBest[2] = 6000; }))
 		{
 			run.Click("RankBtn");                                  // the event (type 4) brings the boss mission 10101
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Rank), 5f, "the rank panel");
 			Engine.RunSeconds(0.5f);                               // its fade-in
 			RankPanelRankItem[] rows = Look.FindActive("RankPanel/RankPanelRankList/Grid").GetComponentsInChildren<RankPanelRankItem>();
-			Assert.Equal(new[] { "1 Blues 7000", "2 MiscFan 6000", "3 Roll 5000" }, rows.Select(Row));
-			Assert.Equal("2 MiscFan 6000", Row(Look.FindActive("RankPanel/MyInfo").GetComponent<RankPanelRankItem>()));
+			Assert.Equal(new[] { "1 Blues 7000", "2 RockFan 6000", "3 Roll 5000" }, rows.Select(Row));
+			Assert.Equal("2 RockFan 6000", Row(Look.FindActive("RankPanel/MyInfo").GetComponent<RankPanelRankItem>()));
 			Assert.Equal("Boss mission ranking", LabelOf("RankPanel/TabList/Grid/RankPanelTab/NameLbl"));
 			Assert.Empty(Engine.Exceptions);
 		}

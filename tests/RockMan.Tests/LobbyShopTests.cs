@@ -10,31 +10,6 @@ using Lbl = MainFramePanelMoneyLbl.EType;
 // the server's record, in myInfo and on the labels.
 public class LobbyShopTests
 {
-	// A returning player at Home (already attended today), the popups that come by themselves closed.
-	static GameRun Home(Action<GameServer.UserRecord> seed)
-	{
-		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device);
-			u.Name = "ShopFan"; u.Attendance = 1; u.AttendanceTime = GameServer.RecordStore.Now(); seed(u); });
-		run.ToTitle();
-		run.Click("TitleSpr");
-		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		return ClosePopups(run);
-	}
-
-	static GameRun ClosePopups(GameRun run)
-	{
-		var closers = new (EPanelID panel, string button)[] { (EPanelID.ePID_Notice, "NoticeCloseBtn"), (EPanelID.ePID_Tutorial, "TutorialNextBtn") };
-		for (float quiet = 0f; quiet < 1f; )
-		{
-			var shown = Array.Find(closers, c => GameRun.IsShown(c.panel));
-			if (shown.button == null) { Engine.RunFrame(); quiet += Time.deltaTime; continue; }
-			Engine.RunSeconds(0.5f);
-			Tap(run, shown.button);
-			quiet = 0f;
-		}
-		return run;
-	}
-
 	// The texts of the dialog once it is up (its message, a reward's value, the cards it shows).
 	static string Dialog(GameRun run)
 	{
@@ -68,10 +43,10 @@ public class LobbyShopTests
 	[Fact]
 	public void RobotBoughtReleasedAndChosenFromTheStatePanel()
 	{
-		using (GameRun run = Home(u => { u.LCell = 200; foreach (int t in new[] { 1002, 1003, 2002 }) u.Cards.Add(new Card { Id = 9000 + t, Type = t }); }))
+		using (GameRun run = GameRun.Home((store, u) => { u.LCell = 200; foreach (int t in new[] { 1002, 1003, 2002 }) u.Cards.Add(new Card { Id = 9000 + t, Type = t }); }))
 		{
-			Tap(ClosePopups(run), "StatePanel/MyRobot");
-			Tap(ClosePopups(run), "RobotRightBtn");
+			Tap(run.DismissPopups(), "StatePanel/MyRobot");
+			Tap(run.DismissPopups(), "RobotRightBtn");
 			Tap(run, "RobotRightBtn");
 			Tap(run, UnlockBtn(3));
 			run.Click("RobotBuyLCellBtn");
@@ -109,11 +84,11 @@ public class LobbyShopTests
 	public void CardsEquippedUpgradedCombinedComposedAndSold()
 	{
 		int[] types = { 1001, 1002, 1003, 1004, 1005, 1001, 1002 };
-		using (GameRun run = Home(u => { u.RCoin = 5000; for (int i = 0; i < types.Length; i++)
+		using (GameRun run = GameRun.Home((store, u) => { u.RCoin = 5000; for (int i = 0; i < types.Length; i++)
 			u.Cards.Add(new Card { Id = 901 + i, Type = types[i], Exp = i == 0 ? 100 : 0, Level = i == 2 || i == 3 ? 5 : 1 }); }))
 		{
-			Tap(ClosePopups(run), "StatePanel/MyCardSlot");
-			Tap(ClosePopups(run), MyCard(901));
+			Tap(run.DismissPopups(), "StatePanel/MyCardSlot");
+			Tap(run.DismissPopups(), MyCard(901));
 			Tap(run, "CardSelectBtn");
 			Tap(run, "StatePanel/PartnerCardSlot");
 			Tap(run, MyCard(902));
@@ -166,10 +141,10 @@ public class LobbyShopTests
 	[Fact]
 	public void ShopTabsSellCoinsCansAndCardsAndAnUnpaidPurchaseGivesNothing()
 	{
-		using (GameRun run = Home(u => { u.LCell = 40; u.Tickets[2] = 1; }))
+		using (GameRun run = GameRun.Home((store, u) => { u.LCell = 40; u.Tickets[2] = 1; }))
 		{
-			Tap(ClosePopups(run), "ShopMenuBtn");
-			Tap(ClosePopups(run), Tab(ShopPanelTab.ETabType.eTT_R));
+			Tap(run.DismissPopups(), "ShopMenuBtn");
+			Tap(run.DismissPopups(), Tab(ShopPanelTab.ETabType.eTT_R));
 			run.Click(Item(11).m_buyBtn.gameObject);
 			Assert.Equal("1000 / R코인을 충전했습니다. / 확인", Result(run));
 			Tap(run, Tab(ShopPanelTab.ETabType.eTT_ECan));
@@ -208,16 +183,14 @@ public class LobbyShopTests
 	[Fact]
 	public void APendingReceiptIsSentAgainAtLoginOnTheLCellTab()
 	{
-		using (GameRun run = new GameRun((store, device) => store.GetOrCreate(device).Name = "ShopFan"))
+		using (GameRun run = new GameRun((store, device) => store.GetOrCreate(device).Name = "RockFan"))
 		{
 			System.IO.StringWriter log = new System.IO.StringWriter();
 			run.Server.Output = System.IO.TextWriter.Synchronized(log);
 			GlobalObj.myInfo.lUserID = run.Record.UserId;
 			ResourceManager.instance.SaveString("BILL_PURCHASEINFO_KEY", "{\"orderId\":\"GPA.1\"}");
 			ResourceManager.instance.SaveString("BILL_SIGNATURE_KEY", "c2ln");
-			run.ToTitle();
-			run.Click("TitleSpr");
-			run.RunUntil(GameRun.AtHome, 15f, "Home");
+			run.Login();
 			run.DismissPopups();
 			run.RunUntil(() => log.ToString().Contains("recv CB_RECEIPT_GOOGLE"), 5f, "the receipt sent again");
 			Assert.True(GameRun.IsShown(EPanelID.ePID_ItemShop));
@@ -231,10 +204,10 @@ public class LobbyShopTests
 	[Fact]
 	public void WhatThePlayerLacksStopsTheBuyAndLeadsWhereToGetIt()
 	{
-		using (GameRun run = Home(u => { for (int i = 0; i < 30; i++) u.Cards.Add(new Card { Id = 800 + i, Type = 1001 }); }))
+		using (GameRun run = GameRun.Home((store, u) => { for (int i = 0; i < 30; i++) u.Cards.Add(new Card { Id = 800 + i, Type = 1001 }); }))
 		{
-			Tap(ClosePopups(run), "RobotShopMenuBtn");
-			Tap(ClosePopups(run), "RobotRightBtn");
+			Tap(run.DismissPopups(), "RobotShopMenuBtn");
+			Tap(run.DismissPopups(), "RobotRightBtn");
 			Tap(run, "RobotRightBtn");
 			Tap(run, UnlockBtn(3));
 			Assert.False(Look.FindActive("RobotReleaseBtn").GetComponent<BoxCollider>().enabled);
@@ -245,7 +218,7 @@ public class LobbyShopTests
 			Assert.Equal(ShopPanelTab.ETabType.eTT_LCell, All<ShopPanelList>().Single().m_tab.m_eTabType);
 			Assert.Equal(new[] { 10, 0x3 }, new[] { run.Record.LCell, run.Record.RobotFlag });
 
-			Tap(ClosePopups(run), Tab(ShopPanelTab.ETabType.eTT_MemoryCard));
+			Tap(run.DismissPopups(), Tab(ShopPanelTab.ETabType.eTT_MemoryCard));
 			run.Click(Item(1).m_buyBtn.gameObject);
 			Assert.Equal("카드 보관함이 가득 찼습니다. 정리하시겠습니까? / 예 / 아니오", Dialog(run));
 			Tap(run, "YesBtn");

@@ -11,17 +11,6 @@ using Object = UnityEngine.Object;
 // attendance, notices and the my-info panel.
 public class LobbySocialTests
 {
-	// A returning player at Home; `popups` false leaves the notices and the attendance panel for the test to handle.
-	static GameRun Home(Action<GameServer.RecordStore, GameServer.UserRecord> seed = null, bool popups = true)
-	{
-		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "SocFan"; seed?.Invoke(store, u); });
-		run.ToTitle();
-		run.Click("TitleSpr");
-		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		if (popups) run.DismissPopups();
-		return run;
-	}
-
 	static FriendPanelItem Friend(string list, string name)
 	{
 		return Object.FindObjectsOfType<FriendPanelItem>().FirstOrDefault(i => i.m_nameLbl.text == name && Look.PathOf(i.transform).Contains("/" + list + "/"));
@@ -66,7 +55,7 @@ public class LobbySocialTests
 	public void AddAFriendSendAHeartAndDeleteOne()
 	{
 		GameServer.UserRecord blues = null, rollRecord = null;
-		using (GameRun run = Home((store, u) => { blues = GameRun.Player(store, "Blues", u); rollRecord = GameRun.Player(store, "Roll"); }))
+		using (GameRun run = GameRun.Home((store, u) => { blues = GameRun.Player(store, "Blues", u); rollRecord = GameRun.Player(store, "Roll"); }))
 		{
 			run.Click("FriendMenuBtn");
 			run.DismissPopups();
@@ -102,7 +91,7 @@ public class LobbySocialTests
 	[Fact]
 	public void ReceiveTheWelcomeGiftAndDeclineARequest()
 	{
-		using (GameRun run = Home((store, u) => u.Memos.AddRange(new[] {
+		using (GameRun run = GameRun.Home((store, u) => u.Memos.AddRange(new[] {
 			new GameServer.Memo { Id = store.NewMemoId(), Type = 12, SenderName = "RockMan", SentAt = GameServer.RecordStore.Now(), Param = 500, Title = "Welcome" },
 			new GameServer.Memo { Id = store.NewMemoId(), Type = (byte)CommonDef.MEMO_TYPE.MT_REQ_FRIEND,
 				SenderId = GameRun.Player(store, "Blues").UserId, SenderName = "Blues", SentAt = GameServer.RecordStore.Now() } })))
@@ -135,7 +124,7 @@ public class LobbySocialTests
 	[Fact]
 	public void ClaimACompletedQuest()
 	{
-		using (GameRun run = Home((store, u) => u.PlayCnt = 10))
+		using (GameRun run = GameRun.Home((store, u) => u.PlayCnt = 10))
 		{
 			int rcoin = run.Record.RCoin;
 			run.Click("QuestBtn");
@@ -166,7 +155,7 @@ public class LobbySocialTests
 	[Fact]
 	public void NoticesTodayOffAttendanceDayOneAndMyInfo()
 	{
-		using (GameRun run = Home(null, popups: false))
+		using (GameRun run = GameRun.Home((store, u) => { u.Attendance = 0; u.AttendanceTime = 0; }, popups: false))
 		{
 			for (int i = 0; i < 16 && !GameRun.IsShown(EPanelID.ePID_Notice); i++)   // the mission panel's tutorial first
 			{
@@ -188,7 +177,7 @@ public class LobbySocialTests
 
 			run.Click("MyInfoBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_MyInfo), 3f, "my info");
-			Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "SocFan" && Look.PathOf(l.transform).Contains("MyInfoPanel"));
+			Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "RockFan" && Look.PathOf(l.transform).Contains("MyInfoPanel"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

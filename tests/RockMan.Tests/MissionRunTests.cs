@@ -7,26 +7,15 @@ using EPanelID = CommonDef.EPanelID;
 // GameManager.SetPlayData -> back to the lobby -> the result panel -> CG_GAME_RESULT -> Home with the server's totals.
 public class MissionRunTests
 {
-	// From the title to the running game: mission 1-1's card and start button, Ready, the State panel's start button,
-	// then the in-game tutorial, which holds the run (GameManager.SetStop) until its last page.
-	static GameRun StartMission(out int rcoin, int clearMission = 0)
+	const int kRCoin = 1000;
+
+	// 1-1 (cleared before: clearMission 101) with 5 E-cans: CG_GAME_START takes one and counts the play, on the server
+	// and in myInfo.
+	static GameRun StartMission(int clearMission = 0)
 	{
-		GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "RunFan"; u.ClearMission = clearMission; });
-		run.ToTitle();
-		run.Click("TitleSpr");
-		run.RunUntil(GameRun.AtHome, 15f, "Home");
-		run.DismissPopups();
-		int ecan = run.Record.ECan, plays = run.Record.PlayCnt;
-		rcoin = run.Record.RCoin;
-		MissionPanelMissionItem mission = Array.Find(UnityEngine.Object.FindObjectsOfType<MissionPanelMissionItem>(), m => m.m_missionLbl.text == "1-1");
-		run.Click(mission.gameObject);
-		run.Click(mission.m_startBtnObj);
-		run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Ready), 5f, "Ready");
-		run.Click("StatePanel/StartBtn");
-		run.RunUntil(() => Application.loadedLevelName == "RockMan", 20f, "the RockMan scene");
-		run.DismissPopups();
-		Assert.Equal(new[] { ecan - 1, plays + 1 }, new[] { run.Record.ECan, run.Record.PlayCnt });   // CG_GAME_START
-		Assert.Equal(new[] { ecan - 1, plays + 1 }, new[] { GlobalObj.myInfo.nECan, GlobalObj.myInfo.nPlayCnt });
+		GameRun run = GameRun.StartMission("1-1", (store, u) => { u.ECan = 5; u.RCoin = kRCoin; u.ClearMission = clearMission; });
+		Assert.Equal(new[] { 4, 1 }, new[] { run.Record.ECan, run.Record.PlayCnt });
+		Assert.Equal(new[] { 4, 1 }, new[] { GlobalObj.myInfo.nECan, GlobalObj.myInfo.nPlayCnt });
 		return run;
 	}
 
@@ -44,7 +33,7 @@ public class MissionRunTests
 	[Fact]
 	public void ClearedMissionReachesTheServerAndHome()
 	{
-		using (GameRun run = StartMission(out int rcoin))
+		using (GameRun run = StartMission())
 		{
 			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 120f, "the mission ends");
 			Assert.True(GlobalObj.gameEndInfo.bMissionResult);
@@ -52,7 +41,7 @@ public class MissionRunTests
 
 			Assert.Equal(new[] { 101, 102 }, new[] { run.Record.ClearMission, run.Record.CurMission });
 			Assert.Equal(new[] { 101, 102 }, new[] { GlobalObj.myInfo.nClearMission, GlobalObj.myInfo.nCurMission });
-			Assert.True(run.Record.RCoin > rcoin + GlobalObj.gameEndInfo.nRCoin);   // the coins and the clear reward
+			Assert.True(run.Record.RCoin > kRCoin + GlobalObj.gameEndInfo.nRCoin);   // the coins and the clear reward
 			Assert.Equal(run.Record.RCoin, GlobalObj.myInfo.nRCoin);
 			Assert.Equal(run.Record.Mission(101).BestScore, GlobalObj.missionResultList.Find(101).m_nScore);
 			Assert.Empty(Engine.Exceptions);
@@ -63,9 +52,8 @@ public class MissionRunTests
 	[Fact]
 	public void PauseAndExitEndTheMissionAsAFailure()
 	{
-		using (GameRun run = StartMission(out int rcoin))
+		using (GameRun run = StartMission())
 		{
-			run.RunUntil(() => GameManager.IsMode(PlayerMode.RUNNING), 10f, "running");
 			Engine.RunSeconds(3f);
 			run.Click("PauseBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Pause), 5f, "the pause panel");
@@ -77,7 +65,7 @@ public class MissionRunTests
 
 			Assert.Equal(0, run.Record.ClearMission);
 			Assert.Equal(101, GlobalObj.myInfo.nCurMission);
-			Assert.Equal(rcoin + GlobalObj.gameEndInfo.nRCoin, run.Record.RCoin);
+			Assert.Equal(kRCoin + GlobalObj.gameEndInfo.nRCoin, run.Record.RCoin);
 			Assert.Equal(run.Record.RCoin, GlobalObj.myInfo.nRCoin);
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -88,9 +76,8 @@ public class MissionRunTests
 	[Fact]
 	public void ReplayWithinTheCooldownAsksToPayRCoins()
 	{
-		using (GameRun run = StartMission(out int rcoin, 101))
+		using (GameRun run = StartMission(101))
 		{
-			run.RunUntil(() => GameManager.IsMode(PlayerMode.RUNNING), 10f, "running");
 			run.Click("PauseBtn");
 			run.Click("ExitBtn");
 			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 10f, "back to the lobby");
@@ -103,7 +90,7 @@ public class MissionRunTests
 			Assert.False(GameRun.IsShown(EPanelID.ePID_Ready));
 			run.Click(mission.m_startBtnObj);
 			run.Dialog("the cooldown's price");
-			rcoin = run.Record.RCoin;
+			int rcoin = run.Record.RCoin;
 			run.CloseDialog("YesBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Ready), 5f, "Ready");
 			Assert.InRange(rcoin - run.Record.RCoin, 20, 620);

@@ -8,12 +8,9 @@ public class UserInfoTests
 	[Fact]
 	public void UserDataFlagsCountCollectedCardsAndMarkClaimedQuests()
 	{
-		using (GameRun run = new GameRun((store, device) => { GameServer.UserRecord u = store.GetOrCreate(device); u.Name = "FlagFan"; u.PlayCnt = 10;
-			GameServer.UserRecord.SetBit(u.QuestFlag, 1); foreach (int id in new[] { 2, 8, 9 }) GameServer.UserRecord.SetBit(u.CardFlag, id); }))
+		using (GameRun run = GameRun.Home((store, u) => { u.PlayCnt = 10;
+			GameServer.UserRecord.SetBit(u.QuestFlag, 1); foreach (int id in new[] { 2, 8, 9 }) GameServer.UserRecord.SetBit(u.CardFlag, id); }, popups: false))
 		{
-			run.ToTitle();
-			run.Click("TitleSpr");
-			run.RunUntil(GameRun.AtHome, 15f, "Home");
 			Assert.Equal(3, GlobalObj.myInfo.m_record.nCardAcq);
 			Assert.Equal(new[] { 1, 2, 0, 0, 0 }, GlobalObj.myInfo.m_record.nCardGradeCnt);
 			run.DismissPopups();
