@@ -31,6 +31,7 @@ namespace GameServer
 				Answer(s, type, ErrorCode.EC_INVALID_LOGIN);
 				return;
 			}
+			int[] before = QuestCounters(u);
 			switch (type)
 			{
 				case PacketType.CG_USER_NAME: UserName(s, u, r); break;
@@ -72,6 +73,7 @@ namespace GameServer
 				case PacketType.CG_DEBUG_CMD: Answer(s, type, 0); break;
 				default: Log("no handler for " + PacketType.Name(type)); break;
 			}
+			CountQuests(u, before);
 		}
 
 		#region Helpers
@@ -243,6 +245,7 @@ namespace GameServer
 			foreach (int n in u.RobotPlayCnt) w.Int32(n);
 			w.Int64(u.CardExp).Int32(u.CardCombine).Int32(u.CardUpgrade).Int32(u.CardUpgradeSucc).Int32(u.EnemyKill)
 				.Int32(u.BossKill).Int32(u.AttrUse).Int32(u.SkillUse).Int32(u.RecvHelp).Int32(u.SendHeart);
+			RestartQuests(u);
 			for (int i = 0; i < 11; i++) w.Int32(u.DailyValue[i]).Time(u.DailyTime[i]);
 			for (int i = 0; i < 11; i++) w.Int32(u.WeekValue[i]).Time(u.WeekTime[i]);
 			w.Raw(u.EventFlag);
@@ -468,7 +471,7 @@ namespace GameServer
 			if (index < 0) { Answer(s, type, ErrorCode.EC_INVALID_QUEST); return; }
 			if (times == null && UserRecord.GetBit(u.QuestFlag, id)) { Answer(s, type, ErrorCode.EC_ISSET_ACHIEVE_QUEST); return; }
 			if (times == null) UserRecord.SetBit(u.QuestFlag, id);
-			else if (index < times.Length) times[index] = Now();
+			else if (index + 1 < times.Length) times[index + 1] = Now();		// slot 1 for the first row (QuestPanelList.InitToday)
 			Card card = Grant(u, table[index].RewardType, table[index].RewardParam);
 			PacketWriter w = Ok().Int32(id).Int32(u.LCell).Int32(u.RCoin).Int32(u.ECan).Int32(u.Heart);
 			if (card != null) w.Card(card); else w.Int64(0);
@@ -476,6 +479,43 @@ namespace GameServer
 			Send(s, type, w);
 			if (card != null) Send(s, PacketType.CG_CARD_LIST, CardList(1, u));
 			Broadcast(1, u, card);
+		}
+
+		// The record's count for each quest condition (CommonDef.QUEST_ID); cards as the daily and weekly quests count them,
+		// each card got (QuestManager.AddMemoryCard), where the achievements count kinds.
+		static int[] QuestCounters(UserRecord u)
+		{
+			int[] n = new int[32];
+			n[1] = u.PlayCnt; n[3] = u.LCellAcq; n[4] = u.LCellUse; n[5] = (int)u.RCoinAcq; n[6] = (int)u.RCoinUse;
+			u.RobotPlayCnt.CopyTo(n, 7);
+			n[16] = (int)u.CardExp;
+			u.CardGot.CopyTo(n, 17);
+			n[22] = u.CardUpgrade; n[23] = u.CardUpgradeSucc; n[24] = u.CardCombine; n[25] = u.EnemyKill; n[26] = u.BossKill;
+			n[27] = u.AttrUse; n[28] = u.SkillUse; n[29] = u.RecvHelp; n[30] = u.SendHeart; n[31] = u.CardGot.Sum();
+			return n;
+		}
+
+		// Adds what a request raised to the values of the daily and weekly rows of that condition, at the slots the client
+		// reads them from (slot 1 for the first row), as the client adds each event's increase (QuestPanelQuestItem.UpdateInfo).
+		void CountQuests(UserRecord u, int[] before)
+		{
+			RestartQuests(u);
+			int[] after = QuestCounters(u);
+			foreach (var (table, values) in new[] { (Tables.DailyQuests, u.DailyValue), (Tables.WeekQuests, u.WeekValue) })
+				for (int i = 0; i < table.Count && i + 1 < values.Length; i++)
+					if (table[i].Condition > 0 && table[i].Condition < after.Length)
+						values[i + 1] += after[table[i].Condition] - before[table[i].Condition];
+		}
+
+		// The daily values start again at 4 o'clock local time, the weekly ones on Monday at 4, where the client resets its
+		// quests (GlobalObj.GetTodayQuestInitTime, GetWeekQuestInitTime); the completion times stay, as the client judges them
+		// against the same boundaries (QuestPanelQuestItem.MakeFlag).
+		static void RestartQuests(UserRecord u)
+		{
+			DateTime day = DateTime.Now.AddHours(-4).Date, week = day.AddDays(-(((int)day.DayOfWeek + 6) % 7));
+			if (u.QuestDay != day) Array.Clear(u.DailyValue, 0, u.DailyValue.Length);
+			if (u.QuestDay < week) Array.Clear(u.WeekValue, 0, u.WeekValue.Length);
+			u.QuestDay = day;
 		}
 
 		void Attend(Session s, UserRecord u)

@@ -41,6 +41,8 @@ namespace GameServer
 		public long CardExp;
 		public int CardCombine, CardUpgrade, CardUpgradeSucc, EnemyKill, BossKill, AttrUse, SkillUse, RecvHelp, SendHeart;
 		public int[] DailyValue = new int[11], DailyTime = new int[11], WeekValue = new int[11], WeekTime = new int[11];
+		public DateTime QuestDay;						// the quest day DailyValue and WeekValue were last counted in
+		public int[] CardGot = new int[5];				// every card got, by grade (the daily and weekly quests count each card)
 		public byte[] EventFlag = new byte[8];
 		public int[] RankScore = new int[3], RankBest = new int[3];
 
@@ -124,6 +126,7 @@ namespace GameServer
 			owner.Cards.Add(c);
 			CardRow row = tables.CardByType(type);
 			if (row != null) UserRecord.SetBit(owner.CardFlag, row.Id);
+			if (row != null && row.Grade >= 1 && row.Grade <= 5) owner.CardGot[row.Grade - 1]++;
 			return c;
 		}
 

@@ -15,7 +15,7 @@ namespace GameServer
 	public class InstantItemRow { public int Id; public int Price; }
 	public class SubMissionRow { public int Type; public int Value; public int RewardType; public int RewardValue; }
 	public class MissionRow { public int Id; public int Stage; public SubMissionRow[] Sub = new SubMissionRow[5]; public int RewardCardId; public int RewardRCoinMin; public int RewardRCoinMax; public int RewardCardProb; }
-	public class QuestRow { public int Id; public int Type; public int RewardType; public int RewardParam; }
+	public class QuestRow { public int Id; public int Type; public int Condition; public int RewardType; public int RewardParam; }
 	public class RewardRow { public int Type; public int Value; }
 
 	public class Tables
@@ -98,7 +98,7 @@ namespace GameServer
 			foreach (string[] c in Rows(folder, name))
 			{
 				if (I(c, 3) == 0) continue;
-				list.Add(new QuestRow { Id = I(c, 0), Type = I(c, 3), RewardType = I(c, 9), RewardParam = I(c, 10) });
+				list.Add(new QuestRow { Id = I(c, 0), Type = I(c, 3), Condition = I(c, 6), RewardType = I(c, 9), RewardParam = I(c, 10) });
 			}
 		}
 
