@@ -756,10 +756,10 @@ namespace GameServer
 			if (type == 4)
 			{
 				memo.Param = 1;		// one heart
-				u.SendHeart++;
 				FriendLink link = u.FindFriend(to.UserId);
 				if (link != null) link.HeartTime = Now();
 			}
+			else if (type == 7) u.SendHeart += 5;		// the quests' sent points: 5 for a friend request (recv_CG_SEND_MEMO)
 			to.Memos.Add(memo);
 			Send(s, PacketType.CG_SEND_MEMO, Ok().Byte(type));
 			if (type == 7) Push(to, PacketType.CG_NOTIFICATION, Ok().Byte(7));
