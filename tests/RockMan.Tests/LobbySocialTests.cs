@@ -131,7 +131,9 @@ public class LobbySocialTests
 	}
 
 	// J: the quest panel lists the achievements; ten plays complete quest 1, whose touch claims its reward (flag and
-	// R-coins on the server, the dialog's OK adds them here); the daily tab shows its list and reset time.
+	// R-coins on the server, the dialog's OK adds them here); the daily tab shows its list and reset time, and its R-coin
+	// quest the attendance's and quest 1's R-coins on both sides (the server's slot 3 for the third row, as the client
+	// reads it at login); claimed, its completion time is in that slot.
 	[Fact]
 	public void ClaimACompletedQuest()
 	{
@@ -157,6 +159,11 @@ public class LobbySocialTests
 			QuestPanelQuestList list = Object.FindObjectsOfType<QuestPanelQuestList>().First(l => l.IsTab(daily));
 			Assert.Equal(new[] { 1f, 0f }, new[] { list.GetComponent<UIPanel>().alpha, quest.transform.parent.parent.GetComponent<UIPanel>().alpha });
 			Assert.StartsWith(GlobalObj.GetLocalizeString("#UI_QUESTPAENL_QUEST_RESET"), Look.FindActive("QuestPanel/TabList/DescLbl").GetComponent<UILabel>().text);
+			QuestPanelQuestItem coins = GlobalObj.todayQuestList.Find(3);
+			Assert.Equal(new[] { 1000, 1000 }, new[] { coins.m_nValue, run.Record.DailyValue[3] });
+			run.Click(coins.gameObject);
+			run.CloseDialog("OkBtn");
+			Assert.True(run.Record.DailyTime[3] > 0 && GlobalObj.myInfo.m_todayQuestFlag.Get(3));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 // 퀘스트 진행 관리
 // - 업적 퀘스트 : 누적 기록(myInfo.m_record, 로그인 때 서버가 내려줌)에서 조건값을 읽는다. (GetCnt)
@@ -165,8 +166,12 @@ public class QuestManager
         }
     }
 
+    // 퀘스트 아이템은 퀘스트 창을 처음 열 때 로그인 값(todayQuestInfo, weekQuestInfo)으로 만들어지므로 그 값에도 더한다.
     void UpdateQuestList(QuestSnapShot snap)
     {
+        UpdateQuestInfo(GlobalObj.scriptMng.m_listTodayQuestInfo.Values, GlobalObj.todayQuestInfo, snap);
+        UpdateQuestInfo(GlobalObj.scriptMng.m_listWeekQuestInfo.Values, GlobalObj.weekQuestInfo, snap);
+
         foreach (QuestPanelQuestItem item in GlobalObj.todayQuestList.m_list)
         {
             item.UpdateInfo(snap);
@@ -175,6 +180,20 @@ public class QuestManager
         foreach (QuestPanelQuestItem item in GlobalObj.weekQuestList.m_list)
         {
             item.UpdateInfo(snap);
+        }
+    }
+
+    // 표의 순서대로 1번 칸부터 읽는다. (QuestPanelQuestList.InitToday)
+    void UpdateQuestInfo(IEnumerable<ScriptQuestInfo> listQuestInfo, List<TodayQuestInfo> listInfo, QuestSnapShot snap)
+    {
+        int nCount = 1;
+        foreach (ScriptQuestInfo questInfo in listQuestInfo)
+        {
+            if (nCount < listInfo.Count)
+            {
+                listInfo[nCount].m_nValue = UpdateInfo(questInfo, snap, listInfo[nCount].m_nValue);
+            }
+            ++nCount;
         }
     }
 
