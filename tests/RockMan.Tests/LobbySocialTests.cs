@@ -126,7 +126,7 @@ public class LobbySocialTests
 	[Fact]
 	public void ClaimACompletedQuest()
 	{
-		using (GameRun run = GameRun.Home((store, u) => u.PlayCnt = 10))
+		using (GameRun run = GameRun.Home((store, u) => { u.PlayCnt = 10; u.AttendanceTime = 0; }))   // today's attendance: 500 R-coins
 		{
 			int rcoin = run.Record.RCoin;
 			run.Click("QuestBtn");
