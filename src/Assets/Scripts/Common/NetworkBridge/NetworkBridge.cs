@@ -2328,7 +2328,7 @@ public class NetworkBridge : INetworkEventListener
 					int nDiffExp = nMyExp - cardInfo.nExp;
 					
 					cardInfo.nExp = nMyExp;
-					GlobalObj.questMng.AddMemoryCardExp( nMyExp );
+					GlobalObj.questMng.AddMemoryCardExp( nDiffExp );
 					GlobalObj.infoDlgMng.ShowRewardDialog("#UI_INFODLG_MSG_REWARD_EXPUP", InfoDlgPanel.EBtnStyle.eST_Ok, CommonDef.EBuyType.eBT_Exp, nDiffExp, cardInfo ); // 보상획득
 				}
 				
@@ -2339,7 +2339,7 @@ public class NetworkBridge : INetworkEventListener
 					int nDiffExp = nPartnerExp - cardInfo.nExp;
 					
 					cardInfo.nExp = nPartnerExp;
-					GlobalObj.questMng.AddMemoryCardExp( nPartnerExp );
+					GlobalObj.questMng.AddMemoryCardExp( nDiffExp );
 					GlobalObj.infoDlgMng.ShowRewardDialog("#UI_INFODLG_MSG_REWARD_EXPUP", InfoDlgPanel.EBtnStyle.eST_Ok, CommonDef.EBuyType.eBT_Exp, nDiffExp, cardInfo ); // 보상획득
 				}
 				
