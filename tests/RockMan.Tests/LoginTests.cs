@@ -54,7 +54,7 @@ public class LoginTests
 			Assert.Equal(new[] { 32, 5, 5 }, new[] { s.m_listQuestInfo.Count, s.m_listTodayQuestInfo.Count, s.m_listWeekQuestInfo.Count });
 			Assert.Equal(new[] { "admin", "운영자", "관리자", "GM" }, s.m_listUserNameFilter);
 			Assert.Equal(3, s.m_listRandomStageInfo.Count);
-			Assert.Equal(2, s.m_listRandomStageInfo[101].Count);
+			Assert.Equal(3, s.m_listRandomStageInfo[101].Count);
 			Assert.Equal(7, s.m_listAttendanceRewardInfo.Count);
 			Assert.Empty(Engine.Exceptions);
 		}
