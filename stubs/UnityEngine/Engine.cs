@@ -235,6 +235,13 @@ namespace UnityEngine
 			return ordered;
 		}
 		static bool Live(MonoBehaviour mb) { return !mb.m_destroyed && mb.enabledRaw && mb.m_awoken && mb.m_gameObject.activeInHierarchy; }
+		// Whether every live script of go has had its Start.
+		internal static bool Started(GameObject go)
+		{
+			foreach (Component c in go.m_components)
+				if (c is MonoBehaviour mb && !mb.m_started && Live(mb)) return false;
+			return true;
+		}
 		static void StartIfNeeded(MonoBehaviour mb) { if (!mb.m_started) { mb.m_started = true; Messages.CallEngine(mb, "Start"); } }
 
 		static void Guard(Action a)

@@ -3,7 +3,8 @@
 // (Unity 4's default); a cast ignores colliders it starts inside (as PhysX 2 did). EngineStep, once a frame: rigidbodies
 // move, then trigger messages: when a trigger and another collider overlap and one of the two objects has a
 // CharacterController or a Rigidbody (Unity's rule), both objects get OnTriggerEnter(Collider other) when it starts and
-// OnTriggerExit(Collider other) when it ends (nothing when one of them is destroyed, deactivated or disabled).
+// OnTriggerExit(Collider other) when it ends (nothing when one of them is destroyed, deactivated or disabled). An object
+// made this frame joins from the next step, once its scripts have had Start (Unity's physics runs before Update).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -150,12 +151,13 @@ namespace UnityEngine
 			int n = cols.Count;
 			Bounds[] bounds = new Bounds[n];
 			Rigidbody[] bodies = new Rigidbody[n];
-			bool[] moving = new bool[n];
+			bool[] moving = new bool[n], started = new bool[n];
 			for (int i = 0; i < n; i++)
 			{
 				bounds[i] = cols[i].bounds;
 				bodies[i] = cols[i].attachedRigidbody;
 				moving[i] = bodies[i] != null || cols[i] is CharacterController;
+				started[i] = Engine.Started(cols[i].gameObject);
 			}
 
 			HashSet<Pair> now = new HashSet<Pair>();
@@ -166,7 +168,7 @@ namespace UnityEngine
 				{
 					Collider a = cols[i], b = cols[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
-					if (!moving[i] && !moving[j]) continue;
+					if (!moving[i] && !moving[j] || !started[i] || !started[j]) continue;
 					if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
 					if (bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
 					if (!Overlap(bounds[i], bounds[j]) || EngineIgnored(a, b)) continue;
