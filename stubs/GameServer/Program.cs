@@ -1,6 +1,7 @@
 // Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
 // dotnet run --project stubs/GameServer -- [--port 10001] [--data <Info folder>] [--start-money <lcell>,<rcoin>]
-// Runs until Enter is pressed or the process is stopped (Ctrl+C).
+// A line "notice <text>" on standard input sends the operator's notice to every logged-in player; it runs until an
+// empty line (Enter), the end of the input or Ctrl+C.
 using System;
 using System.Threading;
 
@@ -35,7 +36,13 @@ namespace GameServer
 			server.Start(port, data);
 			ManualResetEvent quit = new ManualResetEvent(false);
 			Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
-			new Thread(() => { if (Console.In.ReadLine() != null) quit.Set(); }) { IsBackground = true }.Start();
+			new Thread(() =>
+			{
+				string line;
+				while ((line = Console.In.ReadLine()) != null && line.StartsWith("notice "))
+					Console.WriteLine("[GameServer] notice to " + server.Notice(line.Substring(7)) + " players");
+				if (line != null) quit.Set();
+			}) { IsBackground = true }.Start();
 			quit.WaitOne();
 			server.Stop();
 			return 0;

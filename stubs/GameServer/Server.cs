@@ -144,15 +144,13 @@ namespace GameServer
 			lock (m_sessions) return m_sessions.FindLast(x => x.User == u);
 		}
 
-		// A server push to a connected user (e.g. CG_ADMIN_NOTICE, CG_BROADCASTING); false when not connected.
-		public bool PushTo(long userId, ushort type, byte[] body)
+		// An operator's notice (CG_ADMIN_NOTICE) to every logged-in player; how many got it.
+		public int Notice(string text)
 		{
-			UserRecord u;
-			lock (Store.Lock) u = Store.Find(userId);
-			Session s = u != null ? FindSession(u) : null;
-			if (s == null) return false;
-			Send(s, type, new PacketWriter().Raw(body));
-			return true;
+			List<Session> all;
+			lock (m_sessions) all = m_sessions.FindAll(x => x.User != null);
+			foreach (Session x in all) Send(x, PacketType.CG_ADMIN_NOTICE, new PacketWriter().Int32(0).Str(text));
+			return all.Count;
 		}
 
 		static string Who(Session s) { return s.User != null ? "user " + s.User.UserId : s.Peer; }

@@ -40,8 +40,7 @@ public class LobbyMiscTests
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_Quest), 3f, "the quest panel");
 
 			// a server notice comes into the ticker's last line; the frame's broadcast button rolls the log down
-			GameServer.PacketWriter notice = new GameServer.PacketWriter().Int32(0).Str("Server check at 6");
-			Assert.True(run.Server.PushTo(run.Record.UserId, GameServer.PacketType.CG_ADMIN_NOTICE, notice.ToArray()));
+			Assert.Equal(1, run.Server.Notice("Server check at 6"));
 			string text = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_NOTICE"), "Server check at 6");
 			BroadcastPanelLogItem[] lines = UnityEngine.Object.FindObjectsOfType<BroadcastPanelLogItem>();
 			run.RunUntil(() => lines.Any(l => l.GetText() == text), 5f, "the notice in the ticker");
