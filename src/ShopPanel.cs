@@ -13,7 +13,7 @@ public class ShopPanel : Panel
 
 	public override void SendMessageEx(object obj1, object obj2)
 	{
-        // ShowSeq 는 팰이 켜지기 전에 보낸다: 켜진 뒤에 다시 받자
+        // ShowSeq 는 패널이 켜지기 전에 보낸다: 켜진 뒤에 다시 받는다
         if(false==gameObject.activeSelf)
         {
             AddCmd(CommonDef.EPanelCmdType.ePCT_Param, (int)obj1);
