@@ -19,7 +19,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	const string kUsage = "usage: host [--server <ip>:<port>] [--data <folder>] [--device <id>]";
 
@@ -44,12 +44,7 @@ static class Program
 		}
 		Engine.PersistentDataPath = Path.GetFullPath(data);
 		Directory.CreateDirectory(Engine.PersistentDataPath);
-		// The game server, and its web addresses (load balancer, notice list): the server answers HTTP on the same port.
-		int colon = server.LastIndexOf(':');
-		MobileDef.sGameServerIP = server.Substring(0, colon);
-		MobileDef.nGameServerPort = int.Parse(server.Substring(colon + 1));
-		MobileDef.sLoadBalanceUrl = "http://" + server;
-		MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
+		UseServer(server);
 
 		AndroidNativePlugin.Install();
 		Engine.RegisterScene("RockManLobby", Scenes.BuildLobby);
@@ -81,6 +76,17 @@ static class Program
 			if (sleep > 0) Thread.Sleep((int)sleep);
 		}
 		return 0;
+	}
+
+	// The game server <ip>:<port>, and its web addresses (load balancer, notice list): the server answers HTTP on the
+	// same port.
+	public static void UseServer(string server)
+	{
+		int colon = server.LastIndexOf(':');
+		MobileDef.sGameServerIP = server.Substring(0, colon);
+		MobileDef.nGameServerPort = int.Parse(server.Substring(colon + 1));
+		MobileDef.sLoadBalanceUrl = "http://" + server;
+		MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
 	}
 
 	// One command line; true for quit.

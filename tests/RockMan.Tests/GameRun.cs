@@ -34,10 +34,7 @@ sealed class GameRun : IDisposable
 	{
 		Engine.Reset();
 		FreshStatics();
-		MobileDef.sGameServerIP = "127.0.0.1";
-		MobileDef.nGameServerPort = Server.TcpPort;
-		MobileDef.sLoadBalanceUrl = "http://127.0.0.1:" + Server.TcpPort;
-		MobileDef.sNoticeUrl = MobileDef.sLoadBalanceUrl + "/Notice/NoticeList";
+		Program.UseServer("127.0.0.1:" + Server.TcpPort);
 		AndroidNativePlugin.ResetState();
 		Engine.LoadScene("RockManLobby");
 	}
