@@ -92,22 +92,36 @@ public static class Look
 		return null;
 	}
 
-	// A touch as NGUI delivers it, inside the next frame (a LoadLevel it leads to waits for the frame's end): the finger
-	// is down for a frame before it lifts, so what reads a held button (the HUD's OnPress keys) sees it. reached says
-	// whether the touch gets to go (UICamera takes touches and its collider is on).
-	public static void Touch(GameObject go, Action<bool> reached)
+	// A touch as Unity and NGUI deliver it, inside the next frame (a LoadLevel it leads to waits for the frame's end):
+	// the finger holds mouse button 0 from the screen's centre (Input.anyKey, GetMouseButton*, mousePosition, as Unity
+	// turns a touch into the mouse) and presses go (OnPress(true); null: the screen, no object). It lifts dx, dy pixels
+	// away, a frame later (so what reads a held button, the HUD's OnPress keys, sees it) or three for a swipe (0.05 s):
+	// OnPress(false), and OnClick where it did not move. reached says whether the touch gets to go (UICamera takes
+	// touches and its collider is on).
+	public static void Touch(GameObject go, Action<bool> reached, float dx = 0, float dy = 0)
 	{
+		Vector3 at = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+		bool moved = dx != 0 || dy != 0;
+		Engine.MouseDown(at);
 		Engine.Post(() =>
 		{
-			bool ok = UICamera.SimulatePress(go, true);
+			bool ok = go == null || UICamera.SimulatePress(go, true);
 			reached(ok);
-			if (ok) Engine.Post(() =>
+			Lift(moved ? 3 : 1, at + new Vector3(dx, dy, 0), () =>
 			{
-				if (go == null || !go.activeInHierarchy) return;
+				if (!ok || go == null || !go.activeInHierarchy) return;
 				go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				if (!moved) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			});
 		});
+	}
+
+	// The finger up at that point, frames frames from this one.
+	static void Lift(int frames, Vector3 at, Action release)
+	{
+		if (frames > 1) { Engine.Post(() => Lift(frames - 1, at, release)); return; }
+		Engine.MouseUp(at);
+		Engine.Post(release);
 	}
 
 	public static string PathOf(Transform t)

@@ -24,11 +24,11 @@ public class InGameTests
 		}, friendCard != 0);
 	}
 
-	// A finger on the screen (HudPanelController's slide control, the default option): down, then up dx/dy away.
+	// A finger on the screen (HudPanelController's slide control, the default option), as the host's `swipe dx dy`.
 	static void Swipe(float dx, float dy)
 	{
-		Engine.MouseDown(new Vector3(400, 300, 0)); Engine.RunFrame();
-		Engine.MouseUp(new Vector3(400 + dx, 300 + dy, 0)); Engine.RunFrame();
+		Look.Touch(null, ok => { }, dx, dy);
+		Engine.RunFrames(4);
 	}
 
 	// A HUD button held for a frame (its OnPress sets the key Player.KeyProc reads), then released.
