@@ -4,6 +4,7 @@
 // main thread between frames:
 //   click <object name or path>   a touch through UICamera      type <object> <text>   an NGUI input field
 //   (<name or path>#<n> is the n-th active object of that name, in the order `look` lists them)
+//   swipe <dx> <dy> [<object>]    a touch on the object (or the screen) lifted dx, dy pixels away 0.05 s later
 //   key <KeyCode>                 down this frame, up the next  wait <seconds>         game time before the next command
 //   look                          the panels shown: labels, input fields, buttons       quit   Application.Quit
 // With no input it runs until `quit` or Application.Quit. Exceptions thrown by game code inside a frame are printed by
@@ -109,7 +110,12 @@ public static class Program
 				Console.WriteLine("key " + key + ": down");
 				break;
 			case "click":
-				Click(arg);
+				Click("click " + arg, arg, 0, 0);
+				break;
+			case "swipe":
+				string[] a = arg.Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
+				Click("swipe " + arg, a.Length > 2 ? a[2] : null, float.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture),
+					float.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case "type":
 				TypeText(arg);
@@ -118,18 +124,19 @@ public static class Program
 				Look.Print();
 				break;
 			default:
-				Console.WriteLine("unknown command: " + line + "  (click, type, key, wait, look, quit)");
+				Console.WriteLine("unknown command: " + line + "  (click, swipe, type, key, wait, look, quit)");
 				break;
 		}
 		return false;
 	}
 
-	static void Click(string name)
+	// A touch on the named object (null: on the screen), lifted dx, dy away; line is the command, for the report.
+	static void Click(string line, string name, float dx, float dy)
 	{
-		GameObject go = Look.FindActive(name);
-		if (go == null) { Console.WriteLine("click " + name + ": no active object of that name or path"); return; }
-		Look.Touch(go, reached => Console.WriteLine("click " + name + (reached ? ": touched " + Look.PathOf(go.transform)
-			: ": the touch does not reach " + Look.PathOf(go.transform) + (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"))));
+		GameObject go = name == null ? null : Look.FindActive(name);
+		if (go == null && name != null) { Console.WriteLine(line + ": no active object of that name or path"); return; }
+		Look.Touch(go, reached => Console.WriteLine(line + (go == null ? ": touched the screen" : reached ? ": touched " + Look.PathOf(go.transform)
+			: ": the touch does not reach " + Look.PathOf(go.transform) + (UICamera.AcceptsTouch ? " (its collider is off)" : " (touch is off: no UICamera takes touches)"))), dx, dy);
 	}
 
 	static void TypeText(string arg)
