@@ -1,5 +1,5 @@
-// Stand-in for NGUI 3 (UIRect, UIWidget, UIBasicSprite, UISprite, UILabel, UITexture, UIPanel, UIAtlas,
-// UIWidgetContainer, UIGrid, UIDragScrollView): the widgets hold their values; nothing is drawn.
+// Stand-in for NGUI 3 (UIRect, UIWidget, UISprite, UILabel, UITexture, UIPanel, UIAtlas, UIGrid,
+// UIDragScrollView): the widgets hold their values; nothing is drawn.
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -10,34 +10,26 @@ public abstract class UIRect : MonoBehaviour
 public class UIWidget : UIRect
 {
 	[SerializeField] protected Color mColor = Color.white;
-	[SerializeField] protected int mWidth = 100;
-	[SerializeField] protected int mHeight = 100;
-	[SerializeField] protected int mDepth = 0;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public override float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; mColor = c; } }
-	public int width { get { return mWidth; } set { mWidth = value < 2 ? 2 : value; } }
-	public int height { get { return mHeight; } set { mHeight = value < 2 ? 2 : value; } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
+	public int width { get; set; }
+	public int height { get; set; }
 
 	public virtual void MakePixelPerfect() { }
 }
 
-public abstract class UIBasicSprite : UIWidget
-{
-	[SerializeField] protected float mFillAmount = 1f;
-	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
-}
-
-public class UISprite : UIBasicSprite
+public class UISprite : UIWidget
 {
 	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
+	[SerializeField] float mFillAmount = 1f;
+	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 }
 
-public class UITexture : UIBasicSprite
+public class UITexture : UIWidget
 {
 	[SerializeField] Texture mTexture;
 	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
@@ -47,7 +39,7 @@ public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
 	[SerializeField] Color mEffectColor = Color.black;
-	[SerializeField] Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
+	[SerializeField] Color mGradientBottom;
 
 	// NGUI keeps "" for null; the text may carry NGUI's [rrggbb]...[-] colour codes.
 	public string text { get { return mText; } set { mText = value ?? ""; } }
@@ -65,9 +57,7 @@ public class UIPanel : UIRect
 
 public class UIAtlas : MonoBehaviour { }
 
-public class UIWidgetContainer : MonoBehaviour { }
-
-public class UIGrid : UIWidgetContainer
+public class UIGrid : MonoBehaviour
 {
 	// Laying out the children is drawing work; nothing to do here.
 	public void Reposition() { }
