@@ -32,7 +32,7 @@ public static class RockManScene
 		// effect sounds (paused with the game). The 3D camera (Camera.main) is its child.
 		GameObject cameraManager = new GameObject("CameraManager");
 		cameraManager.tag = "CameraManager";
-		cameraManager.AddComponent<AudioSource>().playOnAwake = false;
+		cameraManager.AddComponent<AudioSource>();
 		cameraManager.AddComponent<CameraManager>();
 
 		GameObject mainCamera = new GameObject("Main Camera");

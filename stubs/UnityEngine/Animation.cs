@@ -12,7 +12,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -99,7 +98,6 @@ namespace UnityEngine
 		}
 
 		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
 		public void Blend(string animation, float targetWeight, float fadeLength)
 		{
 			m_Started = true;
@@ -110,7 +108,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { m_Started = true; foreach (AnimationState s in States()) s.Stop(); }
-		public void Stop(string name) { m_Started = true; AnimationState s = GetState(name); if (s != null) s.Stop(); }
 
 		public bool IsPlaying(string name) { AnimationState s = GetState(name); return s != null && s.m_Enabled; }
 
@@ -194,41 +191,9 @@ namespace UnityEngine
 				foreach (AnimationEvent e in passed)
 				{
 					if (this == null || gameObject == null || !gameObject.activeInHierarchy) return;
-					SendEvent(e);
+					if (!string.IsNullOrEmpty(e.functionName)) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
 				}
 			}
-		}
-
-		// The event's parameter goes along when the receiver's method takes one (by its type, as Unity picks it).
-		void SendEvent(AnimationEvent e)
-		{
-			if (string.IsNullOrEmpty(e.functionName)) return;
-			object arg = null;
-			foreach (Component c in gameObject.GetComponents(typeof(MonoBehaviour)))
-			{
-				MethodInfo m = FindMethod(c.GetType(), e.functionName);
-				if (m == null) continue;
-				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 1)
-				{
-					Type t = ps[0].ParameterType;
-					if (t == typeof(string)) arg = e.stringParameter;
-					else if (t == typeof(float)) arg = e.floatParameter;
-					else if (t == typeof(int)) arg = e.intParameter;
-					else if (t == typeof(AnimationEvent)) arg = e;
-					else if (typeof(Object).IsAssignableFrom(t)) arg = e.objectReferenceParameter;
-				}
-				break;
-			}
-			gameObject.SendMessage(e.functionName, arg, SendMessageOptions.DontRequireReceiver);
-		}
-
-		static MethodInfo FindMethod(Type type, string name)
-		{
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length <= 1) return m;
-			return null;
 		}
 	}
 }

@@ -33,20 +33,12 @@ namespace UnityEngine
 	{
 		public string functionName = "";
 		public float time;
-		public string stringParameter = "";
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 
 		public AnimationEvent() { }
 
 		internal AnimationEvent Copy()
 		{
-			return new AnimationEvent
-			{
-				functionName = functionName, time = time, stringParameter = stringParameter, floatParameter = floatParameter,
-				intParameter = intParameter, objectReferenceParameter = objectReferenceParameter
-			};
+			return new AnimationEvent { functionName = functionName, time = time };
 		}
 	}
 }

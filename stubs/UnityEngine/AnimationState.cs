@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public string name { get; set; }
 		public AnimationClip clip { get; private set; }
-		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
 		public int layer { get; set; }
@@ -52,7 +51,6 @@ namespace UnityEngine
 
 		// Bone masks: nothing is animated, so they only need to exist.
 		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
 		public void RemoveMixingTransform(Transform mix) { }
 
 		internal void Start()
@@ -75,7 +73,7 @@ namespace UnityEngine
 		// Advances by dt, collecting the events passed, in order; a Once clip stops at its end.
 		internal void Step(float dt, List<AnimationEvent> passed)
 		{
-			float len = length;
+			float len = clip.length;
 			float prev = time, cur = time + dt * speed;
 			bool fromStart = m_JustStarted;
 			m_JustStarted = false;

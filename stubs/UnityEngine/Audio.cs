@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's engine (UnityEngine): AudioClip, AudioSource, AudioListener. They hold their values; nothing is heard.
+// Stand-in for Unity 4's engine (UnityEngine): AudioClip, AudioSource. They hold their values; nothing is heard.
 // Prefab form: { "type": "AudioSource", "clip": "res:Sound/Player/R_Jump", "loop": true, "volume": 0.5 }.
 namespace UnityEngine
 {
@@ -15,7 +15,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
 
 		// Playing from Play until Stop or Pause (a clip never ends by itself here, as no time is heard).
 		public bool isPlaying { get { return m_Playing && clip != null && enabled && gameObject != null && gameObject.activeInHierarchy; } }
@@ -23,12 +22,6 @@ namespace UnityEngine
 		public void Play() { m_Playing = true; }
 		public void Stop() { m_Playing = false; }
 		public void Pause() { m_Playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
 	}
 }

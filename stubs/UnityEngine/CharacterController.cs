@@ -17,10 +17,8 @@ namespace UnityEngine
 		public float height { get; set; } = 2f;
 		public float stepOffset { get; set; } = 0.3f;
 
-		// Displacement of the last Move per second; isGrounded: the last Move landed or stood on something.
+		// Displacement of the last Move per second.
 		public Vector3 velocity { get; private set; }
-		public bool isGrounded { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
 
 		internal override Bounds EngineBounds()
 		{
@@ -102,8 +100,6 @@ namespace UnityEngine
 			transform.position = transform.position + offset;
 			float dt = Time.deltaTime;
 			velocity = dt > 0f ? offset / dt : Vector3.zero;
-			isGrounded = (flags & CollisionFlags.Below) != 0;
-			collisionFlags = flags;
 			return flags;
 		}
 

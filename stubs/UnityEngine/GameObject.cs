@@ -42,8 +42,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		[Obsolete("use activeSelf / activeInHierarchy / SetActive")]
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{

@@ -14,15 +14,10 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
-		internal Vector3 m_Point, m_Normal;
-		internal float m_Distance;
+		internal Vector3 m_Point;
 
 		public Collider collider { get { return m_Collider; } }
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics
@@ -120,24 +115,8 @@ namespace UnityEngine
 				Vector3 point = extents == Vector3.zero ? at : b.ClosestPoint(at);
 				hitInfo.m_Collider = c;
 				hitInfo.m_Point = point;
-				hitInfo.m_Distance = t;
-				hitInfo.m_Normal = FaceNormal(grown, at);
 			}
 			return hitInfo.m_Collider != null;
-		}
-
-		// The normal of the box face nearest to a point on its surface.
-		static Vector3 FaceNormal(Bounds b, Vector3 p)
-		{
-			Vector3 n = Vector3.zero, min = b.min, max = b.max;
-			float bestGap = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				float lo = Math.Abs(p[i] - min[i]), hi = Math.Abs(max[i] - p[i]);
-				if (lo < bestGap) { bestGap = lo; n = Vector3.zero; n[i] = -1f; }
-				if (hi < bestGap) { bestGap = hi; n = Vector3.zero; n[i] = 1f; }
-			}
-			return n;
 		}
 
 		// Once a frame (Engine.RunFrame): rigidbodies move, then trigger enter/exit messages.

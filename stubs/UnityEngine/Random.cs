@@ -1,17 +1,9 @@
-// Stand-in for Unity 4's engine (UnityEngine): UnityEngine.Random (seedable through Random.seed).
+// Stand-in for Unity 4's engine (UnityEngine): UnityEngine.Random.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed = System.Environment.TickCount;
-		static System.Random s_Rng = new System.Random(s_Seed);
-
-		// Setting the seed restarts the sequence, so runs with the same seed repeat.
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { s_Seed = value; s_Rng = new System.Random(value); }
-		}
+		static System.Random s_Rng = new System.Random();
 
 		// Unity: min inclusive, max exclusive (min when they are equal).
 		public static int Range(int min, int max)

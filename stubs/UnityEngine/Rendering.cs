@@ -1,7 +1,6 @@
 // Stand-in for Unity 4's engine (UnityEngine): Renderer (MeshRenderer, SkinnedMeshRenderer), Material, Texture,
 // Texture2D, RenderSettings. They hold their values; nothing is drawn. A texture a material is asked for and does not
 // have is a blank placeholder named after the property (missing art).
-// Prefab form: { "type": "SkinnedMeshRenderer", "sharedMaterial": "res:Model/Obstacles/Materials/PuzzleBox01" }.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -63,8 +62,6 @@ namespace UnityEngine
 		Material m_Instance;
 
 		public bool enabled { get; set; } = true;
-
-		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Instance = null; } }
 
 		// Unity: the renderer's own copy of its shared material, made on first use (not on a prefab asset, so that
 		// Instantiate's copy of the properties leaves each clone its own copy). A renderer no prefab gave a material

@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal static void ClearCache() { lock (s_cache) s_cache.Clear(); Prefabs.ClearCache(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -87,7 +86,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
 			}
 		}
-		public byte[] bytes { get { return m_bytes; } }
 		public override string ToString() { return text; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's engine (UnityEngine): Rigidbody, plain: each frame a non-kinematic body moves by its velocity
+// Stand-in for Unity 4's engine (UnityEngine): Rigidbody, plain: each frame a body moves by its velocity
 // (plus gravity when useGravity) and lands on the top of a solid (non-trigger) collider below the middle of its own
 // colliders (trigger ones too, unlike Unity: an item the game drops with an added Rigidbody stays on the road).
 // Its presence also makes its colliders send trigger messages (Physics.EngineStep).
@@ -7,12 +7,10 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 
 		internal void EngineIntegrate(float dt)
 		{
-			if (isKinematic) return;
 			Vector3 v = velocity;
 			if (useGravity) v += Physics.gravity * dt;
 			Vector3 motion = v * dt;

@@ -87,7 +87,7 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
@@ -108,27 +108,13 @@ namespace UnityEngine
 
 		#region Moves
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			Vector3 d = relativeTo == Space.World ? translation : TransformDirection(translation);
 			Vector3 p = position;
 			position = new Vector3(p.x + d.x, p.y + d.y, p.z + d.z);
 		}
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			Translate(relativeTo != null ? relativeTo.TransformDirection(translation) : translation, Space.World);
-		}
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion e = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = m_localRotation * e;
-			else rotation = e * rotation;
-		}
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -137,7 +123,6 @@ namespace UnityEngine
 		}
 
 		public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
-		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, new Vector3(0f, 1f, 0f)); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

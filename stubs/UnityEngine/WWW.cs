@@ -39,12 +39,8 @@ namespace UnityEngine
 		// The cache is not kept: it downloads each time.
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-		public string url { get { return m_url; } }
 		public bool isDone { get { return m_isDone; } }
-		public float progress { get { return m_isDone ? 1f : 0f; } }
 		public string error { get { return m_isDone ? m_error : null; } }
-		public byte[] bytes { get { return m_isDone ? m_bytes : new byte[0]; } }
-		public int size { get { return bytes.Length; } }
 		public string text
 		{
 			get
@@ -69,8 +65,6 @@ namespace UnityEngine
 	public sealed class AssetBundle : Object
 	{
 		public Object Load(string name) { return null; }
-		public Object Load(string name, Type type) { return null; }
-		public bool Contains(string name) { return false; }
 		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
 	}
 }
