@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Mono.Data.SqliteClient;
+using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
@@ -17,10 +17,10 @@ public class DBManagerTests
 		Engine.PersistentDataPath = dir;
 		string user = SystemInfo.deviceUniqueIdentifier;
 		Directory.CreateDirectory(dir);
-		using (SqliteConnection old = new SqliteConnection("URI=file:" + Path.Combine(dir, "RockMan.DB")))
+		using (SqliteConnection old = new SqliteConnection("Data Source=" + Path.Combine(dir, "RockMan.DB") + ";Pooling=False"))
 		{
 			old.Open();
-			System.Data.IDbCommand cmd = old.CreateCommand();
+			SqliteCommand cmd = old.CreateCommand();
 			cmd.CommandText = "CREATE TABLE toption (user_id varchar(40), recv_msg tinyint)";
 			cmd.ExecuteNonQuery();
 		}

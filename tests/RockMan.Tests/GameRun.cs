@@ -35,7 +35,6 @@ sealed class GameRun : IDisposable
 		Engine.Reset();
 		FreshStatics();
 		Program.UseServer("127.0.0.1:" + Server.TcpPort);
-		AndroidNativePlugin.ResetState();
 		Engine.LoadScene("RockManLobby");
 	}
 

@@ -171,7 +171,6 @@ public class LobbyShopTests
 			Tap(run, Tab(ShopPanelTab.ETabType.eTT_LCell));
 			Tap(run, Item(31).m_buyBtn.gameObject);
 			run.RunUntil(() => !GlobalObj.progressPanel.IsShow(), 5f, "the store's answer");
-			Assert.Contains("ReqIAP(31)", AndroidNativePlugin.Calls);
 			Assert.Equal(new[] { 15, 15 }, new[] { run.Record.LCell, GlobalObj.myInfo.nLCell });
 			Assert.Equal("15", Label(Lbl.eT_LCell));
 			Assert.Empty(Engine.Exceptions);

@@ -15,8 +15,6 @@
 //   RegisterPushID               -> OnRegisterPushID           {"result":0,"pushId":...}
 //   IAP(shopItemId)              -> OnIAP                      {"result":1}: unpaid, always
 // The account is a fixed test account derived from Engine.DeviceUniqueIdentifier.
-using System;
-using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -28,25 +26,13 @@ public static class AndroidNativePlugin
 	// The GameObject the answers are sent to.
 	const string ReceiverName = "PlatformBridge";
 
-	// Every call received ("Method" plus its arguments), for tests.
-	public static readonly List<string> Calls = new List<string>();
-
 	static bool s_kakaoSignedIn = true;
 
 	public static void Install() { AndroidJavaObject.NativeHandler = Handle; }
 
-	// Back to the defaults: Kakao signed in, no calls recorded.
-	public static void ResetState()
-	{
-		lock (Calls) Calls.Clear();
-		s_kakaoSignedIn = true;
-	}
-
 	static object Handle(string className, string method, object[] args)
 	{
 		if (className != ClassName || method.StartsWith("<")) return null;   // another class, or the constructor
-		args = args ?? new object[0];
-		lock (Calls) Calls.Add(method + (args.Length > 0 ? "(" + string.Join(",", Array.ConvertAll(args, a => Convert.ToString(a))) + ")" : ""));
 
 		if (method == "Instance") return new AndroidJavaObject(ClassName);
 

@@ -104,7 +104,7 @@ namespace Mono.Data.SqliteClient
 			return m_inner;
 		}
 
-		public int ExecuteNonQuery() { return Bind().ExecuteNonQuery(); }
+		public int ExecuteNonQuery() { throw new NotSupportedException(); }
 		public object ExecuteScalar() { throw new NotSupportedException(); }
 
 		public IDataReader ExecuteReader()
