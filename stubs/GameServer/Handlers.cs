@@ -22,7 +22,7 @@ namespace GameServer
 				case PacketType.CG_GATE_INFO: GateInfo(s, r); return;
 				case PacketType.CG_USER_LOGIN: Login(s, r, type); return;
 				case PacketType.CG_USER_RECONNECT: Login(s, r, type); return;
-				case PacketType.CB_RECEIPT_GOOGLE: Receipt(s, r); return;
+				case PacketType.CB_RECEIPT_GOOGLE: Answer(s, type, ErrorCode.EC_VERIFY_RECEIPT); return;	// billing: every receipt is refused
 				case PacketType.CG_LIVE_CHECK: Answer(s, type, 0); return;
 				case PacketType.CG_USER_LOGOUT: Answer(s, type, 0); return;
 			}
@@ -250,22 +250,13 @@ namespace GameServer
 			for (int i = 0; i < 11; i++) w.Int32(u.WeekValue[i]).Time(u.WeekTime[i]);
 			w.Raw(u.EventFlag);
 			Send(s, PacketType.CG_USER_DATA, w);
-			// Pushed, as no request for them exists in the client: my cards, my mission results, the event list; and my game
-			// friends (the client asks for them only after adding one: EVENT_REQUEST_GAMEFRIENDLIST is never fired).
+			// Pushed: my cards and my mission results, which the client has no request for; the event list, which it asks for
+			// at Home but tests for the attendance before the answer can come (LoginManager.cs:238-247); my game friends (the
+			// client asks for them only after adding one: EVENT_REQUEST_GAMEFRIENDLIST is never fired).
 			Send(s, PacketType.CG_CARD_LIST, CardList(1, u));
 			Send(s, PacketType.CG_MISSION_LIST, MissionList(u));
 			Send(s, PacketType.CG_EVENT_LIST, EventList());
 			Send(s, PacketType.CG_FRIEND_LIST, FriendList(u));
-		}
-
-		// Billing: every receipt is refused but for a purchase that a test's own call registered (RecordStore.RegisterPurchase).
-		void Receipt(Session s, PacketReader r)
-		{
-			long userId = r.Int64();
-			r.Int64();
-			long receipt = Store.IssueReceipt(userId, System.Text.Encoding.UTF8.GetString(r.Blob()));
-			if (receipt == 0) Answer(s, PacketType.CB_RECEIPT_GOOGLE, ErrorCode.EC_VERIFY_RECEIPT);
-			else Send(s, PacketType.CB_RECEIPT_GOOGLE, Ok().Int64(receipt));
 		}
 		#endregion
 
@@ -297,15 +288,10 @@ namespace GameServer
 		void UserCharge(Session s, UserRecord u, PacketReader r)
 		{
 			int shopId = r.Int32();
-			long receipt = r.Int64();
 			ShopRow item = Tables.ShopItem(shopId);
 			int err = 0;
 			if (item == null) err = ErrorCode.EC_SHOP_NOT_FOUND;
-			else if (item.BuyType == LCELL || item.PriceType == CASH)
-			{
-				// a paid item: only with a receipt this server issued for this user
-				if (!Store.UseReceipt(receipt, u.UserId)) err = ErrorCode.EC_VERIFY_RECEIPT;
-			}
+			else if (item.BuyType == LCELL || item.PriceType == CASH) err = ErrorCode.EC_VERIFY_RECEIPT;	// a paid item: no receipt is confirmed
 			else err = Pay(u, item.PriceType, item.Price);
 			if (err != 0) { Answer(s, PacketType.CG_USER_CHARGE, err); return; }
 			Grant(u, item.BuyType, item.Param[0]);

@@ -1,7 +1,7 @@
 // Stand-in for the RockMan game server (TCP packets and its two web addresses): not the real server.
 // dotnet run --project stubs/GameServer -- [--port 10001] [--data <Info folder>] [--start-money <lcell>,<rcoin>]
-// A line "notice <text>" on standard input sends the operator's notice to every logged-in player; it runs until an
-// empty line (Enter), the end of the input or Ctrl+C.
+// A line "notice <text>" on standard input sends the operator's notice to every logged-in player; any other line (an
+// empty one too) or Ctrl+C stops it, the end of the input does not.
 using System;
 using System.Threading;
 

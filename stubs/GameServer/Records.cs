@@ -13,7 +13,6 @@ namespace GameServer
 	{
 		public long Id; public byte Type; public long SenderId; public string SenderName = ""; public int SentAt;
 		public int Param; public string Title = ""; public string Text = "";
-		public Card Card;	// a card gift (memo type 10 / 14)
 	}
 
 	public class MissionResult { public int Id; public int BestScore; public int BestRate; public byte Flags; }
@@ -83,9 +82,7 @@ namespace GameServer
 		public readonly object Lock = new object();
 		readonly Dictionary<string, UserRecord> m_byDevice = new Dictionary<string, UserRecord>();
 		readonly Dictionary<long, UserRecord> m_byId = new Dictionary<long, UserRecord>();
-		readonly Dictionary<long, long> m_receipts = new Dictionary<long, long>();	// receipt id -> user id, until used
-		readonly Dictionary<string, long> m_purchases = new Dictionary<string, long>();	// purchase info -> user id, until verified
-		long m_nextUserId = 1001, m_nextCardId = 1, m_nextMemoId = 1, m_nextReceipt = 900001;
+		long m_nextUserId = 1001, m_nextCardId = 1, m_nextMemoId = 1;
 		public readonly Random Random = new Random(7);
 
 		// Starting values of a new record (L-cells and R-coins: Server.StartLCell, StartRCoin).
@@ -131,29 +128,6 @@ namespace GameServer
 		}
 
 		public long NewMemoId() { return m_nextMemoId++; }
-
-		// A purchase a test's own call made: the billing check verifies it once for that user.
-		public void RegisterPurchase(long userId, string purchaseInfo) { m_purchases[purchaseInfo] = userId; }
-
-		// A receipt for a registered purchase of this user (spending the registration); 0 for any other.
-		public long IssueReceipt(long userId, string purchaseInfo)
-		{
-			long owner;
-			if (!m_purchases.TryGetValue(purchaseInfo, out owner) || owner != userId) return 0;
-			m_purchases.Remove(purchaseInfo);
-			long id = m_nextReceipt++;
-			m_receipts[id] = userId;
-			return id;
-		}
-
-		// A receipt this server issued to this user and not used yet; using it spends it.
-		public bool UseReceipt(long id, long userId)
-		{
-			long owner;
-			if (id == 0 || !m_receipts.TryGetValue(id, out owner) || owner != userId) return false;
-			m_receipts.Remove(id);
-			return true;
-		}
 
 		public static int Now() { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 	}
