@@ -3,10 +3,11 @@ using Xunit;
 using EPanelID = CommonDef.EPanelID;
 
 // Character.RecvDamage on the player's RockMan (Prefab/Player/RockMan) in mission 1-1, hit as Bullet and Enemy hit it
-// (SendMessage "RecvDamage", before the stage's first enemy comes near): damage less defence, never a heal; a second hit
-// in a row knocks the robot down, and down it takes no hit; the shield card (MyCard, skill 2) takes one hit; a hit that
-// blinks makes the next ones miss; the invincible card (PartnerCard, skill 7) takes every hit for its time; hits
-// until 0 HP kill it, and the mission ends as failed.
+// (SendMessage "RecvDamage", before the stage's first enemy comes near): damage less defence (its PlayerInfo row's plus
+// both equipped cards', GameManager.GetCardData), never a heal; a second hit in a row knocks the robot down, and down it
+// takes no hit; the shield card (MyCard, skill 2) takes one hit; a hit that blinks makes the next ones miss; the
+// invincible card (PartnerCard, skill 7) takes every hit for its time; hits until 0 HP kill it, and the mission ends as
+// failed.
 public class CharacterTests
 {
 	static void Hit(float damage, bool skipBlink = false)
@@ -22,6 +23,8 @@ public class CharacterTests
 			u.Cards.Add(new GameServer.Card { Id = 9002, Type = 2003 }); u.PartnerCardId = 9002; }))
 		{
 			Character robot = GameManager.m_sCharacter;
+			ScriptMemoryCardInfo[] slot = GlobalObj.gameStartInfo.lMemoryCardSlot;
+			Assert.Equal(5f + slot[0].fAttrDefence + slot[1].fAttrDefence, GameRun.Private<float>(robot, "m_fDE"), 3);
 			float de = GameRun.Private<float>(robot, "m_fDE") + GameRun.Private<float>(robot, "m_fAddDE");
 			int hp = robot.GetHP();
 			Hit(de - 5f, true);

@@ -17,7 +17,7 @@ public class LobbyMiscTests
 	[Fact]
 	public void DownMenuSwitchesSectionsAndTheFrameShowsMoneyAndBroadcasts()
 	{
-		using (GameRun run = GameRun.Home((store, u) => { u.LCell = 7; u.RCoin = 1234; u.ECan = 5; u.Heart = 12; u.Tickets[0] = 1; }))
+		using (GameRun run = GameRun.Home((store, u) => { u.LCell = 7; u.RCoin = 1234; u.ECan = 5; u.Heart = 12; }))
 		{
 			Assert.Equal(new[] { "7", "1234", "5", "12/1000" }, new[] { "LCell", "RCoin", "ECan", "Heart" }.Select(m => LabelOf("MainFramePanel/" + m + "/ValueLbl")));
 			EPanelID[] sections = { EPanelID.ePID_CharShop, EPanelID.ePID_MemoryShop, EPanelID.ePID_ItemShop, EPanelID.ePID_Friend, EPanelID.ePID_Mission };
@@ -44,12 +44,6 @@ public class LobbyMiscTests
 			string text = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_NOTICE"), "Server check at 6");
 			BroadcastPanelLogItem[] lines = UnityEngine.Object.FindObjectsOfType<BroadcastPanelLogItem>();
 			run.RunUntil(() => lines.Any(l => l.GetText() == text), 5f, "the notice in the ticker");
-			// a card drawn with a ticket is told to every player (CG_BROADCASTING, shown 4 s later)
-			run.Click("ShopMenuBtn");
-			run.Click("BuyBtn");
-			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_InfoDlg), 5f, "the card drawn");
-			text = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_TICKET"), "RockFan", GlobalObj.scriptMng.GetMemoryCardName(run.Record.Cards[0].Type));
-			run.RunUntil(() => lines.Any(l => l.GetText() == text), 8f, "the ticket's card in the ticker");
 			run.Click("BroadcastBtn");
 			Transform log = Look.FindActive("BroadcastPanel/LogPanel").transform;
 			run.RunUntil(() => log.localPosition.y <= -399f, 3f, "the log rolled down");

@@ -136,8 +136,9 @@ public class LobbyShopTests
 		}
 	}
 
-	// G: the shop's tabs; R-coins and E-cans bought with L-cells; a grade-3 card drawn first with the ticket held, then
-	// with L-cells; the in-app L-cell purchase, which the phone answers unpaid: nothing is charged or given.
+	// G: the shop's tabs; R-coins and E-cans bought with L-cells; a grade-3 card drawn first with the ticket held (told to
+	// every player in the broadcast ticker), then with L-cells; the in-app L-cell purchase, which the phone answers
+	// unpaid: nothing is charged or given.
 	[Fact]
 	public void ShopTabsSellCoinsCansAndCardsAndAnUnpaidPurchaseGivesNothing()
 	{
@@ -167,6 +168,8 @@ public class LobbyShopTests
 				Assert.Equal("10", grade3.m_priceLbl.text);             // then the L-cell price again
 			}
 			Assert.Equal(new[] { 0, 15, 15 }, new[] { run.Record.Tickets[2], run.Record.LCell, GlobalObj.myInfo.nLCell });
+			string told = string.Format(GlobalObj.GetLocalizeString("#UI_BROADCASTPANEL_MSG_TICKET"), "RockFan", GlobalObj.scriptMng.GetMemoryCardName(run.Record.Cards[0].Type));
+			run.RunUntil(() => All<BroadcastPanelLogItem>().Any(l => l.GetText() == told), 8f, "the ticket's card in the ticker");   // CG_BROADCASTING, shown 4 s later
 
 			Tap(run, Tab(ShopPanelTab.ETabType.eTT_LCell));
 			Tap(run, Item(31).m_buyBtn.gameObject);
