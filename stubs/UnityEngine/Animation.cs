@@ -41,8 +41,6 @@ namespace UnityEngine
 			set { m_WrapMode = value; foreach (AnimationState s in States()) s.wrapMode = value; }
 		}
 
-		public bool isPlaying { get { foreach (AnimationState s in States()) if (s.m_Enabled) return true; return false; } }
-
 		public AnimationState this[string name] { get { return GetState(name); } }
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -180,7 +178,7 @@ namespace UnityEngine
 			if (!m_Started)
 			{
 				m_Started = true;
-				if (playAutomatically && m_Clip != null && !isPlaying) Play(m_Clip.name);
+				if (playAutomatically && m_Clip != null && !states.Exists(s => s.m_Enabled)) Play(m_Clip.name);
 			}
 			List<AnimationEvent> passed = new List<AnimationEvent>();
 			foreach (AnimationState s in states.ToArray())

@@ -5,7 +5,6 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public AudioClip() { }
-		public float length { get; internal set; }
 	}
 
 	public class AudioSource : Behaviour
