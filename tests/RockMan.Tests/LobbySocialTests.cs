@@ -66,6 +66,7 @@ public class LobbySocialTests
 			Assert.Null(Friend("FindFriendList", "Blues"));                      // already a friend: not recommended
 			run.Click(roll.m_inviteBtn.gameObject);
 			Confirm(run, "YesBtn", "asked to invite");
+			Assert.False(roll.m_inviteBtn.GetComponent<BoxCollider>().enabled);   // 10 s wait
 			GameServer.UserRecord me = run.Record;
 			Assert.Contains(rollRecord.Memos, m => m.Type == (byte)CommonDef.MEMO_TYPE.MT_REQ_FRIEND && m.SenderId == me.UserId);
 			AcceptOnOtherDevice(run, rollRecord.DeviceId, me.UserId);
