@@ -1,5 +1,6 @@
 // Stand-in for NGUI (Localization): holds one language's texts, read from a TextAsset of `KEY = value` lines (lines
-// starting with `//` are comments). Get returns the value of a key, or the key itself where there is none.
+// starting with `//` are comments). Its Awake loads its first language; Get returns the value of a key, or the key itself
+// where there is none.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,12 +22,15 @@ public class Localization : MonoBehaviour
 	public TextAsset[] languages;
 
 	Dictionary<string, string> m_dicText = new Dictionary<string, string>();
-	string m_sLanguage;
+
+	void Awake()
+	{
+		if (languages != null && languages.Length > 0) Load(languages[0]);
+	}
 
 	// Setting it loads the language of that name from `languages`.
 	public string currentLanguage
 	{
-		get { return m_sLanguage; }
 		set
 		{
 			foreach (TextAsset asset in languages)
@@ -36,7 +40,6 @@ public class Localization : MonoBehaviour
 
 	public void Load(TextAsset asset)
 	{
-		m_sLanguage = asset.name;
 		m_dicText.Clear();
 		foreach (string line in asset.text.Split('\n'))
 		{
