@@ -181,6 +181,8 @@ public class LobbySocialTests
 			AttendanceRewardInfo day1 = GlobalObj.scriptMng.m_listAttendanceRewardInfo[0];
 			Assert.Equal(1000 + day1.m_rewardInfo[0].m_nValue, run.Record.RCoin);
 			run.DismissPopups();
+			Assert.Equal(new[] { run.Record.RCoin + "", run.Record.ECan + "" },     // the labels after OK hold the server's totals
+				new[] { "RCoin", "ECan" }.Select(m => Look.FindActive("MainFramePanel/" + m + "/ValueLbl").GetComponent<UILabel>().text));
 
 			run.Click("MyInfoBtn");
 			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_MyInfo), 3f, "my info");

@@ -112,7 +112,6 @@ public class AttendancePanel : Panel
 		{
 		case CommonDef.EBuyType.eBT_ECan:
             {
-                GlobalObj.myInfo.nECan -= _value;
                 msg = GlobalObj.GetLocalizeString("#UI_MSGDEPO_MSG_RECV_ECAN");
                 GlobalObj.infoDlgMng.ShowRewardDialog(msg, InfoDlgPanel.EBtnStyle.eST_Ok, CommonDef.EBuyType.eBT_ECan, _value, null);
 			}
@@ -120,7 +119,6 @@ public class AttendancePanel : Panel
 
 		case CommonDef.EBuyType.eBT_RCoin:
             {
-                GlobalObj.myInfo.nRCoin -= _value;
                 msg = GlobalObj.GetLocalizeString("#UI_MSGDEPO_MSG_RECV_RCOIN");
                 GlobalObj.infoDlgMng.ShowRewardDialog(msg, InfoDlgPanel.EBtnStyle.eST_Ok, CommonDef.EBuyType.eBT_RCoin, _value, null);
 			}
@@ -128,7 +126,6 @@ public class AttendancePanel : Panel
 
 		case CommonDef.EBuyType.eBT_LCell:
             {
-                GlobalObj.myInfo.nLCell -= _value;
                 msg = GlobalObj.GetLocalizeString("#UI_MSGDEPO_MSG_RECV_LCELL");
                 GlobalObj.infoDlgMng.ShowRewardDialog(msg, InfoDlgPanel.EBtnStyle.eST_Ok, CommonDef.EBuyType.eBT_LCell, _value, null);
 			}
