@@ -757,6 +757,7 @@ namespace GameServer
 			{
 				memo.Param = 1;		// one heart
 				FriendLink link = u.FindFriend(to.UserId);
+				if (link != null && Now() - link.HeartTime < 86400) { Answer(s, PacketType.CG_SEND_MEMO, ErrorCode.EC_DBTASK_SENDDATE); return; }	// a heart a day
 				if (link != null) link.HeartTime = Now();
 			}
 			else if (type == 7) u.SendHeart += 5;		// the quests' sent points: 5 for a friend request (recv_CG_SEND_MEMO)

@@ -42,6 +42,7 @@ namespace GameServer
 		public const int EC_DBTASK_MAXCARD = 1023;
 		public const int EC_DBTASK_REQFRIEND = 1050;	// "already requested"
 		public const int EC_DBTASK_GETMEMO = 1058;		// no such memo
+		public const int EC_DBTASK_SENDDATE = 1060;		// a heart to that friend within 24 h
 		public const int EC_DBTASK_LESSCASH = 1066;		// L-Cell
 		public const int EC_DBTASK_LESSMONEY = 1067;	// R-Coin
 		public const int EC_DBTASK_LESSCOIN = 1068;		// E-Can

@@ -77,6 +77,15 @@ public class LobbySocialTests
 			Confirm(run, "YesBtn", "asked to send a heart");
 			Assert.Contains(rollRecord.Memos, m => m.Type == (byte)CommonDef.MEMO_TYPE.MT_SEND_POINT && m.SenderId == me.UserId);
 			Assert.False(roll.m_sendCoinBtn.GetComponent<BoxCollider>().enabled || roll.m_delBtn.gameObject.activeSelf);   // 24 h cooldown
+			run.Click(Friend("GameFriendList", "Blues").m_infoBtn.gameObject);  // Blues' profile: a heart, and a second one the server refuses (1060)
+			run.Click("FriendHeartBtn");
+			Assert.Equal(GlobalObj.GetLocalizeString("#UI_INFODLG_MSG_SEND_MSG_SUCCESS"), run.Dialog("the first heart sent"));
+			run.RunUntil(() => !GameRun.IsShown(EPanelID.ePID_InfoDlg), 5f, "the note closes by itself");
+			run.Click("FriendHeartBtn");
+			Assert.Equal(GlobalObj.GetLocalizeString("#EC_DBTASK_SENDDATE"), run.Dialog("the second heart refused"));
+			run.CloseDialog("OkBtn");
+			Assert.Single(blues.Memos);
+			run.Click("FriendInfoCloseBtn");
 
 			run.Click(Friend("GameFriendList", "Blues").m_delBtn.gameObject);
 			Confirm(run, "YesBtn", "asked to delete");
