@@ -405,6 +405,8 @@ namespace GameServer
 			Card a = u.FindCard(r.Int64()), b = u.FindCard(r.Int64());
 			if (a == null || b == null || a == b) { Answer(s, PacketType.CG_COMBINE_CARD, ErrorCode.EC_CARD_NOT_FOUND); return; }
 			CardRow ra = Tables.CardByType(a.Type), rb = Tables.CardByType(b.Type);
+			int err = Pay(u, RCOIN, ra != null ? ra.UpgradeCost * a.Level : 0);	// the upgrade panel's price at card A's level
+			if (err != 0) { Answer(s, PacketType.CG_COMBINE_CARD, err); return; }
 			int grade = Math.Max(ra != null ? ra.Grade : 1, rb != null ? rb.Grade : 1) + 1;
 			if (Tables.Cards.Count > 0) grade = Math.Min(grade, Tables.Cards.Max(x => x.Grade));
 			RemoveCard(u, a.Id);

@@ -112,6 +112,7 @@ public class LobbyShopTests
 			Assert.Contains("카드를 합성했습니다!", Result(run));
 			Card made = run.Record.Cards.Single(c => c.Id < 900);     // one grade up
 			Assert.Equal(2, GlobalObj.scriptMng.GetMemoryCardInfo(made.Type).m_nGrade);
+			Assert.Equal(new[] { 4400, 4400 }, new[] { run.Record.RCoin, GlobalObj.myInfo.nRCoin });   // the panel's price: 100 x level 5
 			Assert.Equal(ServerCards(run), ClientCards());
 
 			Tap(run, MyCard(made.Id));
