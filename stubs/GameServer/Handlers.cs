@@ -391,6 +391,8 @@ namespace GameServer
 			Card a = u.FindCard(r.Int64()), b = u.FindCard(r.Int64());
 			if (a == null || b == null || a == b) { Answer(s, PacketType.CG_COMBINE_CARD, ErrorCode.EC_CARD_NOT_FOUND); return; }
 			CardRow ra = Tables.CardByType(a.Type), rb = Tables.CardByType(b.Type);
+			int err = Pay(u, RCOIN, ra != null ? ra.UpgradeCost * a.Level : 0);	// the upgrade panel's price at card A's level
+			if (err != 0) { Answer(s, PacketType.CG_COMBINE_CARD, err); return; }
 			int grade = Math.Max(ra != null ? ra.Grade : 1, rb != null ? rb.Grade : 1) + 1;
 			if (Tables.Cards.Count > 0) grade = Math.Min(grade, Tables.Cards.Max(x => x.Grade));
 			RemoveCard(u, a.Id);
@@ -743,6 +745,7 @@ namespace GameServer
 			{
 				memo.Param = 1;		// one heart
 				FriendLink link = u.FindFriend(to.UserId);
+				if (link != null && Now() - link.HeartTime < 86400) { Answer(s, PacketType.CG_SEND_MEMO, ErrorCode.EC_DBTASK_SENDDATE); return; }	// a heart a day
 				if (link != null) link.HeartTime = Now();
 			}
 			else if (type == 7) u.SendHeart += 5;		// the quests' sent points: 5 for a friend request (recv_CG_SEND_MEMO)
