@@ -8,13 +8,12 @@ public class Localization : MonoBehaviour
 {
 	static Localization s_instance;
 
-	// The scene's Localization, or a new one when the scene has none.
+	// The scene's Localization.
 	public static Localization instance
 	{
 		get
 		{
 			if (s_instance == null) s_instance = FindObjectOfType(typeof(Localization)) as Localization;
-			if (s_instance == null) s_instance = new GameObject("Localization").AddComponent<Localization>();
 			return s_instance;
 		}
 	}

@@ -40,6 +40,7 @@ public class QuestManagerTests
 		GlobalObj.questList = new QuestList();
 		GlobalObj.todayQuestList = new QuestList();
 		GlobalObj.weekQuestList = new QuestList();
+		new GameObject("Localization").AddComponent<Localization>();   // the quest items' labels (the lobby's UIRoot holds it)
 		QuestManager qm = GlobalObj.questMng;
 
 		QuestPanelQuestItem money = Item(EQuestCategory.eQC_Achievement, 1, MONEYACQUIRE, 800);
