@@ -86,6 +86,12 @@ public class LobbySocialTests
 			Assert.Equal(GlobalObj.GetLocalizeString("#EC_DBTASK_SENDDATE"), run.Dialog("the second heart refused"));
 			run.CloseDialog("OkBtn");
 			Assert.Single(blues.Memos);
+			foreach (string friend in new[] { "Blues", "Roll" })   // closed and opened again: its menu each time
+			{
+				run.Click("FriendInfoCloseBtn");
+				run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_DownMenu), 3f, "the down menu back");
+				run.Click(Friend("GameFriendList", friend).m_infoBtn.gameObject);
+			}
 			run.Click("FriendInfoCloseBtn");
 
 			run.Click(Friend("GameFriendList", "Blues").m_delBtn.gameObject);
