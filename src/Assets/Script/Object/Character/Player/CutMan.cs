@@ -630,6 +630,12 @@ public class CutMan : Character
 	//=====================================================================================================
 	public void RecvReturnBul( int nIndex )
 	{
+		//클리어 모션 중에는 받기 모션 없이 개수만 회수
+		if( m_nCurState == Character.CLEAR_STATE )
+		{
+			m_nUseBul--;
+			return;
+		}
 		//우리끼리 대쉬 공격,스킬 받기 모션
 		if( nIndex == 26 || nIndex == 34 )
 			SetState( (int)BIGRECEIVE_STATE );
