@@ -9,11 +9,12 @@ public class MissionRunTests
 {
 	const int kRCoin = 1000;
 
-	// 1-1 (cleared before: clearMission 101) with 5 E-cans: CG_GAME_START takes one and counts the play, on the server
-	// and in myInfo.
-	static GameRun StartMission(int clearMission = 0)
+	// 1-1 (cleared before: clearMission 101) with 5 E-cans, the robot bought and main: CG_GAME_START takes one and counts
+	// the play, on the server and in myInfo.
+	static GameRun StartMission(int clearMission = 0, byte robot = 1)
 	{
-		GameRun run = GameRun.StartMission("1-1", (store, u) => { u.ECan = 5; u.RCoin = kRCoin; u.ClearMission = clearMission; });
+		GameRun run = GameRun.StartMission("1-1", (store, u) => { u.ECan = 5; u.RCoin = kRCoin; u.ClearMission = clearMission;
+			u.RobotFlag |= 1 << (robot - 1); u.MyRobot = robot; });
 		Assert.Equal(new[] { 4, 1 }, new[] { run.Record.ECan, run.Record.PlayCnt });
 		Assert.Equal(new[] { 4, 1 }, new[] { GlobalObj.myInfo.nECan, GlobalObj.myInfo.nPlayCnt });
 		return run;
@@ -30,11 +31,14 @@ public class MissionRunTests
 		run.DismissPopups();                                        // the reward dialogs add their rewards on OK
 	}
 
+	// CutMan (robot 7) throws a cutter 12 before the goal (z 270): it comes back during the clear.
 	[Fact]
 	public void ClearedMissionReachesTheServerAndHome()
 	{
-		using (GameRun run = StartMission())
+		using (GameRun run = StartMission(0, 7))
 		{
+			run.RunUntil(() => GameManager.m_sCharacter.transform.position.z > 258f && GameManager.m_sCharacter.GetState() == Character.RUN_STATE, 60f, "12 before the goal");
+			run.Click("ActionBtn");
 			run.RunUntil(() => Application.loadedLevelName == "RockManLobby", 120f, "the mission ends");
 			Assert.True(GlobalObj.gameEndInfo.bMissionResult);
 			CloseResult(run);
