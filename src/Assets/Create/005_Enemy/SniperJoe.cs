@@ -134,7 +134,7 @@ public class SniperJoe : Enemy
                 Transform tCol = null;
                 if (m_tIceParent)
                     m_tIceParent.GetComponent<CapsuleCollider>().enabled = false;
-                if ((tCol = m_tIceParent.FindChild("CastCollider")) != null)
+                if (m_tIceParent && (tCol = m_tIceParent.FindChild("CastCollider")) != null)
                     tCol.gameObject.SetActive(false);
 
                 SetEnemyDead(false);
