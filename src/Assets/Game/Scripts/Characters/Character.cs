@@ -1561,7 +1561,7 @@ public abstract class Character : MonoBehaviour
 		{
 			if (IsBuff(Buff.FREEZE) && sDamage.nPro == (int)SkillProperty.FREEZE)
 			{
-				nDam = Mathf.RoundToInt((sDamage.fDamage - (m_fDE + m_fAddDE)) * 0.5f);
+				if ((nDam = Mathf.RoundToInt((sDamage.fDamage - (m_fDE + m_fAddDE)) * 0.5f)) < 0) nDam = 0;
 				if (m_nHP - nDam <= 0) RecvDead(sDamage.bSkill);
 				else m_nHP -= nDam;
 				if (transform.FindChild("DamagePos") != null)
@@ -1579,7 +1579,7 @@ public abstract class Character : MonoBehaviour
 			
 			if (IsBuff(Buff.STOP) && sDamage.nPro == (int)SkillProperty.STOP)
 			{
-				nDam = Mathf.RoundToInt((sDamage.fDamage - (m_fDE + m_fAddDE)) * 0.5f);
+				if ((nDam = Mathf.RoundToInt((sDamage.fDamage - (m_fDE + m_fAddDE)) * 0.5f)) < 0) nDam = 0;
 				if (m_nHP - nDam <= 0) RecvDead(sDamage.bSkill);
 				else m_nHP -= nDam;
 				if (transform.FindChild("DamagePos") != null)
