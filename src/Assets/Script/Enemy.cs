@@ -231,6 +231,9 @@ public class Enemy : MonoBehaviour
 				m_fVert		= fMove;
 				m_vVert		= Vector3.up * -m_fMVert;
 				m_Navigation.Translate(-m_vVert);
+			} else {
+				m_fMVert	= 0f;
+				m_vVert		= Vector3.zero;
 			}
 			if (m_fHori != m_fTHori)
 			{
@@ -1052,7 +1055,7 @@ public class Enemy : MonoBehaviour
 		{
 			if (IsBuff(EnemyBuff.FREEZE) && sDamage.nPro == 1)
 			{
-				nDamage = Mathf.RoundToInt((sDamage.fDamage - m_fDE) * 0.5f);
+				nDamage = Mathf.Max(0, Mathf.RoundToInt((sDamage.fDamage - m_fDE) * 0.5f));
 				
 				if (m_nHP - nDamage <= 0)
 					RecvDead(sDamage.bSkill);
@@ -1070,7 +1073,7 @@ public class Enemy : MonoBehaviour
 			}
 			if (IsBuff(EnemyBuff.STOP) && sDamage.nPro == 5)
 			{
-				nDamage = Mathf.RoundToInt((sDamage.fDamage - m_fDE) * 0.5f);
+				nDamage = Mathf.Max(0, Mathf.RoundToInt((sDamage.fDamage - m_fDE) * 0.5f));
 				
 				if (m_nHP - nDamage <= 0)
 					RecvDead(sDamage.bSkill);
