@@ -329,7 +329,7 @@ public class ScriptManager : MonoBehaviour
 				objSet.fY		= 0.0f;
 				objSet.fNum		= fLevel;	//レベル
 				objSet.nPos		= 1;		//右側に出現
-				objSet.nDis		= Mathf.FloorToInt(GameManager.m_fDistance + Vector3.Distance(m_oEvent.transform.position, tPos.position));
+				objSet.nDis		= Mathf.FloorToInt(GameManager.m_fDistance + Vector3.Distance(m_oEvent.transform.position, gObj.transform.position));
 				objSet.nType	= nTerm;
 				objSet.bSummon	= false;
 
@@ -405,7 +405,7 @@ public class ScriptManager : MonoBehaviour
 				objSet.fY = 0.0f;
 				objSet.fNum = GameManager.m_fBossNum;		//レベル
 				objSet.nPos = 1;		//右側に出現
-				objSet.nDis = Mathf.FloorToInt(GameManager.m_fDistance + Vector3.Distance(m_oEvent.transform.position, tPos.position));
+				objSet.nDis = Mathf.FloorToInt(GameManager.m_fDistance + Vector3.Distance(m_oEvent.transform.position, gObj.transform.position));
 				objSet.nType = nTerm;
 				objSet.bSummon = false;
 
@@ -570,7 +570,7 @@ public class ScriptManager : MonoBehaviour
 				{
 					bEndLoop = EvaluateToken(ref RTerm);
 				}
-				while (!bEndLoop);
+				while (!bEndLoop && m_Token[m_nExe].nToken > m_nToken);
 			}
 
 			nLTerm = nLTerm != 0 || RTerm != 0 ? 1 : 0;
@@ -591,7 +591,7 @@ public class ScriptManager : MonoBehaviour
 				{
 					bEndLoop = EvaluateToken(ref RTerm);
 				}
-				while (!bEndLoop);
+				while (!bEndLoop && m_Token[m_nExe].nToken > m_nToken);
 			}
 
 			nLTerm = nLTerm != 0 && RTerm != 0 ? 1 : 0;
