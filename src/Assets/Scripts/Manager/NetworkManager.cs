@@ -103,7 +103,11 @@ public class NetworkManager
             {//헤더 읽기
                 readlen = m_netStream.Read(m_recvHeader, m_currentOffset, remainder);
                 if (readlen <= 0)
+                {
+                    m_bConnectionState = EConnectionState.eCS_Disconnect;
+                    m_bNotifyResult = true;
                     return;
+                }
 
                 m_currentOffset += readlen;
                 remainder -= readlen;
@@ -116,6 +120,8 @@ public class NetworkManager
                         m_bHeaderMode = false;
                         m_currentOffset = 0;
                         remainder = bodylen;
+                        if (bodylen > m_recvBuffer.Length)
+                            m_recvBuffer = new byte[bodylen];
                     }
                     else
                     {
@@ -134,7 +140,11 @@ public class NetworkManager
             {
                 readlen = m_netStream.Read(m_recvBuffer, m_currentOffset, remainder);
                 if (readlen <= 0)
+                {
+                    m_bConnectionState = EConnectionState.eCS_Disconnect;
+                    m_bNotifyResult = true;
                     return;
+                }
 
                 m_currentOffset += readlen;
                 remainder -= readlen;
@@ -235,6 +245,7 @@ public class NetworkManager
         {
             m_netStream = null;
             m_tcpClient = null;
+            m_bConnectionState = EConnectionState.eCS_None;
         }
     }
 
