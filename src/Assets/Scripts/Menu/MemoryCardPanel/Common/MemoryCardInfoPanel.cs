@@ -94,7 +94,7 @@ public class MemoryCardInfoPanel : Panel {
 		{
 			m_skillLbl.text	= m_memoryCard.GetSkillName();
 		}
-		else{
+		else if( m_skillLbl != null ){
 			m_skillLbl.text = " ";
 		}
 
@@ -192,7 +192,7 @@ public class MemoryCardInfoPanel : Panel {
 		{
 			m_skillLbl.text	= m_memoryCard.GetSkillName();
 		}
-		else
+		else if ( m_skillLbl != null )
 		{
 			m_skillLbl.text	= string.Empty;
 		}
