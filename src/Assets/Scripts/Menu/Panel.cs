@@ -180,7 +180,8 @@ public class Panel : MonoBehaviour {
 		{
 			case CommonDef.EPanelCmdType.ePCT_Enable:
 			{
-                if (!this.gameObject.activeSelf)
+                bool bWasActive = this.gameObject.activeSelf;
+                if (!bWasActive)
 				{
 				    m_curCmd.eState = CommonDef.EPanelCmdState.ePCS_Processing;
 					this.gameObject.SetActive(true);
@@ -190,7 +191,7 @@ public class Panel : MonoBehaviour {
                 {
                     m_curCmd.eState = CommonDef.EPanelCmdState.ePCS_Done;
                 }
-                if (m_ePanelType == EPanelType.ePT_Popup)
+                if (m_ePanelType == EPanelType.ePT_Popup && !bWasActive)
                 {
 					GlobalObj.panelMng.AddPopup(this);
                     AddBoxCollider();
