@@ -82,12 +82,12 @@ public class PacketReader
         m_nNextPos += size;
 
         char[] charArray = new Char[size];
-        Encoding.Unicode.GetDecoder().GetChars(m_data , m_nCurPos , size , charArray , 0);
+        int charCount = Encoding.Unicode.GetDecoder().GetChars(m_data , m_nCurPos , size , charArray , 0);
 
         if (size == 0 || charArray[0] == 0)
             return string.Empty;
 
-        return new System.String(charArray);
+        return new System.String(charArray, 0, charCount);
 	}
 
     public string GetString()
