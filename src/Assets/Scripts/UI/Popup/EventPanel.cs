@@ -88,8 +88,8 @@ public class EventPanel : Panel
 
 	string MakeCouponStr()
 	{
-		return MobileDef.sCouponUrl + "id=" + Encrypt(GlobalObj.myInfo.lUserID.ToString("#0"))
-			 + "&name=" + Encrypt(GlobalObj.myInfo.sName);
+		return MobileDef.sCouponUrl + "id=" + Uri.EscapeDataString(Encrypt(GlobalObj.myInfo.lUserID.ToString("#0")))
+			 + "&name=" + Uri.EscapeDataString(Encrypt(GlobalObj.myInfo.sName));
 	}
 	
 	public string Encrypt(string toEncrypt)
