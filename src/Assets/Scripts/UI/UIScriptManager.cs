@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 public class UIScriptManager {
 	private List<ScriptRobotInfo> m_listRobotInfo = new List<ScriptRobotInfo>();
@@ -114,9 +115,9 @@ public class UIScriptManager {
 			
 			// attr
 			scriptRobotInfo.m_nAttrMaxEnergy = int.Parse(arrElement[2].Trim());
-			scriptRobotInfo.m_fAttrAttack = float.Parse(arrElement[3].Trim());
-			scriptRobotInfo.m_fAttrMaxSpeed = float.Parse(arrElement[7].Trim());
-			scriptRobotInfo.m_fAttrAccelelation = float.Parse(arrElement[8].Trim());
+			scriptRobotInfo.m_fAttrAttack = float.Parse(arrElement[3].Trim(), CultureInfo.InvariantCulture);
+			scriptRobotInfo.m_fAttrMaxSpeed = float.Parse(arrElement[7].Trim(), CultureInfo.InvariantCulture);
+			scriptRobotInfo.m_fAttrAccelelation = float.Parse(arrElement[8].Trim(), CultureInfo.InvariantCulture);
 			
 			// name
 			scriptRobotInfo.m_sName = arrElement[15].Trim();
@@ -402,22 +403,22 @@ public class UIScriptManager {
 			
 			// attr
 			scriptMemoryCardInfo.m_nAttrMaxEnergy = int.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrAttack = float.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrDefence = float.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrAttackSpeed = float.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrMaxSpeed = float.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrAccelelation = float.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrJump = float.Parse(arrElement[nIndex++].Trim());
+			scriptMemoryCardInfo.m_fAttrAttack = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
+			scriptMemoryCardInfo.m_fAttrDefence = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
+			scriptMemoryCardInfo.m_fAttrAttackSpeed = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
+			scriptMemoryCardInfo.m_fAttrMaxSpeed = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
+			scriptMemoryCardInfo.m_fAttrAccelelation = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
+			scriptMemoryCardInfo.m_fAttrJump = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
 			
 			// discard attr
 			nIndex++;
 
-			scriptMemoryCardInfo.m_fAttrReactivity = float.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrPower = float.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fAttrOverload = float.Parse(arrElement[nIndex++].Trim());
+			scriptMemoryCardInfo.m_fAttrReactivity = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
+			scriptMemoryCardInfo.m_fAttrPower = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
+			scriptMemoryCardInfo.m_fAttrOverload = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
 			
 			scriptMemoryCardInfo.m_nSkillID = int.Parse(arrElement[nIndex++].Trim());
-			scriptMemoryCardInfo.m_fSkillParam = float.Parse(arrElement[nIndex++].Trim());
+			scriptMemoryCardInfo.m_fSkillParam = float.Parse(arrElement[nIndex++].Trim(), CultureInfo.InvariantCulture);
 			
 			scriptMemoryCardInfo.m_nRobotType = int.Parse(arrElement[nIndex++].Trim());
 						
