@@ -78,6 +78,7 @@ public class DBManager
 
 	void CreateTableOption()
 	{
+		System.Data.IDataReader reader;
 		string sql;
 		if( HasTable(TOption) )
 		{
