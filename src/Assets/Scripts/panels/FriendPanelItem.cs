@@ -282,7 +282,7 @@ public class FriendPanelItem : MonoBehaviour
     {
         m_missionObj.SetActive(state);
 
-        m_missionLbl.text = GlobalObj.scriptMng.GetMissionToFullString(m_friendGameInfo.m_nClearMission);
+        m_missionLbl.text = GlobalObj.scriptMng.GetMissionToFullString(m_friendGameInfo.m_nClearMission == 0 ? 101 : m_friendGameInfo.m_nClearMission);
         m_starLbl.text = m_friendGameInfo.m_nStar.ToString("#");
     }
 
