@@ -113,8 +113,17 @@ public class TutorialPanel : Panel {
     /// </summary>
     private void Skip()
     {
+            if (m_activeTutorial != null && m_nIndex < m_activeTutorial.Length)
+            {
+                m_activeTutorial[m_nIndex].SetActive(false);
+            }
             ResourceManager.instance.SaveInt(m_sTutorialKey,1);
             GlobalObj.panelMng.Hide(CommonDef.EPanelID.ePID_Tutorial);
+            if (m_sTutorialKey == "TUTORIAL_INGAMEPANEL_KEY" && GameManager.IsStop())
+            {
+                GameManager.SetStop(false);
+                GlobalObj.rockManUIMain.SetDisableTouchTime(5);
+            }
     }
 
     /// <summary>
