@@ -20,7 +20,7 @@ public class ReadyPanelFriend : MonoBehaviour
     {
         m_readyPanel.ClickFriend(this);
 
-        GlobalObj.uiShareInfo.m_startFriend = m_gameInfo;
+        GlobalObj.uiShareInfo.m_startFriend = m_selectedSpr.gameObject.activeSelf ? m_gameInfo : null;
     }
 
     public void SetJoinBtn()
