@@ -42,7 +42,7 @@ public class ResourceManager : XF_ResourceManager
         int nCurVersion = MobileDef.ADVersion.nAssetBundle;
         cb(XF_Def.EAssetBundleDownloadState.eABS_Start, null, m_fLoadRate);
 
-        for (int i = nCurVersion; i < MobileDef.svrVersion.nAssetBundle; ++i )
+        for (int i = nCurVersion + 1; i <= MobileDef.svrVersion.nAssetBundle; ++i )
         {
             string fullpath = MobileDef.sWebAssetBundleRoot + "/" + MobileDef.sResourceInfoPath + i + MobileDef.sResourceInfoPathPost;
             yield return StartCoroutine(DownloadAssetBundle(fullpath, i));
