@@ -237,7 +237,7 @@ public class ChanMK : Enemy
 			Transform tColl = null;
 			if((bool)m_tIceParent)
 				m_tIceParent.GetComponent<SphereCollider>().enabled = false;
-            if ((tColl = m_tIceParent.FindChild("CastCollider")) != null)
+            if ((bool)m_tIceParent && (tColl = m_tIceParent.FindChild("CastCollider")) != null)
 				tColl.gameObject.SetActive(false);
 			
             SetBossDead();
