@@ -202,7 +202,7 @@ public class CountBomb : Enemy
 			Transform tColl = null;
 			if((bool)m_tIceParent)
 				m_tIceParent.GetComponent<SphereCollider>().enabled = false;
-            if ((tColl = m_tIceParent.FindChild("CastCollider")) != null)
+            if ((bool)m_tIceParent && (tColl = m_tIceParent.FindChild("CastCollider")) != null)
 				tColl.gameObject.SetActive(false);
 			
 			SetEnemyDead(true);
