@@ -908,7 +908,7 @@ public class MapManager : MonoBehaviour
 	{
 		if (sFileName.Equals(string.Empty))
 		{
-			return false;
+			return true;
 		}
 		
 		if (ScriptManager.m_bEvent)
