@@ -55,8 +55,13 @@ public class XF_ListControl
 		m_listItems[indexA] = m_listItems[indexB];
 		m_listItems[indexB] = tempItem;
 		
-		m_listShowItems[indexA] = m_listShowItems[indexB];
-		m_listShowItems[indexB] = tempItem;
+		int showA = m_listShowItems.IndexOf(tempItem);
+		int showB = m_listShowItems.IndexOf(m_listItems[indexA]);
+		if (showA >= 0 && showB >= 0)
+		{
+			m_listShowItems[showA] = m_listItems[indexA];
+			m_listShowItems[showB] = tempItem;
+		}
 	}
 	
 	public void ForcedRefresh()
