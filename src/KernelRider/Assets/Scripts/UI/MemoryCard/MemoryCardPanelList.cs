@@ -438,6 +438,10 @@ public class MemoryCardPanelList : MonoBehaviour
                         // 등급이 다른 카드 > 보이지 않는다.
                         item.gameObject.SetActive( false );
                     }
+                    else
+                    {
+                        item.gameObject.SetActive( true );
+                    }
                 }
             }
         }
