@@ -330,6 +330,10 @@ public class MissionPanelMissionItem : MonoBehaviour
             {
                 m_fCoolTime = 0f;
                 m_coolTimeLbl.enabled = false;
+                if (GlobalObj.myInfo.nCurMission == m_scriptInfo.m_nID)
+                {
+                    m_startBtnObj.transform.localScale = enableScale;
+                }
             }
 
             m_coolTimeLbl.text = GlobalObj.GetTimeString(m_fCoolTime);
