@@ -163,6 +163,7 @@ public class FriendPanelKakaoFriendList : MonoBehaviour
 					if(GlobalObj.gameFriendList.Contains(gameInfoArr[i].m_lUserID))
 					{
 						m_listKakaoFriend.RemoveAt(j);
+						gameObject.GetComponent<XF_UIScrollView>().Init(m_listKakaoFriend.Count, ChangeIndexDelegate);
 					}
 					else
 					{
