@@ -269,6 +269,7 @@ public class Bullet : MonoBehaviour
                     CreateEffect(transform.position, transform.rotation, null);
                     gameObject.SetActive(false);
                     Destroy(gameObject);
+                    return;
                 }
                 else
                 {
