@@ -56,7 +56,7 @@ public class KakaoProfileLoader : MonoBehaviour
         WWW www = new WWW(info.m_profileUrl);
         yield return www;
 
-        if (null == www.texture)
+        if (!string.IsNullOrEmpty(www.error) || null == www.texture)
         {
             GlobalObj.profileMng.Add(info.m_lKakaoID, m_defaultProfileTex);
             if (null != info.m_cb)
