@@ -548,6 +548,7 @@ public class GameManager : MonoBehaviour
 				CharInfo sCharInfo;
 				PlayerInfo sPlayerInfo;
 
+				cardData = new CardData();
 				this.GetCardData( 1, ref cardData );
 
 				sCharInfo.nIndex = index;
