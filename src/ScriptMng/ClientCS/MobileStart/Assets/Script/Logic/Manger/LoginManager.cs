@@ -190,7 +190,14 @@ public class LoginManager
 
         yield return www;
 
-        GlobalObj.noticeList = JsonConvert.DeserializeObject<List<string>>(www.text);
+        if (string.IsNullOrEmpty(www.error))
+        {
+            GlobalObj.noticeList = JsonConvert.DeserializeObject<List<string>>(www.text);
+        }
+        if (GlobalObj.noticeList == null)
+        {
+            GlobalObj.noticeList = new List<string>();
+        }
 
         www = new WWW(MobileDef.sLoadBalanceUrl);
 
