@@ -171,7 +171,7 @@ public class PickelMan : Enemy
 			if (m_tIceParent) {
 				m_tIceParent.GetComponent<CapsuleCollider>().enabled = false;
 			}				
-			if ((oCastCollider = m_tIceParent.FindChild("CastCollider")) != null) {
+			if (m_tIceParent && (oCastCollider = m_tIceParent.FindChild("CastCollider")) != null) {
 				oCastCollider.gameObject.SetActive(false);
 			}
 
