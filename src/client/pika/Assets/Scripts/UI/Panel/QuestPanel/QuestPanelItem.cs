@@ -272,6 +272,9 @@ public class QuestPanelQuestItem : MonoBehaviour
 
     public void OnDestroy()
     {
+        SwEventManager.instance.RemoveListener( "EVENT_SET_TODAYQUEST_RESET", new SwEvent_dg<object>( OnTodayQuestReset ) );
+        SwEventManager.instance.RemoveListener( "EVENT_SET_WEEKQUEST_RESET", new SwEvent_dg<object>( OnWeekQuestReset ) );
+
         switch (m_eQuestType)
         {
             case CommonDef.EQuestCategory.eQC_Achievement:
@@ -358,7 +361,7 @@ public class QuestPanelQuestItem : MonoBehaviour
 
     public bool IsShow()
     {
-        if (m_questInfo.m_nLinkID != 0)
+        if (m_questInfo != null && m_questInfo.m_nLinkID != 0)
         {
             QuestPanelQuestItem item = GlobalObj.questList.Find(m_questInfo.m_nLinkID);
             if (null != item)
