@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
+using System.Globalization;
 
 public class GameManager : MonoBehaviour
 {
@@ -510,24 +511,24 @@ public class GameManager : MonoBehaviour
 				this.GetCardData( ref cardData );
 
 				sCharInfo.nIndex = index;
-				sCharInfo.fHP = float.Parse( strArray[ 2 ].Trim() ) + cardData.fHP;
-				sCharInfo.fAT = float.Parse( strArray[ 3 ].Trim() ) + cardData.fAT;
-				sCharInfo.fDE = float.Parse( strArray[ 4 ].Trim() ) + cardData.fDE;
+				sCharInfo.fHP = float.Parse( strArray[ 2 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fHP;
+				sCharInfo.fAT = float.Parse( strArray[ 3 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAT;
+				sCharInfo.fDE = float.Parse( strArray[ 4 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fDE;
 				sCharInfo.nType = int.Parse( strArray[ 5 ].Trim() );
-				sCharInfo.fAS = float.Parse( strArray[ 6 ].Trim() ) + cardData.fAS;
+				sCharInfo.fAS = float.Parse( strArray[ 6 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAS;
 				sCharInfo.nCard = ( cardData.nSkill < 100 ? cardData.nSkill : 0 );
 				sCharInfo.fValue = ( cardData.nSkill < 100 ? cardData.fParam : 0 );
 				sCharInfo.nSubCard = ( cardData.nSubSkill < 100 ? cardData.nSubSkill : 0 );
 				sCharInfo.fSubValue = ( cardData.nSubSkill < 100 ? cardData.fSubParam : 0 );
 
-				sPlayerInfo.fSP = float.Parse( strArray[ 7 ].Trim() ) + cardData.fSP;
-				sPlayerInfo.fAC = float.Parse( strArray[ 8 ].Trim() ) + cardData.fAC;
+				sPlayerInfo.fSP = float.Parse( strArray[ 7 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fSP;
+				sPlayerInfo.fAC = float.Parse( strArray[ 8 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAC;
 				sPlayerInfo.nSA = int.Parse( strArray[ 9 ].Trim() );
-				sPlayerInfo.fJH = float.Parse( strArray[ 10 ].Trim() ) + cardData.fJH;
-				sPlayerInfo.fJS = float.Parse( strArray[ 11 ].Trim() );
-				sPlayerInfo.fRA = float.Parse( strArray[ 12 ].Trim() ) + cardData.fRA;
-				sPlayerInfo.fAP = float.Parse( strArray[ 13 ].Trim() ) + cardData.fAP;
-				sPlayerInfo.fOR = float.Parse( strArray[ 14 ].Trim() ) + cardData.fOR;
+				sPlayerInfo.fJH = float.Parse( strArray[ 10 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fJH;
+				sPlayerInfo.fJS = float.Parse( strArray[ 11 ].Trim(), CultureInfo.InvariantCulture );
+				sPlayerInfo.fRA = float.Parse( strArray[ 12 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fRA;
+				sPlayerInfo.fAP = float.Parse( strArray[ 13 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAP;
+				sPlayerInfo.fOR = float.Parse( strArray[ 14 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fOR;
 				sPlayerInfo.nAction = ( cardData.nSkill < 100 ? 0 : cardData.nSkill );
 				sPlayerInfo.fValue = ( cardData.nSkill < 100 ? 0 : cardData.fParam );
 				sPlayerInfo.nSubAction = ( cardData.nSubSkill < 100 ? 0 : cardData.nSubSkill );
@@ -552,24 +553,24 @@ public class GameManager : MonoBehaviour
 				this.GetCardData( 1, ref cardData );
 
 				sCharInfo.nIndex = index;
-				sCharInfo.fHP = float.Parse( strArray[ 2 ].Trim() ) + cardData.fHP;
-				sCharInfo.fAT = float.Parse( strArray[ 3 ].Trim() ) + cardData.fAT;
-				sCharInfo.fDE = float.Parse( strArray[ 4 ].Trim() ) + cardData.fDE;
+				sCharInfo.fHP = float.Parse( strArray[ 2 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fHP;
+				sCharInfo.fAT = float.Parse( strArray[ 3 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAT;
+				sCharInfo.fDE = float.Parse( strArray[ 4 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fDE;
 				sCharInfo.nType = int.Parse( strArray[ 5 ].Trim() );
-				sCharInfo.fAS = float.Parse( strArray[ 6 ].Trim() ) + cardData.fAS;
+				sCharInfo.fAS = float.Parse( strArray[ 6 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAS;
 				sCharInfo.nCard = ( cardData.nSkill < 100 ? cardData.nSkill : 0 );
 				sCharInfo.fValue = ( cardData.nSkill < 100 ? cardData.fParam : 0 );
 				sCharInfo.nSubCard = ( cardData.nSubSkill < 100 ? cardData.nSubSkill : 0 );
 				sCharInfo.fSubValue = ( cardData.nSubSkill < 100 ? cardData.fSubParam : 0 );
 			
-				sPlayerInfo.fSP = float.Parse( strArray[ 7 ].Trim() ) + cardData.fSP;
-				sPlayerInfo.fAC = float.Parse( strArray[ 8 ].Trim() ) + cardData.fAC;
+				sPlayerInfo.fSP = float.Parse( strArray[ 7 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fSP;
+				sPlayerInfo.fAC = float.Parse( strArray[ 8 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAC;
 				sPlayerInfo.nSA = int.Parse( strArray[ 9 ].Trim() );
-				sPlayerInfo.fJH = float.Parse( strArray[ 10 ].Trim() ) + cardData.fJH;
-				sPlayerInfo.fJS = float.Parse( strArray[ 11 ].Trim() );
-				sPlayerInfo.fRA = float.Parse( strArray[ 12 ].Trim() ) + cardData.fRA;
-				sPlayerInfo.fAP = float.Parse( strArray[ 13 ].Trim() ) + cardData.fAP;
-				sPlayerInfo.fOR = float.Parse( strArray[ 14 ].Trim() ) + cardData.fOR;
+				sPlayerInfo.fJH = float.Parse( strArray[ 10 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fJH;
+				sPlayerInfo.fJS = float.Parse( strArray[ 11 ].Trim(), CultureInfo.InvariantCulture );
+				sPlayerInfo.fRA = float.Parse( strArray[ 12 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fRA;
+				sPlayerInfo.fAP = float.Parse( strArray[ 13 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fAP;
+				sPlayerInfo.fOR = float.Parse( strArray[ 14 ].Trim(), CultureInfo.InvariantCulture ) + cardData.fOR;
 				sPlayerInfo.nAction = ( cardData.nSkill < 100 ? 0 : cardData.nSkill );
 				sPlayerInfo.fValue = ( cardData.nSkill < 100 ? 0 : cardData.fParam );
 				sPlayerInfo.nSubAction = ( cardData.nSubSkill < 100 ? 0 : cardData.nSubSkill );
@@ -617,14 +618,14 @@ public class GameManager : MonoBehaviour
 				sObjInfo.nModel = LoadModel( strArray[ 1 ].Trim() );
 			}
 			sObjInfo.nType = int.Parse( strArray[ 2 ].Trim() );
-			sObjInfo.fHP = float.Parse( strArray[ 3 ].Trim() );
-			sObjInfo.fAT = float.Parse( strArray[ 4 ].Trim() );
-			sObjInfo.fDE = float.Parse( strArray[ 5 ].Trim() );
+			sObjInfo.fHP = float.Parse( strArray[ 3 ].Trim(), CultureInfo.InvariantCulture );
+			sObjInfo.fAT = float.Parse( strArray[ 4 ].Trim(), CultureInfo.InvariantCulture );
+			sObjInfo.fDE = float.Parse( strArray[ 5 ].Trim(), CultureInfo.InvariantCulture );
 			sObjInfo.nAI = int.Parse( strArray[ 6 ].Trim() );
 			sObjInfo.nBullet = int.Parse( strArray[ 7 ].Trim() );
 			sObjInfo.nBulCnt = int.Parse( strArray[ 8 ].Trim() );
-			sObjInfo.fAS = float.Parse( strArray[ 9 ].Trim() );
-			sObjInfo.fPercent = float.Parse( strArray[ 10 ].Trim() );
+			sObjInfo.fAS = float.Parse( strArray[ 9 ].Trim(), CultureInfo.InvariantCulture );
+			sObjInfo.fPercent = float.Parse( strArray[ 10 ].Trim(), CultureInfo.InvariantCulture );
 			sObjInfo.nItem = int.Parse( strArray[ 11 ].Trim() );
 			sObjInfo.nScore = int.Parse( strArray[ 12 ].Trim() );
       
@@ -666,12 +667,12 @@ public class GameManager : MonoBehaviour
 			sBulletInfo.nEffect = int.Parse( strArray[ 4 ].Trim() );
 			sBulletInfo.nFloor = int.Parse( strArray[ 5 ].Trim() );
 			sBulletInfo.nPro = int.Parse( strArray[ 6 ].Trim() );
-			sBulletInfo.fAT = float.Parse( strArray[ 7 ].Trim() );
-			sBulletInfo.fSP = float.Parse( strArray[ 8 ].Trim() );
-			sBulletInfo.fLen = float.Parse( strArray[ 9 ].Trim() );
-			sBulletInfo.fApex = float.Parse( strArray[ 10 ].Trim() );
-			sBulletInfo.fATime = float.Parse( strArray[ 11 ].Trim() );
-			sBulletInfo.fETime = float.Parse( strArray[ 12 ].Trim() );
+			sBulletInfo.fAT = float.Parse( strArray[ 7 ].Trim(), CultureInfo.InvariantCulture );
+			sBulletInfo.fSP = float.Parse( strArray[ 8 ].Trim(), CultureInfo.InvariantCulture );
+			sBulletInfo.fLen = float.Parse( strArray[ 9 ].Trim(), CultureInfo.InvariantCulture );
+			sBulletInfo.fApex = float.Parse( strArray[ 10 ].Trim(), CultureInfo.InvariantCulture );
+			sBulletInfo.fATime = float.Parse( strArray[ 11 ].Trim(), CultureInfo.InvariantCulture );
+			sBulletInfo.fETime = float.Parse( strArray[ 12 ].Trim(), CultureInfo.InvariantCulture );
       
 			m_sBulletInfo.Add( sBulletInfo );
 		}
@@ -786,7 +787,7 @@ public class GameManager : MonoBehaviour
 				return false;
 			}
 
-			AnimationEvent.time = aClip.length * float.Parse( strArray[ 2 ].Trim() );
+			AnimationEvent.time = aClip.length * float.Parse( strArray[ 2 ].Trim(), CultureInfo.InvariantCulture );
 			AnimationEvent.functionName = strArray[ 3 ].Trim();
 			aClip.AddEvent( AnimationEvent );
 		}
