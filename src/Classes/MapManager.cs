@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// マップマネージャー
@@ -633,7 +634,7 @@ public class MapManager : MonoBehaviour
 				}
 			}
 			
-			if (!LoadStageFile(sData[1].Trim(), fDistance, float.Parse(sData[2].Trim())))
+			if (!LoadStageFile(sData[1].Trim(), fDistance, float.Parse(sData[2].Trim(), CultureInfo.InvariantCulture)))
 			{
 				return false;
 			}
@@ -830,8 +831,8 @@ public class MapManager : MonoBehaviour
 				}
 				
 				sMapObj.sObj[j].nType = nIndex;
-				sMapObj.sObj[j].fY = float.Parse(sData[3 * j + 4].Trim());
-				sMapObj.sObj[j].fNum = float.Parse(sData[3 * j + 5].Trim());
+				sMapObj.sObj[j].fY = float.Parse(sData[3 * j + 4].Trim(), CultureInfo.InvariantCulture);
+				sMapObj.sObj[j].fNum = float.Parse(sData[3 * j + 5].Trim(), CultureInfo.InvariantCulture);
 				sMapObj.sObj[j].nPos = j;
 				sMapObj.sObj[j].nDis = sMapObj.nDis;
 				
