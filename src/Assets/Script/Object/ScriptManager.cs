@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class ScriptManager : MonoBehaviour
 {
@@ -229,7 +230,7 @@ public class ScriptManager : MonoBehaviour
 		}
 		else if (m_bExe && sToken.Equals("SPEED"))			//移動スピードを設定する
 		{
-			float	fSpeed	= float.Parse(GetToken(m_nExe, 1));
+			float	fSpeed	= float.Parse(GetToken(m_nExe, 1), CultureInfo.InvariantCulture);
 
 			GameManager.m_oPlayer.SendMessage("RecvSpeed", fSpeed, SendMessageOptions.DontRequireReceiver);
 			m_nExe++;
@@ -266,9 +267,9 @@ public class ScriptManager : MonoBehaviour
 		{
 			Vector3	vPos	= Vector3.zero;
 
-			vPos.x = float.Parse(GetToken(m_nExe, 1));
-			vPos.y = float.Parse(GetToken(m_nExe, 2));
-			vPos.z = float.Parse(GetToken(m_nExe, 3));
+			vPos.x = float.Parse(GetToken(m_nExe, 1), CultureInfo.InvariantCulture);
+			vPos.y = float.Parse(GetToken(m_nExe, 2), CultureInfo.InvariantCulture);
+			vPos.z = float.Parse(GetToken(m_nExe, 3), CultureInfo.InvariantCulture);
 
 			GameManager.m_sCameraManager.RecvPosition(vPos);
 		
@@ -302,7 +303,7 @@ public class ScriptManager : MonoBehaviour
 
 			if (m_oEvent == null)	return;
 			if ((nTerm = int.Parse(GetToken(m_nExe, 1))) < 1) 				return;
-			if ((fLevel = float.Parse(GetToken(m_nExe, 2))) < 1.0f)			return;
+			if ((fLevel = float.Parse(GetToken(m_nExe, 2), CultureInfo.InvariantCulture)) < 1.0f)			return;
 			if ((tPos = m_oEvent.transform.FindChild(GetToken(m_nExe, 3))) == null)	return;
 			if ((nModelNum = GameManager.m_sObjInfo[nTerm - 1].nModel) == -1)		return;
 
@@ -336,7 +337,7 @@ public class ScriptManager : MonoBehaviour
 				gObj.SendMessageUpwards("RecvInit", objSet, SendMessageOptions.DontRequireReceiver);
 
 				summonSet.nObj		= int.Parse(GetToken(m_nExe, 4));
-				summonSet.fNum		= float.Parse(GetToken(m_nExe, 5));
+				summonSet.fNum		= float.Parse(GetToken(m_nExe, 5), CultureInfo.InvariantCulture);
 
 				gObj.SendMessageUpwards("RecvSummon", summonSet, SendMessageOptions.DontRequireReceiver);
 			}
@@ -371,7 +372,7 @@ public class ScriptManager : MonoBehaviour
 			}
 
 			// BOSS 発生は１箇所 １体
-			if ((fLevel = float.Parse(GetToken(m_nExe, 1))) > 0.0f)
+			if ((fLevel = float.Parse(GetToken(m_nExe, 1), CultureInfo.InvariantCulture)) > 0.0f)
 			{
 				if (GameManager.m_fBossNum + fLevel > (float)CommonDef.EBossNum.eBOSS_MAXNUM)	GameManager.m_fBossNum = (float)CommonDef.EBossNum.eBOSS_MAXNUM;
 				else																			GameManager.m_fBossNum += fLevel;
@@ -426,7 +427,7 @@ public class ScriptManager : MonoBehaviour
 		}
 		else if (m_bExe && sToken.Equals("HP"))					//HP設定
 		{
-			GameManager.m_oPlayer.SendMessage("RecvHP", float.Parse(GetToken(m_nExe, 1)), SendMessageOptions.DontRequireReceiver);
+			GameManager.m_oPlayer.SendMessage("RecvHP", float.Parse(GetToken(m_nExe, 1), CultureInfo.InvariantCulture), SendMessageOptions.DontRequireReceiver);
 			m_nExe++;
 		}
 		else if (m_bExe && sToken.Equals("KEY"))				//入力キー取得
