@@ -197,7 +197,7 @@ public class Pepe : Enemy
 			if (m_tIceParent) {
 				m_tIceParent.GetComponent<CapsuleCollider>().enabled = false;
 			}				
-			if ((oCastCollider = m_tIceParent.FindChild("CastCollider")) != null) {
+			if (m_tIceParent && (oCastCollider = m_tIceParent.FindChild("CastCollider")) != null) {
 				oCastCollider.gameObject.SetActive(false);
 			}
 
