@@ -238,7 +238,7 @@ public class BigEye : Enemy
 			Transform tColl = null;
 			if((bool)m_tIceParent)
 				m_tIceParent.GetComponent<CapsuleCollider>().enabled = false;
-            if ((tColl = m_tIceParent.FindChild("CastCollider")) != null)
+            if ((bool)m_tIceParent && (tColl = m_tIceParent.FindChild("CastCollider")) != null)
                 tColl.gameObject.SetActive(false);
 			
             SetBossDead();
