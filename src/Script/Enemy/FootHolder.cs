@@ -138,7 +138,7 @@ public class FootHolder : Enemy {
                 {
                     m_tIceParent.GetComponent<SphereCollider>().enabled = false;
                 }
-                if ((m_tCast = m_tIceParent.FindChild("CastCollider")) != null)
+                if (m_tIceParent && (m_tCast = m_tIceParent.FindChild("CastCollider")) != null)
                 {
                     m_tCast.gameObject.SetActive(false);
                 }
