@@ -347,7 +347,7 @@ public class Sabo : Enemy
                 Transform tCol = null;
 				if (m_tIceParent)
 					m_tIceParent.GetComponent<CapsuleCollider>().enabled = false;
-				if((tCol = m_tIceParent.FindChild("CastCollider")) != null)
+				if(m_tIceParent && (tCol = m_tIceParent.FindChild("CastCollider")) != null)
 					tCol.gameObject.SetActive(false);
 
 				if(m_nType == 5)
