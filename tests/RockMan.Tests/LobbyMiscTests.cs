@@ -157,7 +157,7 @@ public class LobbyMiscTests
 		}
 	}
 
-	// The server goes away: the next packet (the mail poll) finds the connection closed, the dialog's OK reconnects
+	// The server goes away: the receive thread finds the connection closed at once, the dialog's OK reconnects
 	// to the server back on its port and CG_USER_RECONNECT names the device again.
 	[Fact]
 	public void LostConnectionIsReportedAndOkReconnects()
@@ -166,7 +166,7 @@ public class LobbyMiscTests
 		{
 			int port = MobileDef.nGameServerPort;
 			run.Server.Stop();
-			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_InfoDlg), 31f, "the mail poll (every 30 s) meets the closed connection");
+			run.RunUntil(() => GameRun.IsShown(EPanelID.ePID_InfoDlg), 5f, "the closed connection");
 			Assert.Equal(GlobalObj.GetLocalizeString("#UI_INFODLG_MSG_ERROR_DISCONNECT"), run.Dialog("the disconnect dialog"));
 			GameServer.Server again = new GameServer.Server { Output = null };
 			try
