@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The start (issue 6): RockManLobby as the host loads it runs LoadUI -> UIRoot -> every panel registers and hides,
+// The start: RockManLobby as the host loads it runs LoadUI -> UIRoot -> every panel registers and hides,
 // then the logo, then the title: the native side answers the gate info, the notice list and the load balancer are
 // read from the web addresses, and the code waits for a touch.
 public class LobbyStartTests

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using EPanelID = CommonDef.EPanelID;
 
-// The login (issue 7), from the title to Home against the game server stand-in: the touch connects, the gate info and
+// The login, from the title to Home against the game server stand-in: the touch connects, the gate info and
 // the asset-bundle step lead to EVENT_APPLYASSETBUNDLE (UIScriptManager reads the tables), CG_LOGIN says whether the
 // device still needs a nickname, CG_USER_DATA fills myInfo, and the UI goes Home.
 public class LoginTests

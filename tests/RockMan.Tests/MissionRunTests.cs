@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using EPanelID = CommonDef.EPanelID;
 
-// A mission (issue 8): Home -> mission card -> Ready -> CG_GAME_START -> loading -> the RockMan scene -> the run ->
+// A mission: Home -> mission card -> Ready -> CG_GAME_START -> loading -> the RockMan scene -> the run ->
 // GameManager.SetPlayData -> back to the lobby -> the result panel -> CG_GAME_RESULT -> Home with the server's totals.
 public class MissionRunTests
 {
