@@ -117,6 +117,16 @@ public class GameStatePanelHPGage : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
+		if (m_fDuration != 0)
+		{
+			m_fDuration -= Time.deltaTime;
+			if (m_fDuration <= 0)
+			{
+				m_fDuration = 0;
+				m_msgLbl.gameObject.SetActive(false);
+			}
+		}
+
 		if (m_fCurHP == m_fHP)
 		{
 			if (m_gType == EGageType.eGT_AttrAction)
@@ -149,16 +159,6 @@ public class GameStatePanelHPGage : MonoBehaviour
 		{
 			m_gageColor.g = m_fCurHP / MAX_HP * 0.85f;
 			m_filledSpr.color = m_gageColor;
-		}
-
-		if (m_fDuration != 0)
-		{
-			m_fDuration -= Time.deltaTime;
-			if (m_fDuration <= 0)
-			{
-				m_fDuration = 0;
-				m_msgLbl.gameObject.SetActive(false);
-			}
 		}
 	}
 
